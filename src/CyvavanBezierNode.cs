@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no data or behaviour.
+/// </summary>
+public class CyvavanBezierNode : MonoBehaviour {
+}

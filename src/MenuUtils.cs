@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class MenuUtils
+{
+	public static void StartActivityIndicator()
+	{
+		// The style setting applies on Android only.
+		Handheld.SetActivityIndicatorStyle(AndroidActivityIndicatorStyle.Large);
+		Handheld.StartActivityIndicator();
+	}
+	
+	public static void StopActivityIndicator()
+	{
+		Handheld.StopActivityIndicator();
+	}
+}
