@@ -10,7 +10,7 @@ public class AirshowHeaderButton : MonoBehaviour {
 	public UIWidget sfondo;
 	public UIWidget blight;
 	public int referencePanel;
-	public MenuViewAirshow airshow;
+	public MenuViewAirshowPAN airshow;
 
 	private Color yellow = new Color32( 250, 212, 65, 255 );
 	private Color sfondo_on = new Color32(0,53,111,35);

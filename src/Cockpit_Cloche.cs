@@ -8,12 +8,12 @@ public class Cockpit_Cloche : MonoBehaviour {
 	
 	void Update () {
 	
-		AircraftBase aircraft = Level.ActiveLevel.ActiveAircraft;
+		Aircraft aircraft = Level.ActiveLevel.ActiveAircraft;
 		// Each stick axis is a weighted mix of pitch and roll input, with one multiplier vector
 		// per input.
-		Vector3 rotation = new Vector3(aircraft.inputVertical * verticalMultipler.x + horizontalMultiplier.x*aircraft.inputHorizontal,
-			aircraft.inputVertical * verticalMultipler.y + horizontalMultiplier.y*aircraft.inputHorizontal,
-			aircraft.inputVertical * verticalMultipler.z + horizontalMultiplier.z*aircraft.inputHorizontal);
+		Vector3 rotation = new Vector3(aircraft.PitchInput * verticalMultipler.x + horizontalMultiplier.x*aircraft.RollInput,
+			aircraft.PitchInput * verticalMultipler.y + horizontalMultiplier.y*aircraft.RollInput,
+			aircraft.PitchInput * verticalMultipler.z + horizontalMultiplier.z*aircraft.RollInput);
 		
 		// LerpAngle eases toward the target across the 0/360 wrap at a rate of about 2 per second.
 		transform.localEulerAngles = new Vector3(Mathf.LerpAngle(transform.localEulerAngles.x, rotation.x, Time.deltaTime *2 ) ,

@@ -38,7 +38,7 @@ public class GUIIflols : MonoBehaviour {
 		int ifstate = -1;
 		// Guidance needs an ILS, gear down, flaps in PARK, under 6000 units from the ILS and
 		// horizontal angle under 20; otherwise state is -1.
-		if (RW_NavigationManager.instance.CurrentILS != null && InputManager.ActiveInputManager.StatoLandingGear == eGearState.DOWN && InputManager.ActiveInputManager.StatoAereo == eFlapsState.PARK && Vector3.Distance(RW_NavigationManager.instance.CurrentILS.transform.position, StateManager.ActiveStateManager.AircraftPosition) < 6000 &&
+		if (RW_NavigationManager.instance.CurrentILS != null && InputManager.ActiveInputManager.StatoLandingGear == eGearState.DOWN && InputManager.ActiveInputManager.StatoAereo == eAerealState.PARK && Vector3.Distance(RW_NavigationManager.instance.CurrentILS.transform.position, StateManager.ActiveStateManager.AircraftPosition) < 6000 &&
 		    RW_NavigationManager.instance.NavigationState.HAngle < 20) 
 		{
 			// Below 2.5 is state 2, above 5.0 is state 0, and 2.5 to 5.0 inclusive is state 1.

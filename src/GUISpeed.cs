@@ -50,7 +50,7 @@ public class GUISpeed : MonoBehaviour
 				// Turns red below 110% of stall speed, only in flight; a 50 stall speed goes red
 				// under 55.
 				if( (Level.ActiveLevel.ActiveAircraft.Velocita<Level.ActiveLevel.ActiveAircraft.StallSpeed*1.1f) 
-					&& (Level.ActiveLevel.ActiveAircraft.Stato==Aircraft.State.FLIGHT))
+					&& (Level.ActiveLevel.ActiveAircraft.Stato==eAereoState.INVOLO))
 				{
 					this.GetComponent<GUIText>().material = RedMaterial;
 				}

@@ -70,7 +70,7 @@ public class LevelCustomManeuver : Level_Mission {
 		randomStartRangeMin = 20000f;
 
 		// EQUIP
-		if (figure.maneuvers[playAs].recorded[0].gear == EquipState.NotEquipped)
+		if (figure.maneuvers[playAs].recorded[0].gear == eGearState.UP)
 			StartCarrello = eGearState.UP;
 		else
 			StartCarrello = eGearState.DOWN;
@@ -160,7 +160,7 @@ public class LevelCustomManeuver : Level_Mission {
 			}
 		}
 		// Resets gear animations to position 0 when the recording starts with gear equipped.
-		if (maneuver.recorded [0].gear != EquipState.NotEquipped) {
+		if (maneuver.recorded [0].gear != eGearState.UP) {
 			SetAnimation[] ssss = ActiveAircraft.GetComponentsInChildren<SetAnimation> ();
 			foreach(SetAnimation sa in ssss) {
 				sa.pos = 0;

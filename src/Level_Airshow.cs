@@ -1,11 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
-using b83.MeshExtruder;
-using CI.QuickSave;
-using txt2Func;
 using System.Linq;
-using Stores;
 using UnityEngine.SceneManagement;
 using System;
 
@@ -123,7 +118,7 @@ public class Level_Airshow : Level_Mission
 
 		// With gear not up at the first sample, the gear animations are reset to position 0 and
 		// restarted so they match the recorded state.
-		if (figure.Maneuvers [playAsCollectionIndex].recorded [0].gear != GearPosition.UP) {
+		if (figure.Maneuvers [playAsCollectionIndex].recorded [0].gear != eGearState.UP) {
 			SetAnimation[] list = ActiveAircraft.GetComponentsInChildren<SetAnimation> ();
 			foreach (var anim in list) {
 				anim.pos = 0;
@@ -238,7 +233,7 @@ public class Level_Airshow : Level_Mission
 			Master.Paused = true;
 
 			SetGUIEnabled(false);
-			if (currentView == GUIVIEW.INVISIBLE) {
+			if (currentView == 1) {
 				CameraGroup.transform.position = ActiveAircraft.transform.position + ActiveAircraft.transform.up *10;
 				CameraGroup.transform.rotation = ActiveAircraft.transform.rotation;
 			} 

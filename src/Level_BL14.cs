@@ -42,7 +42,7 @@ public class Level_BL14 : Level_Mission
         randomStartRangeMin = 20000;
         // The starting gear state is copied from the first recorded sample, so it must be set
         // before base.Awake runs; the maneuver needs at least one recorded entry.
-        if (figure.Maneuvers[playAs].recorded[0].gear == Maneuver.RecordedCommand.GearState.up)
+        if (figure.Maneuvers[playAs].recorded[0].gear == eGearState.UP)
             StartCarrello = eGearState.UP;
         else
             StartCarrello = eGearState.DOWN;
@@ -131,7 +131,7 @@ public class Level_BL14 : Level_Mission
         InputManager.ActiveInputManager.Potenza = figure.Maneuvers[playAs].recorded[0].thottle;
         
         // With the gear down at the start, each SetAnimation is reset to position 0 and restarted.
-        if (figure.Maneuvers[playAs].recorded[0].gear != Maneuver.RecordedCommand.GearState.up)
+        if (figure.Maneuvers[playAs].recorded[0].gear != eGearState.UP)
         {
             var animations = ActiveAircraft.GetComponentsInChildren<SetAnimation>();
             foreach (SetAnimation animation in animations)

@@ -1,4 +1,3 @@
-using Achievements;
 using System.Linq;
 using UnityEngine;
 

@@ -315,14 +315,14 @@ using UnityEngine;
                       airport.Latitude,
                       airport.Longitude),
                       20,
-                      defer: 1);
+                      delay: 1);
             }
             else
             {
 
                 Manager.instance.FooterMessage.DisplayMessage(CustomIntroMessage,
                           20,
-                      defer: 1);
+                      delay: 1);
             }
 
         }
@@ -382,7 +382,7 @@ using UnityEngine;
             // The smoke button is shown only when the user manages smoke.
             ControlPanelManager.instance.Smoke.gameObject.SetActive(SmokeManagedByUser);
             Debug.Log(figure1.title);
-            Manager.instance.maneuverText.DisplayMessage(figure1.title,6,defer:1);
+            Manager.instance.maneuverText.DisplayMessage(figure1.title,6,delay:1);
         }
 
 

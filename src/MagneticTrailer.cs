@@ -320,7 +320,7 @@ public class MagneticTrailer : MonoBehaviour {
 				case 2://Arcade
 					
 					float attenuationForce=1;
-					if (AA.Stato!=eStates.FLYING){
+					if (AA.Stato!=eAereoState.INVOLO){
 						attenuationForce=0;
 					}
 					

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataPacking;
 using UnityEngine;
 
 /// <summary>
@@ -246,7 +245,7 @@ public class ManeuverTrajectoryRender : MonoBehaviour
         if (thisGear != gear)
         {
             Debug.LogFormat("NOTIFY GEAR {0} at time {1}", state.gear, time);
-            InGamePoints.instance.NotifyAction(thisGear? InGamePoints.ActionType.GearDawn: InGamePoints.ActionType.GearUp);
+            InGamePoints.instance.NotifyAction(thisGear? InGamePoints.ActionType.GearDown: InGamePoints.ActionType.GearUp);
             gear = thisGear;
         }
 

@@ -519,13 +519,13 @@ public class MenuViewMissionBoxList : MenuViewPageScroll
 
             // play the figure in the background
             this.player = Main.GetComponent<AerobaticFigureBriefingPlayer>();
-            // Only levels built on Level_BlueStandardManeuver get a preview; others leave the
+            // Only levels built on Level_StandardManeuver get a preview; others leave the
             // texture with no figure.
             GameObject levelObj = ((GameObject)Resources.Load(string.Format("Levels/{0}", currentPlayBoxSelected.ID)));
             player.mainCameraReference.targetTexture = this.textureFigure;
             if (levelObj != null)
             {
-                var figureLevel = levelObj.GetComponent<Level_BlueStandardManeuver>();
+                var figureLevel = levelObj.GetComponent<Level_StandardManeuver>();
                 if (figureLevel != null)
                 {
                     player.Build(figureLevel.figure, figureLevel.playAs);

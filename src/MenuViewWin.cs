@@ -504,7 +504,7 @@ public class MenuViewWin : MenuView {
 		if(Master.SelectedPlayBox.playBoxType == PlayBox.PlayBoxType.PlayAdditive) {
 			// In PlayAdditive mode the active level is cast to LevelCustomManeuver, and the code
 			// relies on that cast succeeding.
-			title.text = string.Format("{0} // {1}", (Level.ActiveLevel as LevelCustomManeuver).figure.info.location, (Level.ActiveLevel as LevelCustomManeuver).figure.info.title);
+			title.text = string.Format("{0} // {1}", LevelCustomManeuver.figure.info.location, LevelCustomManeuver.figure.info.title);
 			
 			nextButtonLabel.isEnabled = false;
 			nextButtonBackground.color = Color.gray;

@@ -14,7 +14,7 @@ public class PlayAsTest : MonoBehaviour
             if (o != null)
             {
                 Level l = o.GetComponent<Level>();
-                Level_BlueStandardManeuver l2 = l as Level_BlueStandardManeuver;
+                Level_StandardManeuver l2 = l as Level_StandardManeuver;
                 if (l2 != null)
                 {
                     // The string is indexed by playAs into the figure's maneuver list.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kerosene.Framework;
 
 public class ShadowFollow : MonoBehaviour {
     public Projector LowShadowProjector;

@@ -1,0 +1,100 @@
+// The start: plays the Unity player's part. It registers a builder for each scene the game loads,
+// loads the menu scene and runs the player loop; typed lines stand in for touches.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	/// <summary>Registers the builder of each scene: its data under Resources/Scenes, one root object per child.</summary>
+	public static void RegisterScenes()
+	{
+		PlayerLoop.RegisterScene(Master.SceneMenu, () => BuildScene("Scenes/" + Master.SceneMenu));
+	}
+
+	static void BuildScene(string path)
+	{
+		GameObject scene = Resources.Load<GameObject>(path);
+		foreach (Transform root in scene.transform)
+			UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
+	}
+
+	/// <summary>Starts the game at the menu scene and runs its first frames.</summary>
+	public static void Start()
+	{
+		RegisterScenes();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(Master.SceneMenu);
+		PlayerLoop.Run(0.5f);
+	}
+
+	public static MenuView OpenView()
+	{
+		return MenuMaster.instance == null ? null : MenuMaster.instance.Views.FirstOrDefault(v => v != null && v.gameObject.activeSelf);
+	}
+
+	public static int Main()
+	{
+		Start();
+		string line;
+		while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				continue;
+			string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : null;
+			switch (words[0])
+			{
+				case "open": MenuMaster.instance.LoadView(arg); break;
+				case "send": Send(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
+				case "click": Click(arg); break;
+				case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); continue;
+				case "show": Show(); continue;
+				case "quit": return 0;
+				default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> | wait <seconds> | show | quit"); continue;
+			}
+			PlayerLoop.Run(0.1f);
+		}
+		return 0;
+	}
+
+	static void Send(string method, string arg)
+	{
+		MenuView view = OpenView();
+		if (view == null) { Console.WriteLine("no view is open"); return; }
+		if (arg == null) view.gameObject.SendMessage(method);
+		else view.gameObject.SendMessage(method, arg);
+	}
+
+	// NGUI's press and click on a widget.
+	static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		MenuView view = OpenView();
+		if (target == null && view != null)
+		{
+			Transform found = view.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
+			target = found != null ? found.gameObject : null;
+		}
+		if (target == null) { Console.WriteLine("no object " + name); return; }
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Show()
+	{
+		MenuView view = OpenView();
+		Console.WriteLine("view: " + (view != null ? view.name : "none"));
+		if (view != null)
+			foreach (UIWidget w in view.GetComponentsInChildren<UIWidget>())
+			{
+				if (w is UILabel label) Console.WriteLine("  " + w.name + ": " + label.text);
+				else if (w is UISprite sprite) Console.WriteLine("  " + w.name + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+				else Console.WriteLine("  " + w.name);
+			}
+		AudioSource music = MenuMusic.instance != null ? MenuMusic.instance.GetComponent<AudioSource>() : null;
+		if (music != null && music.isPlaying)
+			Console.WriteLine("music: " + music.clip.name);
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// The single object, made from the "Menu/Manager" prefab, that holds the on-screen messages and is
+/// kept across scenes.
+/// </summary>
+public class Manager : MonoBehaviour
+{
+	public static Manager instance;
+
+	public GUIMessage FooterMessage;
+	public GUIMessage maneuverText;
+
+	void Awake()
+	{
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+
+/// <summary>
+/// A mission the player can choose, read from the "PlayBoxes" table in Resources: a CSV text whose
+/// first row names the PlayBox fields that the columns fill.
+/// </summary>
+public class PlayBox
+{
+	public enum PlayBoxType { Campaign, Squadron, FlightSimulator, FreeFlight, Additive, PlayAdditive, Airshow }
+
+	public static List<PlayBox> PlayBoxes = new List<PlayBox>();
+
+	public string ID;
+	public string ScenarioName;
+	public PlayBoxType playBoxType;
+
+	public static void LoadPlayBoxes()
+	{
+		List<PlayBox> boxes = new List<PlayBox>();
+		TextAsset table = Resources.Load<TextAsset>("PlayBoxes");
+		string[] lines = table.text.Replace("\r", "").Split('\n');
+		string[] columns = lines[0].Split(',');
+		for (int i = 1; i < lines.Length; i++)
+		{
+			if (lines[i].Trim() == "")
+				continue;
+			string[] values = lines[i].Split(',');
+			PlayBox box = new PlayBox();
+			for (int c = 0; c < columns.Length && c < values.Length; c++)
+			{
+				FieldInfo field = typeof(PlayBox).GetField(columns[c].Trim());
+				string value = values[c].Trim();
+				if (field.FieldType == typeof(string))
+					field.SetValue(box, value);
+				else if (field.FieldType.IsEnum)
+					field.SetValue(box, Enum.Parse(field.FieldType, value));
+				else
+					field.SetValue(box, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+			}
+			boxes.Add(box);
+		}
+		PlayBoxes = boxes;
+	}
+}

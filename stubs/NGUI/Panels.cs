@@ -1,0 +1,36 @@
+// Small working replacement for NGUI's panels, scroll views, grids, sliders and tweens.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour
+{
+	public float alpha = 1f;
+}
+
+public class UIRoot : MonoBehaviour { }
+
+public class UIScrollView : MonoBehaviour
+{
+	public void ResetPosition() { }
+}
+
+public class UISlider : UIWidget
+{
+	public float value;
+}
+
+public class UITweener : MonoBehaviour
+{
+	public float duration = 1f;
+}
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+}
+
+public class TweenColor : UITweener
+{
+	public Color from = Color.white;
+	public Color to = Color.white;
+}

@@ -1,0 +1,245 @@
+// Stand-in for the Unity engine: Resources.Load over the Resources folder beside the program.
+// .txt .bytes .csv .xml give a TextAsset; .json gives a prefab
+// {"name", "active", "tag", "layer", "components":[{"type","enabled","fields"}], "children":[...]}
+// or an asset {"asset":"ClassName","fields":{...}}. Field values: numbers, strings, booleans, enums
+// by name, arrays, vectors and colours as arrays, serializable classes as objects,
+// {"resource":"path"}, {"child":"Panel/Label"} for an object of the same prefab, {"placeholder":true}.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		internal string content;
+		internal byte[] data;
+		public TextAsset() { content = ""; data = new byte[0]; }
+		public TextAsset(string text) { content = text; data = System.Text.Encoding.UTF8.GetBytes(text); }
+		public string text { get { return content; } }
+		public byte[] bytes { get { return data; } }
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static readonly string[] textExtensions = { ".txt", ".bytes", ".csv", ".xml" };
+
+		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static Object Load(string path)
+		{
+			Object o;
+			if (cache.TryGetValue(path, out o) && o) return o;
+			string file = Path.Combine(Root, path);
+			foreach (string ext in textExtensions)
+				if (File.Exists(file + ext))
+				{
+					byte[] data = File.ReadAllBytes(file + ext);
+					o = new TextAsset { content = System.Text.Encoding.UTF8.GetString(data), data = data, name = Path.GetFileName(path) };
+				}
+			if (o == null && File.Exists(file + ".json"))
+			{
+				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file + ".json")))
+					o = PrefabReader.Read(doc.RootElement, Path.GetFileName(path));
+			}
+			if (o != null) cache[path] = o;
+			return o;
+		}
+
+		public static T Load<T>(string path) where T : Object { return Adapt(Load(path), typeof(T)) as T; }
+		public static Object Load(string path, Type type) { return Adapt(Load(path), type); }
+		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path), isDone = true }; }
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path), isDone = true }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+
+		internal static Object Adapt(Object o, Type type)
+		{
+			if (o == null || type.IsInstanceOfType(o)) return o;
+			if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
+			return null;
+		}
+	}
+
+	static class PrefabReader
+	{
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		internal static Type FindType(string name)
+		{
+			Type t;
+			if (types.TryGetValue(name, out t)) return t;
+			foreach (Assembly a in AllAssemblies())
+			{
+				Type[] all;
+				try { all = a.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(x => x != null).ToArray(); }
+				t = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
+				if (t != null) break;
+			}
+			if (t == null) throw new InvalidDataException("No class named " + name);
+			types[name] = t;
+			return t;
+		}
+
+		// The loaded assemblies and those they reference, loaded as needed.
+		static IEnumerable<Assembly> AllAssemblies()
+		{
+			List<Assembly> found = AppDomain.CurrentDomain.GetAssemblies().ToList();
+			for (int i = 0; i < found.Count; i++)
+				foreach (AssemblyName n in found[i].GetReferencedAssemblies())
+					if (!found.Any(a => a.FullName == n.FullName))
+						try { found.Add(Assembly.Load(n)); } catch (Exception) { }
+			return found;
+		}
+
+		internal static Object Read(JsonElement e, string name)
+		{
+			JsonElement v;
+			if (e.TryGetProperty("asset", out v))
+			{
+				Type t = FindType(v.GetString());
+				Object asset = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)Activator.CreateInstance(t);
+				asset.name = name;
+				if (e.TryGetProperty("fields", out v)) SetFields(asset, v, null);
+				return asset;
+			}
+			List<Action> fieldSetters = new List<Action>();
+			GameObject root = Build(e, fieldSetters, null);
+			if (!e.TryGetProperty("name", out v)) root.name = name;
+			foreach (Action a in fieldSetters) a();
+			return root;
+		}
+
+		static GameObject Build(JsonElement e, List<Action> setters, GameObject root)
+		{
+			JsonElement v;
+			GameObject g = new GameObject(e.TryGetProperty("name", out v) ? v.GetString() : "GameObject", true);
+			if (root == null) root = g;
+			if (e.TryGetProperty("active", out v)) g.selfActive = v.GetBoolean();
+			if (e.TryGetProperty("tag", out v)) g.tag = v.GetString();
+			if (e.TryGetProperty("layer", out v)) g.layer = v.GetInt32();
+			if (e.TryGetProperty("components", out v))
+				foreach (JsonElement ce in v.EnumerateArray())
+				{
+					string typeName = ce.GetProperty("type").GetString();
+					Component c = typeName == "Transform" ? g.transform : CreateComponent(g, FindType(typeName));
+					JsonElement f;
+					if (ce.TryGetProperty("enabled", out f) && c is Behaviour b) b.enabled = f.GetBoolean();
+					if (ce.TryGetProperty("fields", out f))
+					{
+						JsonElement fields = f.Clone();
+						GameObject r = root;
+						setters.Add(() => SetFields(c, fields, r));
+					}
+				}
+			if (e.TryGetProperty("children", out v))
+				foreach (JsonElement child in v.EnumerateArray())
+				{
+					GameObject cg = Build(child, setters, root);
+					cg.transform.parentTransform = g.transform;
+					g.transform.children.Add(cg.transform);
+				}
+			return g;
+		}
+
+		static Component CreateComponent(GameObject g, Type t)
+		{
+			Component c = (Component)Activator.CreateInstance(t);
+			c.owner = g;
+			g.components.Add(c);
+			return c;
+		}
+
+		static void SetFields(object target, JsonElement fields, GameObject root)
+		{
+			foreach (JsonProperty p in fields.EnumerateObject())
+			{
+				MemberInfo m = FindMember(target.GetType(), p.Name);
+				if (m == null) throw new InvalidDataException(target.GetType().Name + " has no field " + p.Name);
+				if (m is FieldInfo fi) fi.SetValue(target, Convert(p.Value, fi.FieldType, root));
+				else ((PropertyInfo)m).SetValue(target, Convert(p.Value, ((PropertyInfo)m).PropertyType, root));
+			}
+		}
+
+		static MemberInfo FindMember(Type type, string name)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				MemberInfo m = (MemberInfo)t.GetField(name, flags) ?? t.GetProperty(name, flags);
+				if (m != null && (!(m is PropertyInfo pi) || pi.CanWrite)) return m;
+			}
+			return null;
+		}
+
+		static object Convert(JsonElement e, Type t, GameObject root)
+		{
+			var inv = System.Globalization.CultureInfo.InvariantCulture;
+			if (e.ValueKind == JsonValueKind.Null) return null;
+			if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
+			if (t == typeof(bool)) return e.GetBoolean();
+			if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString(), true) : Enum.ToObject(t, e.GetInt32());
+			if (t.IsPrimitive) return System.Convert.ChangeType(e.GetDouble(), t, inv);
+			if (t == typeof(Vector2)) return new Vector2(N(e, 0), N(e, 1));
+			if (t == typeof(Vector3)) return new Vector3(N(e, 0), N(e, 1), N(e, 2));
+			if (t == typeof(Vector4)) return new Vector4(N(e, 0), N(e, 1), N(e, 2), N(e, 3));
+			if (t == typeof(Quaternion)) return e.GetArrayLength() == 3 ? Quaternion.Euler(N(e, 0), N(e, 1), N(e, 2)) : new Quaternion(N(e, 0), N(e, 1), N(e, 2), N(e, 3));
+			if (t == typeof(Color)) return new Color(N(e, 0), N(e, 1), N(e, 2), e.GetArrayLength() > 3 ? N(e, 3) : 1f);
+			if (t == typeof(Rect)) return new Rect(N(e, 0), N(e, 1), N(e, 2), N(e, 3));
+			if (t.IsArray)
+			{
+				Type et = t.GetElementType();
+				Array a = Array.CreateInstance(et, e.GetArrayLength());
+				int i = 0;
+				foreach (JsonElement x in e.EnumerateArray()) a.SetValue(Convert(x, et, root), i++);
+				return a;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(t);
+				foreach (JsonElement x in e.EnumerateArray()) list.Add(Convert(x, t.GetGenericArguments()[0], root));
+				return list;
+			}
+			JsonElement v;
+			if (typeof(Object).IsAssignableFrom(t))
+			{
+				if (e.TryGetProperty("resource", out v)) return Resources.Load(v.GetString(), t);
+				if (e.TryGetProperty("child", out v))
+				{
+					Transform found = v.GetString() == "" ? root.transform : root.transform.Find(v.GetString());
+					if (found == null) throw new InvalidDataException("No child " + v.GetString() + " in " + root.name);
+					return t == typeof(GameObject) ? found.gameObject : t == typeof(Transform) ? (object)found : found.gameObject.GetComponent(t);
+				}
+				if (e.TryGetProperty("placeholder", out v)) return Placeholder(t);
+				throw new InvalidDataException("An object field takes resource, child or placeholder");
+			}
+			object o = Activator.CreateInstance(t);
+			SetFields(o, e, root);
+			return o;
+		}
+
+		static float N(JsonElement e, int i) { return (float)e[i].GetDouble(); }
+
+		static Object Placeholder(Type t)
+		{
+			if (t == typeof(GameObject)) return new GameObject("placeholder", true);
+			if (typeof(Component).IsAssignableFrom(t))
+			{
+				GameObject g = new GameObject("placeholder", true);
+				return t == typeof(Transform) ? g.transform : CreateComponent(g, t);
+			}
+			Object o = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)Activator.CreateInstance(t);
+			o.name = "placeholder";
+			return o;
+		}
+	}
+}
