@@ -21,4 +21,7 @@ public class Master
 	public static eGameState GameState;
 
 	public static bool Paused;
+
+	// Keyboard and mouse input instead of touches.
+	public static bool InputKeyboard;
 }
