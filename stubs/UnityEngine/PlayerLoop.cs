@@ -377,7 +377,7 @@ namespace UnityEngine
 				foreach (object e in (IList)v) copy.Add(Map(e, map, depth + 1));
 				return copy;
 			}
-			if (t.IsClass && t.IsSerializable && t.Assembly != typeof(Object).Assembly && !t.FullName.StartsWith("System."))
+			if (t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(Object).Assembly && !t.FullName.StartsWith("System."))
 			{
 				object copy = memberwiseClone.Invoke(v, null);
 				map[v] = copy;
