@@ -503,7 +503,7 @@ public class Level_AdditiveMode : Level_Mission
         Cockpit.transform.parent = Gui.transform;
 
         InnerCockpitCamera = GameObject.Find("innercockpitcamera");
-        CockpitCamera = Master.FindGO(go, "CockpitCamera");
+        CockpitCamera = Level.FindGO(go, "CockpitCamera");
 
         #region vetri cabina
         // Hides the canopy glass on quality levels 0 and 1.

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The game's state and settings shared by the menu and the levels for the length of a run.
@@ -22,6 +24,47 @@ public class Master
 
 	public static bool Paused;
 
+	// The culture numbers in scripts and data are written in.
+	public static System.Globalization.CultureInfo SysCulture = System.Globalization.CultureInfo.InvariantCulture;
+
 	// Keyboard and mouse input instead of touches.
 	public static bool InputKeyboard;
+
+	// True while a replay plays back.
+	public static bool Replay;
+
+	// Difficulty: 0 to 2, where 2 is full flight-simulator control.
+	public static int ControlMode;
+
+	static string weatherEngine;
+
+	/// <summary>"real", "random" or "settings", as chosen in the Meteo view.</summary>
+	public static string WeatherEngine
+	{
+		get
+		{
+			if (weatherEngine == null)
+				weatherEngine = PlayerPrefs.GetString("weatherengine", "random");
+			return weatherEngine;
+		}
+		set { weatherEngine = value; }
+	}
+
+	static List<ScenarioItem> scenarios;
+
+	public static List<ScenarioItem> Scenarios
+	{
+		get
+		{
+			if (scenarios == null)
+				scenarios = ScenarioItem.Load();
+			return scenarios;
+		}
+	}
+
+	/// <summary>The scenarios the player may fly.</summary>
+	public static List<ScenarioItem> ScenariosAvailable
+	{
+		get { return Scenarios.Where(s => s.Free).ToList(); }
+	}
 }

@@ -17,6 +17,14 @@ public class PlayBox
 	public string ID;
 	public string ScenarioName;
 	public PlayBoxType playBoxType;
+	public string nextID;
+	public string levelName;
+	public string sceneName;
+	public string aircraft;
+	public string AirportIdent;
+	// Options of the mission, such as "JATO".
+	public string tag = "";
+	public RW_Weather weather;
 
 	public static void LoadPlayBoxes()
 	{

@@ -103,6 +103,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 mousePosition;
+		// The device's tilt, in g.
+		public static Vector3 acceleration = new Vector3(0, 0, -1);
 		public static Touch[] touches = new Touch[0];
 		public static readonly HashSet<int> mouseButtons = new HashSet<int>();
 		public static readonly HashSet<int> mouseDown = new HashSet<int>();

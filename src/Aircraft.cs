@@ -1,0 +1,242 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's aircraft and its flight model. Thrust is Potenza × MaxPower (plus JATO), drag is
+/// CoefficienteAerodinamica × V², so at full power the speed settles at MaxSpeed; gravity acts
+/// along the flight path. Below StallSpeed the wings stop lifting: the nose drops and the aircraft
+/// sinks. Speeds are in m/s, heights in metres above the ground at y = 0.
+/// </summary>
+public class Aircraft : ReplayObject
+{
+	const float Gravity = 9.81f;
+
+	public GameObject goModel;
+	public AircraftAudio aircraftAudio;
+	public EnginesManager goEngineManager;
+
+	// Acceleration at full power, m/s².
+	public float MaxPower = 12f;
+	public float MaxSpeed = 200f;
+	public float StallSpeed = 50f;
+	public float CoefficienteAerodinamica;
+	public float JATOPower;
+	public float MaxJATOPower;
+	// Degrees per second at full stick.
+	public float PitchRate = 30f;
+	public float RollRate = 90f;
+	public float YawRate = 10f;
+
+	public float InitialFuel = 6600f;
+	// Fuel burnt each second at full power.
+	public float FuelConsumption = 5f;
+	public float FuelLeft;
+
+	public float Velocita;
+	public float Potenza;
+	public float Flaps;
+	public bool Stallo;
+	public eAereoState Stato = eAereoState.ATERRA;
+	public eGearState LandingGearState = eGearState.DOWN;
+	public Vector3 wind;
+
+	public float PitchInput;
+	public float RollInput;
+	public float YawInput;
+	public float ThrottleInput;
+	public float AirBrakes;
+
+	public bool HookEnabled;
+	public bool Agganciato;
+	public Transform Wire;
+	public GameObject ActiveCarrier;
+
+	public ParticleSystem SmokeSystem;
+	public ParticleSystem[] OtherSmokeSystem = new ParticleSystem[0];
+	public Vector3 RibonOffset;
+	public List<GameObject> goRefuels = new List<GameObject>();
+	public float CameraDistance = 12f;
+	public float CameraHeight = 3f;
+
+	float sinkSpeed;
+	bool ended;
+	bool smoke;
+
+	public float Altitude
+	{
+		get { return transform.position.y; }
+	}
+
+	public Vector3 Velocity
+	{
+		get { return transform.forward * Velocita + wind + Vector3.down * sinkSpeed; }
+	}
+
+	public bool Smoke
+	{
+		get { return smoke; }
+		set
+		{
+			smoke = value;
+			if (SmokeSystem != null)
+			{
+				if (value) SmokeSystem.Play(); else SmokeSystem.Stop();
+			}
+			foreach (ParticleSystem other in OtherSmokeSystem)
+				if (value) other.Play(); else other.Stop();
+		}
+	}
+
+	bool OnGround
+	{
+		get { return Stato == eAereoState.ATERRA || Stato == eAereoState.INPONTE; }
+	}
+
+	protected virtual void Awake()
+	{
+		CoefficienteAerodinamica = MaxPower / (MaxSpeed * MaxSpeed);
+		FuelLeft = InitialFuel;
+		SetFlaps(0);
+	}
+
+	/// <summary>Flap degrees; each type sets its stall speed and drag for the band.</summary>
+	public virtual void SetFlaps(float Value)
+	{
+		Flaps = Value;
+	}
+
+	public void SetPositionAndSpeed(Vector3 position, Quaternion rotation, float speed)
+	{
+		transform.position = position;
+		transform.rotation = rotation;
+		Velocita = speed;
+		sinkSpeed = 0;
+		Stato = position.y > 0.5f ? eAereoState.INVOLO : eAereoState.ATERRA;
+	}
+
+	/// <summary>Applies LandingGearState; the gear stays down while the wheels carry the aircraft.</summary>
+	public void UpdateLandingState()
+	{
+		if (OnGround && (LandingGearState == eGearState.UP || LandingGearState == eGearState.TOUP))
+			LandingGearState = eGearState.DOWN;
+		if (LandingGearState == eGearState.TOUP)
+			LandingGearState = eGearState.UP;
+		if (LandingGearState == eGearState.TODOWN)
+			LandingGearState = eGearState.DOWN;
+	}
+
+	public void SetActiveCarrier(GameObject carrier)
+	{
+		ActiveCarrier = carrier;
+	}
+
+	/// <summary>The hook caught a wire: the aircraft is stopped on the deck.</summary>
+	public void AgganciatoCavo(int wireNumber)
+	{
+		Agganciato = true;
+		Debug.Log("Hooked wire " + wireNumber);
+	}
+
+	/// <summary>The flight is over: the aircraft no longer moves.</summary>
+	public void End()
+	{
+		ended = true;
+		Velocita = 0;
+	}
+
+	protected virtual void FixedUpdate()
+	{
+		if (ended || Master.Replay || Master.GameState != eGameState.PLAYING)
+			return;
+		float dt = Time.deltaTime;
+		InputManager input = InputManager.ActiveInputManager;
+		if (input != null)
+		{
+			PitchInput = input.Pitch;
+			RollInput = input.Roll;
+			YawInput = input.Rudder;
+			ThrottleInput = input.Potenza;
+			AirBrakes = input.Airbrake;
+		}
+
+		float power = ThrottleInput;
+		if (goEngineManager != null)
+			power *= goEngineManager.getPowerFactor().powerFactor;
+		Potenza = FuelLeft > 0 ? power : 0;
+		FuelLeft = Mathf.Max(0, FuelLeft - Potenza * FuelConsumption * dt);
+
+		float drag = CoefficienteAerodinamica * Velocita * Velocita * (1 + AirBrakes + (LandingGearState == eGearState.UP ? 0 : 0.2f));
+		float acceleration = Potenza * MaxPower + JATOPower - drag - Gravity * transform.forward.y;
+		if (OnGround)
+			acceleration -= 0.5f + AirBrakes * 5f;
+		if (Agganciato)
+			acceleration = -25f;
+		Velocita = Mathf.Max(0, Velocita + acceleration * dt);
+
+		if (OnGround)
+			Roll(dt);
+		else
+			Fly(dt);
+	}
+
+	void Roll(float dt)
+	{
+		Stallo = false;
+		float steer = YawInput * 20f * Mathf.Min(1, Velocita / 10f);
+		float pitch = Velocita > StallSpeed ? Mathf.Max(0, PitchInput) * 10f : 0;
+		transform.rotation = Quaternion.Euler(-pitch, transform.eulerAngles.y + steer * dt, 0);
+		Vector3 move = transform.forward * Velocita;
+		move.y = Velocita > StallSpeed ? move.y : 0;
+		Vector3 position = transform.position + move * dt;
+		position.y = Mathf.Max(0, position.y);
+		transform.position = position;
+		if (position.y > 0.5f)
+			Stato = eAereoState.INVOLO;
+	}
+
+	void Fly(float dt)
+	{
+		Stallo = Velocita < StallSpeed;
+		float authority = Mathf.Clamp01(Velocita / StallSpeed);
+		Vector3 euler = transform.localEulerAngles;
+		float bank = Mathf.DeltaAngle(0, euler.z);
+		transform.Rotate(-PitchInput * PitchRate * authority * dt, YawInput * YawRate * authority * dt, -RollInput * RollRate * dt, Space.Self);
+		// A banked aircraft turns: g·tan(bank)/V radians a second.
+		if (Velocita > 1f)
+		{
+			float turn = Gravity * Mathf.Sin(bank * Mathf.Deg2Rad) / Mathf.Max(0.2f, Mathf.Cos(bank * Mathf.Deg2Rad)) / Velocita * Mathf.Rad2Deg;
+			transform.Rotate(0, -turn * authority * dt, 0, Space.World);
+		}
+		if (Stallo)
+		{
+			// The nose drops and the aircraft sinks as lift fades.
+			transform.Rotate(20f * (1 - authority) * dt, 0, 0, Space.Self);
+			sinkSpeed = Mathf.Min(sinkSpeed + Gravity * (1 - authority * authority) * dt, 60f);
+		}
+		else
+			sinkSpeed = Mathf.Max(0, sinkSpeed - Gravity * dt);
+
+		Vector3 position = transform.position + Velocity * dt;
+		if (position.y <= 0)
+		{
+			position.y = 0;
+			float verticalSpeed = Velocity.y;
+			bool level = Mathf.Abs(Mathf.DeltaAngle(0, transform.eulerAngles.z)) < 15 && Mathf.DeltaAngle(0, transform.eulerAngles.x) < 15;
+			transform.position = position;
+			if (LandingGearState == eGearState.DOWN && verticalSpeed > -6f && level)
+			{
+				Stato = eAereoState.ATERRA;
+				sinkSpeed = 0;
+				transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
+			}
+			else
+			{
+				Stato = eAereoState.COLLISIONETERRA;
+				Velocita = 0;
+				Level.ActiveLevel.GameOver(Localization.Get("msg_crash"));
+			}
+			return;
+		}
+		transform.position = position;
+	}
+}

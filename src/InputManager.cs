@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// The pilot's inputs: throttle and airbrake from the on-screen controls, pitch and roll from the
+/// device's tilt (relative to the calibrated rest position), rudder, and the camera's pan and zoom.
+/// </summary>
+public class InputManager : MonoBehaviour
+{
+	public static InputManager ActiveInputManager;
+
+	// Stick travel for one g of tilt.
+	public float TiltSensitivity = 2f;
+
+	public float Potenza { get; set; }
+	public float Airbrake { get; private set; }
+	public float Rudder { get; set; }
+	public float PanAngle { get; private set; }
+	public float Zoom { get; private set; }
+
+	Vector3 calibration;
+
+	void Awake()
+	{
+		ActiveInputManager = this;
+	}
+
+	public float Pitch
+	{
+		get { return Mathf.Clamp((Input.acceleration.y - calibration.y) * TiltSensitivity, -1f, 1f); }
+	}
+
+	public float Roll
+	{
+		get { return Mathf.Clamp((Input.acceleration.x - calibration.x) * TiltSensitivity, -1f, 1f); }
+	}
+
+	public eGearState StatoLandingGear
+	{
+		get { return Level.ActiveLevel.ActiveAircraft.LandingGearState; }
+	}
+
+	public eAerealState StatoAereo
+	{
+		get
+		{
+			Aircraft aircraft = Level.ActiveLevel.ActiveAircraft;
+			if (aircraft.Stato == eAereoState.ATERRA || aircraft.Stato == eAereoState.INPONTE)
+				return eAerealState.ON_GROUND;
+			return aircraft.LandingGearState == eGearState.DOWN && aircraft.Flaps >= 20f ? eAerealState.PARK : eAerealState.FLYING;
+		}
+	}
+
+	public void setPotenza(float value)
+	{
+		Potenza = Mathf.Clamp01(value);
+	}
+
+	public void setAirbrake(float value)
+	{
+		Airbrake = Mathf.Clamp01(value);
+	}
+
+	public void setPanAngle(float value)
+	{
+		PanAngle = value;
+	}
+
+	public void setZoom(float value)
+	{
+		Zoom = value;
+	}
+
+	/// <summary>The current tilt becomes level flight.</summary>
+	public void SetCalibration()
+	{
+		calibration = Input.acceleration;
+	}
+
+	/// <summary>Sets the throttle and gear and lets the on-screen controls show them.</summary>
+	public void InitializeInputGUI(int gearState, float throttle)
+	{
+		setPotenza(throttle);
+		if (Level.ActiveLevel.Controls != null)
+			Level.ActiveLevel.Controls.BroadcastMessage("setByCurrentState", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>Centres the camera's pan and zoom.</summary>
+	public void ResetView(bool immediate)
+	{
+		PanAngle = 0;
+		Zoom = 0;
+	}
+
+	/// <summary>Pauses the game, or resumes it when paused.</summary>
+	public void SetPaused()
+	{
+		Master.Paused = !Master.Paused;
+		Time.timeScale = Master.Paused ? 0 : 1;
+	}
+}

@@ -1,0 +1,310 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The level being flown: spawns the play box's aircraft, runs its steps in order, and ends in a
+/// win or a game over. The level scene holds the shared in-game objects (Gui with its Controls,
+/// the CameraGroup with the MainCamera, the in-game menu) that the level looks up by name.
+/// </summary>
+public class Level : MonoBehaviour
+{
+	public static Level ActiveLevel;
+
+	public Aircraft ActiveAircraft;
+	public GameObject Cockpit;
+	public GameObject Shadow;
+	public GameObject Gui;
+	public GameObject Controls;
+	public GameObject CameraGroup;
+	public GameObject MainCamera;
+	public GameObject InnerCockpitCamera;
+	public GameObject CockpitCamera;
+	public List<AircraftCamera> additionalCameras = new List<AircraftCamera>();
+	public Dictionary<string, SingleControlManager> SingleControls = new Dictionary<string, SingleControlManager>();
+	public List<GameObject> ReplayObjectList = new List<GameObject>();
+
+	public string WinViewName = "Win";
+	public float StartSpeed;
+	public eGearState StartCarrello = eGearState.DOWN;
+	public float StartPotenza;
+	// Lowest distance of a random start from its reference.
+	public float randomStartRangeMin = 5000;
+	public float windDirection;
+	public GUIMessage GUIMessage;
+
+	public List<LevelStep> Steps = new List<LevelStep>();
+	int currentStepIndex = -1;
+
+	// 0 is the external view, 1 the cockpit.
+	public int currentView;
+	public float Score;
+	public float LevelTime;
+	public float LevelAvailableTime;
+
+	Transform challengerReference;
+	ChallengerRelativePosition challengerPosition;
+	float shakeUntil;
+
+	public virtual string AircraftModel
+	{
+		get { return Master.SelectedPlayBox.aircraft; }
+	}
+
+	public LevelStep CurrentStep
+	{
+		get { return currentStepIndex >= 0 && currentStepIndex < Steps.Count ? Steps[currentStepIndex] : null; }
+	}
+
+	public bool IsShacking
+	{
+		get { return Time.time < shakeUntil; }
+	}
+
+	/// <summary>The named descendant of root, or null.</summary>
+	public static GameObject FindGO(GameObject root, string name)
+	{
+		if (root == null)
+			return null;
+		Transform found = root.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+		return found != null ? found.gameObject : null;
+	}
+
+	protected virtual void Awake()
+	{
+		ActiveLevel = this;
+		Master.GameState = eGameState.PLAYING;
+		Master.Paused = false;
+		Master.Replay = false;
+		Time.timeScale = 1;
+
+		if (Gui == null)
+			Gui = GameObject.Find("Gui");
+		if (Controls == null)
+			Controls = FindGO(Gui, "Controls");
+		if (CameraGroup == null)
+			CameraGroup = GameObject.Find("CameraGroup");
+		if (MainCamera == null)
+			MainCamera = FindGO(CameraGroup, "MainCamera");
+		if (GUIMessage == null && Manager.instance != null)
+			GUIMessage = Manager.instance.FooterMessage;
+
+		GameObject go = (GameObject)Instantiate(Resources.Load(string.Format("Aircrafts/{0}/Aircraft", AircraftModel)));
+		ActiveAircraft = go.GetComponent<Aircraft>();
+		Object cockpit = Resources.Load(string.Format("Aircrafts/{0}/Cockpit", AircraftModel));
+		if (cockpit != null)
+		{
+			Cockpit = (GameObject)Instantiate(cockpit);
+			if (Gui != null)
+				Cockpit.transform.parent = Gui.transform;
+			if (FindGO(Cockpit, "Refuel") != null)
+				ActiveAircraft.goRefuels.Add(FindGO(Cockpit, "Refuel"));
+			Cockpit.SetActive(false);
+		}
+		Object shadow = Resources.Load(string.Format("Aircrafts/{0}/Shadow", AircraftModel));
+		if (shadow != null)
+			Shadow = (GameObject)Instantiate(shadow);
+		CockpitCamera = FindGO(go, "CockpitCamera");
+		InnerCockpitCamera = GameObject.Find("innercockpitcamera");
+		additionalCameras.AddRange(ActiveAircraft.GetComponentsInChildren<AircraftCamera>());
+
+		InstantiateControls();
+		LoadWeatherSet();
+	}
+
+	protected virtual void Start()
+	{
+		InitMission();
+		ShowStart();
+	}
+
+	/// <summary>Registers every on-screen control under its name.</summary>
+	protected virtual void InstantiateControls()
+	{
+		if (Controls == null)
+			return;
+		foreach (SingleControlManager control in Controls.GetComponentsInChildren<SingleControlManager>(true))
+			SingleControls[control.name] = control;
+	}
+
+	protected virtual void LoadWeatherSet()
+	{
+		if (Master.WeatherEngine != "real")
+			LoadWeatherSet(Master.WeatherEngine);
+	}
+
+	protected virtual void LoadWeatherSet(string WeatherSetMode)
+	{
+		if (WeatherSetMode == "random" || Master.SelectedPlayBox.weather == null)
+			Master.SelectedPlayBox.weather = WeatherSetMode == "settings" ? RW_Weather.FromSettings() : RW_Weather.GetRandom();
+		RW_WeatherSet.instance.LoadWeather(Master.SelectedPlayBox.weather, true);
+		windDirection = Master.SelectedPlayBox.weather.WindDirection;
+		ActiveAircraft.wind = new Vector3(Mathf.Sin(windDirection * Mathf.Deg2Rad) * Master.SelectedPlayBox.weather.Wind, 0,
+			Mathf.Cos(windDirection * Mathf.Deg2Rad) * Master.SelectedPlayBox.weather.Wind);
+	}
+
+	/// <summary>
+	/// Places the aircraft: relative to the challenger reference when one is set, else at the
+	/// take-off point of the first step's target, else where it stands at StartSpeed.
+	/// </summary>
+	public virtual void InitMission()
+	{
+		Master.GameState = eGameState.PLAYING;
+		GameObject firstTarget = Steps.Count > 0 ? Steps[0].FindTarget() : null;
+		GameObject takeoff = FindGO(firstTarget, "TakeoffTag");
+		if (challengerReference != null)
+		{
+			ChallengerRelativePosition p = challengerPosition;
+			Vector3 position = challengerReference.position + Quaternion.Euler(0, challengerReference.eulerAngles.y + p.positionAngle, 0) * Vector3.forward * p.distance;
+			position.y = challengerReference.position.y + p.altitude;
+			Vector3 toReference = challengerReference.position - position;
+			toReference.y = 0;
+			Quaternion rotation = Quaternion.Euler(0, Quaternion.LookRotation(toReference).eulerAngles.y + p.directionAngle, 0);
+			float speed = p.startFling ? Mathf.Max(StartSpeed, ActiveAircraft.StallSpeed * 1.5f) : StartSpeed;
+			ActiveAircraft.SetPositionAndSpeed(position, rotation, speed);
+			StartCarrello = p.startFling ? eGearState.UP : StartCarrello;
+		}
+		else if (takeoff != null)
+		{
+			ActiveAircraft.SetPositionAndSpeed(takeoff.transform.position, Quaternion.Euler(0, takeoff.transform.eulerAngles.y, 0), 0);
+			StartCarrello = eGearState.DOWN;
+		}
+		else
+			ActiveAircraft.SetPositionAndSpeed(ActiveAircraft.transform.position, ActiveAircraft.transform.rotation, StartSpeed);
+
+		ActiveAircraft.LandingGearState = StartCarrello;
+		ActiveAircraft.UpdateLandingState();
+		InputManager.ActiveInputManager.InitializeInputGUI((int)StartCarrello, StartPotenza);
+		SetRecording(true);
+		InvokeRepeating("ComputeStats", 1f, 1f);
+	}
+
+	/// <summary>Opens the game intro when the level scene has one, else the in-game view.</summary>
+	public virtual void ShowStart()
+	{
+		if (MenuMaster.instance.GetView("GameIntro") != null)
+			MenuMaster.instance.LoadView("GameIntro");
+		else
+			MenuMaster.instance.LoadView("InGame");
+	}
+
+	/// <summary>Starts the first step.</summary>
+	public virtual void StartMission()
+	{
+		Master.GameState = eGameState.PLAYING;
+		if (MenuMaster.instance.GetView("InGame") != null)
+			MenuMaster.instance.LoadView("InGame");
+		if (currentStepIndex < 0)
+			NextStep();
+	}
+
+	void NextStep()
+	{
+		currentStepIndex++;
+		if (CurrentStep != null)
+			CurrentStep.Init();
+		else if (Steps.Count > 0)
+			Win();
+	}
+
+	protected virtual void FixedUpdate()
+	{
+		if (Master.GameState != eGameState.PLAYING || Master.Replay)
+			return;
+		LevelTime += Time.deltaTime;
+		if (CurrentStep != null)
+		{
+			CurrentStep.Update();
+			if (CurrentStep.Accomplished)
+				NextStep();
+		}
+		if (LevelAvailableTime > 0 && LevelTime > LevelAvailableTime && Master.GameState == eGameState.PLAYING)
+			GameOver(Localization.Get("msg_timeover"));
+	}
+
+	// Samples the flight once a second while playing.
+	void ComputeStats()
+	{
+		if (Master.GameState == eGameState.PLAYING && ActiveAircraft.Velocita > ActiveAircraft.StallSpeed)
+			Score += 1;
+	}
+
+	public virtual void Win()
+	{
+		if (Master.GameState != eGameState.PLAYING)
+			return;
+		Master.GameState = eGameState.WIN;
+		ActiveAircraft.End();
+		CancelInvoke("ComputeStats");
+		SetGUIEnabled(false);
+		SetView(0);
+		SetRecording(false);
+		InputManager.ActiveInputManager.ResetView(true);
+		if (GUIMessage != null)
+			GUIMessage.Stop();
+		MenuMaster.instance.LoadViewImmediate(WinViewName);
+	}
+
+	public virtual void GameOver(string Message)
+	{
+		if (Master.GameState != eGameState.PLAYING)
+			return;
+		Master.GameState = eGameState.GAMEOVER;
+		CancelInvoke("ComputeStats");
+		SetRecording(false);
+		if (GUIMessage != null)
+			GUIMessage.DisplayMessage(Message, 3);
+		Invoke("ShowGameOverSummary", 3);
+	}
+
+	public virtual void ShowGameOverSummary()
+	{
+		SetGUIEnabled(false);
+		MenuMaster.instance.LoadViewImmediate("GameOver");
+	}
+
+	/// <summary>Plays the selected play box again, or the next one where a subclass chooses it.</summary>
+	public virtual void LoadNextLevel()
+	{
+		MenuMaster.PlaySceneLevel(Master.SelectedPlayBox.sceneName);
+	}
+
+	public void SetGUIEnabled(bool enabled)
+	{
+		if (Gui != null)
+			Gui.SetActive(enabled);
+	}
+
+	public void SetView(int view)
+	{
+		currentView = view;
+		if (Cockpit != null)
+			Cockpit.SetActive(view == 1);
+	}
+
+	/// <summary>Replays are recorded by Level_Replay; a plain level keeps nothing.</summary>
+	public virtual void SetRecording(bool recording)
+	{
+	}
+
+	/// <summary>Ends the steps with a free-flight step that never completes.</summary>
+	public void addFreeFlight()
+	{
+		LevelStep_FreeFlight free = new LevelStep_FreeFlight();
+		free.MessageBriefing = Localization.Get("msg_freeflight");
+		free.Message = TextMessageEntity.CreateLocalized("msg_freeflight", TextMessageEntity.Expression.Normal1);
+		Steps.Add(free);
+	}
+
+	/// <summary>The aircraft starts relative to reference, as InitMission places it.</summary>
+	public void setChallengerPosition(Transform reference, ChallengerRelativePosition position)
+	{
+		challengerReference = reference;
+		challengerPosition = position;
+	}
+
+	public void Shake()
+	{
+		shakeUntil = Time.time + 0.5f;
+	}
+}

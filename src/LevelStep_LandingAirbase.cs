@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Completes when the aircraft has landed within Distance of the airport and rolled to a stop.
+/// </summary>
+public class LevelStep_LandingAirbase : LevelStep
+{
+	public override void Update()
+	{
+		if (Aircraft.Stato == eAereoState.ATERRA && Aircraft.Velocita < 5 && HorizontalDistance() < Distance)
+			Accomplished = true;
+	}
+}

@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine: particles, animations and line renderers as data holders that
+// keep what the code sets and answer what it reads. Nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		bool playing;
+		public Color startColor = Color.white;
+		public float startSpeed = 5f;
+		public bool isPlaying { get { return playing; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void Clear() { }
+	}
+
+	public class AnimationState
+	{
+		public float normalizedTime;
+		public float speed = 1f;
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public string blended;
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
+				return s;
+			}
+		}
+		public void Blend(string name) { blended = name; }
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public bool useWorldSpace = true;
+		public Vector3[] positions = new Vector3[0];
+		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+	}
+}
