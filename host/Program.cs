@@ -11,13 +11,28 @@ public static class Program
 	public static void RegisterScenes()
 	{
 		PlayerLoop.RegisterScene(Master.SceneMenu, () => BuildScene("Scenes/" + Master.SceneMenu));
+		PlayBox.LoadPlayBoxes();
+		foreach (string scene in PlayBox.PlayBoxes.Select(p => p.sceneName).Where(n => !string.IsNullOrEmpty(n)).Distinct())
+			PlayerLoop.RegisterScene(scene, () => BuildLevel(scene));
 	}
 
 	static void BuildScene(string path)
 	{
 		GameObject scene = Resources.Load<GameObject>(path);
+		if (scene == null)
+			return;
 		foreach (Transform root in scene.transform)
 			UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
+	}
+
+	// A level scene: the shared in-game objects, the scenario's own scenery, then the selected
+	// play box's level.
+	static void BuildLevel(string scene)
+	{
+		BuildScene("Scenes/Level");
+		BuildScene("Scenes/" + scene);
+		GameObject level = Resources.Load<GameObject>("Levels/" + Master.SelectedPlayBox.levelName);
+		UnityEngine.Object.Instantiate(level).name = level.name;
 	}
 
 	/// <summary>Starts the game at the menu scene and runs its first frames.</summary>
@@ -48,10 +63,13 @@ public static class Program
 				case "open": MenuMaster.instance.LoadView(arg); break;
 				case "send": Send(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
 				case "click": Click(arg); break;
+				case "slider": Slide(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "0"); break;
+				case "tilt": Tilt(arg); break;
+				case "play": Play(arg); break;
 				case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); continue;
 				case "show": Show(); continue;
 				case "quit": return 0;
-				default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> | wait <seconds> | show | quit"); continue;
+				default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> | play <PlayBoxID> | slider <control> <value> | tilt <x> <y> | wait <seconds> | show | quit"); continue;
 			}
 			PlayerLoop.Run(0.1f);
 		}
@@ -82,6 +100,30 @@ public static class Program
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
+	// Drags an on-screen slider to a value from 0 to 1.
+	static void Slide(string name, string value)
+	{
+		UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == name);
+		if (slider == null) { Console.WriteLine("no slider " + name); return; }
+		slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+	}
+
+	// Chooses a play box and starts it, as the mission lists do.
+	static void Play(string id)
+	{
+		PlayBox box = PlayBox.PlayBoxes.FirstOrDefault(p => p.ID == id);
+		if (box == null) { Console.WriteLine("no play box " + id); return; }
+		Master.SelectedPlayBox = box;
+		MenuMaster.instance.LoadingBriefing.SetActive(true);
+	}
+
+	// The device's tilt: x rolls, y pitches.
+	static void Tilt(string arg)
+	{
+		string[] v = (arg ?? "0 0").Split(' ');
+		Input.acceleration = new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v.Length > 1 ? v[1] : "0", CultureInfo.InvariantCulture), -1);
+	}
+
 	static void Show()
 	{
 		MenuView view = OpenView();
@@ -93,6 +135,16 @@ public static class Program
 				else if (w is UISprite sprite) Console.WriteLine("  " + w.name + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 				else Console.WriteLine("  " + w.name);
 			}
+		GameObject gui = GameObject.Find("Gui");
+		if (gui != null)
+			foreach (UIWidget w in gui.GetComponentsInChildren<UIWidget>())
+			{
+				if (w is UILabel label && label.text != "") Console.WriteLine("  hud " + w.name + ": " + label.text);
+				else if (w is UISprite sprite && sprite.enabled) Console.WriteLine("  hud " + w.name + ": " + sprite.spriteName);
+			}
+		if (Manager.instance != null)
+			foreach (GUIMessage message in Manager.instance.GetComponentsInChildren<GUIMessage>())
+				if (message.Label.text != "") Console.WriteLine("  message: " + message.Label.text);
 		AudioSource music = MenuMusic.instance != null ? MenuMusic.instance.GetComponent<AudioSource>() : null;
 		if (music != null && music.isPlaying)
 			Console.WriteLine("music: " + music.clip.name);

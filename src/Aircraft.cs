@@ -159,9 +159,13 @@ public class Aircraft : ReplayObject
 			AirBrakes = input.Airbrake;
 		}
 
+		// The engines deliver what they can of the throttle's request.
 		float power = ThrottleInput;
 		if (goEngineManager != null)
-			power *= goEngineManager.getPowerFactor().powerFactor;
+		{
+			goEngineManager.setAveragePowerRequested(ThrottleInput);
+			power = goEngineManager.getPowerFactor().powerFactor;
+		}
 		Potenza = FuelLeft > 0 ? power : 0;
 		FuelLeft = Mathf.Max(0, FuelLeft - Potenza * FuelConsumption * dt);
 

@@ -145,7 +145,8 @@ public class Level : MonoBehaviour
 
 	/// <summary>
 	/// Places the aircraft: relative to the challenger reference when one is set, else at the
-	/// take-off point of the first step's target, else where it stands at StartSpeed.
+	/// level's PlayerStart at StartSpeed, else at the take-off point of the first step's target,
+	/// else where it stands at StartSpeed.
 	/// </summary>
 	public virtual void InitMission()
 	{
@@ -163,6 +164,11 @@ public class Level : MonoBehaviour
 			float speed = p.startFling ? Mathf.Max(StartSpeed, ActiveAircraft.StallSpeed * 1.5f) : StartSpeed;
 			ActiveAircraft.SetPositionAndSpeed(position, rotation, speed);
 			StartCarrello = p.startFling ? eGearState.UP : StartCarrello;
+		}
+		else if (FindGO(gameObject, "PlayerStart") != null)
+		{
+			Transform start = FindGO(gameObject, "PlayerStart").transform;
+			ActiveAircraft.SetPositionAndSpeed(start.position, start.rotation, StartSpeed);
 		}
 		else if (takeoff != null)
 		{

@@ -20,6 +20,7 @@ public class MenuMaster : MonoBehaviour
 
 	MenuView currentView;
 	readonly List<string> history = new List<string>();
+	bool loadingLevel;
 
 	protected virtual void Awake()
 	{
@@ -32,6 +33,16 @@ public class MenuMaster : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(StartView))
 			LoadView(StartView);
+	}
+
+	// Once LoadingBriefing shows, the selected play box's level scene is loaded.
+	protected virtual void Update()
+	{
+		if (LoadingBriefing != null && LoadingBriefing.activeSelf && !loadingLevel)
+		{
+			loadingLevel = true;
+			PlaySceneLevel(Master.SelectedPlayBox.sceneName);
+		}
 	}
 
 	public MenuView GetView(string viewName)

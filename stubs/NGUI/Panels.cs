@@ -15,7 +15,21 @@ public class UIScrollView : MonoBehaviour
 
 public class UISlider : UIWidget
 {
-	public float value;
+	// The slider tells eventReceiver of a new value through functionName.
+	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
+	[SerializeField] float mValue;
+
+	public float value
+	{
+		get { return mValue; }
+		set
+		{
+			mValue = Mathf.Clamp01(value);
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, mValue, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 }
 
 public class UITweener : MonoBehaviour

@@ -90,6 +90,8 @@ namespace UnityEngine
 		public void SendMessage(string method, object value, SendMessageOptions o) { owner.SendMessage(method, value, o); }
 		public void BroadcastMessage(string method) { owner.BroadcastMessage(method); }
 		public void BroadcastMessage(string method, object value) { owner.BroadcastMessage(method, value); }
+		public void BroadcastMessage(string method, SendMessageOptions options) { owner.BroadcastMessage(method, null, options); }
+		public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, null, options); }
 		public bool CompareTag(string t) { return owner.tag == t; }
 	}
 
@@ -286,6 +288,7 @@ namespace UnityEngine
 		}
 		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options)
 		{
 			bool received = false;

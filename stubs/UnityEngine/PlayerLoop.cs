@@ -51,8 +51,9 @@ namespace UnityEngine
 		{
 			Time.BeginFrame(FrameTime);
 			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+			float frameTime = Time.time;
 			Time.inFixedStep = true;
-			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+			while (Time.fixedTime + Time.fixedDeltaTime <= frameTime)
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
 				foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate");
