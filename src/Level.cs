@@ -185,13 +185,16 @@ public class Level : MonoBehaviour
 		InvokeRepeating("ComputeStats", 1f, 1f);
 	}
 
-	/// <summary>Opens the game intro when the level scene has one, else the in-game view.</summary>
+	/// <summary>
+	/// Opens the game intro, whose button starts the mission; a level scene without one starts it
+	/// at once.
+	/// </summary>
 	public virtual void ShowStart()
 	{
 		if (MenuMaster.instance.GetView("GameIntro") != null)
 			MenuMaster.instance.LoadView("GameIntro");
 		else
-			MenuMaster.instance.LoadView("InGame");
+			StartMission();
 	}
 
 	/// <summary>Starts the first step.</summary>

@@ -17,11 +17,32 @@ public static class Play
 		Master.ActiveMenu = null;
 		Master.IntroMusicPlayed = false;
 		Master.Ads = false;
+		Master.SelectedPlayBox = null;
+		Input.acceleration = new Vector3(0, 0, -1);
 	}
 
 	public static void Start()
 	{
 		Program.Start();
+	}
+
+	/// <summary>Starts a play box from the menu, as a mission list does, and runs until it flies.</summary>
+	public static Level Level(string playBoxId)
+	{
+		Fresh();
+		Start();
+		Master.SelectedPlayBox = PlayBox.PlayBoxes.Find(p => p.ID == playBoxId);
+		MenuMaster.instance.LoadingBriefing.SetActive(true);
+		PlayerLoop.Run(1f);
+		return global::Level.ActiveLevel;
+	}
+
+	/// <summary>Runs the loop until the condition holds, at most the given seconds.</summary>
+	public static bool Until(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds && !condition(); t += PlayerLoop.FrameTime)
+			PlayerLoop.Frame();
+		return condition();
 	}
 
 	public static T View<T>(string name) where T : MenuView

@@ -1,0 +1,119 @@
+using UnityEngine;
+using Xunit;
+
+public class FlightTests
+{
+	[Fact]
+	public void FullThrottleAndAPullTakeTheAircraftOffTheRunway()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+
+		GameObject.Find("Gui").transform.Find("Controls/Throttle").GetComponent<UISlider>().value = 1;
+		Assert.True(Play.Until(() => aircraft.Velocita > aircraft.StallSpeed, 40f));
+		Assert.Equal(eAereoState.ATERRA, aircraft.Stato);
+		Input.acceleration = new Vector3(0, 0.3f, -1);
+		Assert.True(Play.Until(() => aircraft.Stato == eAereoState.INVOLO, 10f));
+		PlayerLoop.Run(3f);
+		Assert.True(StateManager.ActiveStateManager.Altitude > 20);
+		Assert.True(StateManager.ActiveStateManager.FuelLeft < 1f);
+		Assert.Equal((int)(aircraft.Velocita / 0.514444f), int.Parse(GameObject.Find("Gui").transform.Find("Speed").GetComponent<UILabel>().text), 5f);
+	}
+
+	[Fact]
+	public void BelowStallSpeedTheWarningShowsAndTheAircraftSinks()
+	{
+		Level level = Play.Level("REFUEL");
+		Aircraft aircraft = level.ActiveAircraft;
+		UISprite stall = GameObject.Find("Gui").transform.Find("Stall").GetComponent<UISprite>();
+
+		PlayerLoop.Run(0.5f);
+		Assert.False(stall.enabled);
+		InputManager.ActiveInputManager.setPotenza(0);
+		aircraft.SetPositionAndSpeed(new Vector3(0, 3000, 0), Quaternion.identity, aircraft.StallSpeed - 10);
+		PlayerLoop.Run(1f);
+		Assert.True(aircraft.Stallo);
+		Assert.True(stall.enabled);
+		Assert.True(aircraft.Velocity.y < 0);
+	}
+
+	[Fact]
+	public void GearStaysDownOnTheGroundAndALandingWithoutItCrashes()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+
+		aircraft.LandingGearState = eGearState.UP;
+		aircraft.UpdateLandingState();
+		Assert.Equal(eGearState.DOWN, InputManager.ActiveInputManager.StatoLandingGear);
+		Assert.Equal(eAerealState.ON_GROUND, InputManager.ActiveInputManager.StatoAereo);
+
+		aircraft.SetPositionAndSpeed(new Vector3(0, 20, 0), Quaternion.identity, 80);
+		aircraft.LandingGearState = eGearState.UP;
+		aircraft.UpdateLandingState();
+		Assert.Equal(eGearState.UP, aircraft.LandingGearState);
+		Assert.Equal(eAerealState.FLYING, InputManager.ActiveInputManager.StatoAereo);
+		aircraft.SetPositionAndSpeed(new Vector3(0, 1, 0), Quaternion.Euler(5, 0, 0), 60);
+		Assert.True(Play.Until(() => aircraft.Stato == eAereoState.COLLISIONETERRA, 3f));
+		Assert.Equal(eGameState.GAMEOVER, Master.GameState);
+	}
+
+	[Fact]
+	public void AGentleLandingWithGearDownRollsOutOnTheGround()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+
+		aircraft.SetPositionAndSpeed(new Vector3(0, 3, 0), Quaternion.Euler(2, 0, 0), 60);
+		Assert.True(Play.Until(() => aircraft.Stato != eAereoState.INVOLO, 3f));
+		Assert.Equal(eAereoState.ATERRA, aircraft.Stato);
+		Assert.Equal(eGameState.PLAYING, Master.GameState);
+	}
+
+	[Fact]
+	public void WithoutFuelTheEngineGivesNoPower()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+
+		InputManager.ActiveInputManager.setPotenza(1);
+		PlayerLoop.Run(0.5f);
+		Assert.True(aircraft.Potenza > 0.9f);
+		aircraft.FuelLeft = 0;
+		PlayerLoop.Run(0.5f);
+		Assert.Equal(0f, aircraft.Potenza);
+		Assert.Equal(0f, aircraft.goEngineManager.getPowerFactor().powerFactor);
+	}
+
+	[Fact]
+	public void FlapsSetTheStallSpeedOfEachType()
+	{
+		Level level = Play.Level("RV4");
+		Aircraft_C130 herc = (Aircraft_C130)level.ActiveAircraft;
+		float clean = herc.MaxPower / (herc.MaxSpeed * herc.MaxSpeed);
+
+		herc.SetFlaps(15);
+		Assert.Equal(51f, herc.StallSpeed);
+		Assert.Equal(clean * 1.3f, herc.CoefficienteAerodinamica, 6);
+		herc.SetFlaps(40);
+		Assert.Equal(50f, herc.StallSpeed);
+		Assert.Equal(clean * 1.6f, herc.CoefficienteAerodinamica, 6);
+	}
+
+	[Fact]
+	public void JatoRocketsPushTheHerculesUntilTheyBurnOut()
+	{
+		Level level = Play.Level("RV4");
+		Aircraft_C130 herc = (Aircraft_C130)level.ActiveAircraft;
+		Assert.True(herc.goJato.activeSelf);
+
+		herc.Rocket();
+		Assert.Equal(1f, InputManager.ActiveInputManager.Potenza);
+		PlayerLoop.Run(1f);
+		Assert.True(herc.jatos[0].isPlaying);
+		Assert.True(herc.aircraftAudio.JATOSoundSource.isPlaying);
+		PlayerLoop.Run(15f);
+		Assert.Equal(0f, herc.JATOPower);
+		Assert.False(herc.jatos[0].isPlaying);
+	}
+}

@@ -1,0 +1,131 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	static MenuView OpenView()
+	{
+		return Program.OpenView();
+	}
+
+	[Fact]
+	public void FlightMissionLoadsItsSceneStartsOnTheRunwayAndReturnsToTheMenu()
+	{
+		Level level = Play.Level("FS4");
+
+		Assert.IsType<Level_BL3>(level);
+		Assert.Equal("Rivolto", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.IsType<Aircraft_PAN>(level.ActiveAircraft);
+		Assert.Equal(eGameState.PLAYING, Master.GameState);
+		Assert.Equal("InGame", OpenView().name);
+		// On the ground at LIPI's take-off point, gear down, with the take-off call on the radio.
+		Vector3 takeoff = GameObject.Find("LIPI").transform.Find("TakeoffTag").position;
+		Assert.True(Vector3.Distance(takeoff, level.ActiveAircraft.transform.position) < 1f);
+		Assert.Equal(eAereoState.ATERRA, level.ActiveAircraft.Stato);
+		Assert.IsType<LevelStep_TakeOff>(level.CurrentStep);
+		Assert.Equal("Cleared for take-off. Climb out of the airfield.", level.CurrentStep.Message.text);
+		Assert.True(level.GUIMessage.gameObject.activeSelf);
+
+		Master.ActiveMenu = "Info";
+		level.ActiveAircraft.SetPositionAndSpeed(new Vector3(0, 100, 0), Quaternion.Euler(60, 0, 0), 100);
+		Assert.True(Play.Until(() => Master.GameState == eGameState.GAMEOVER, 5f));
+		Assert.True(Play.Until(() => OpenView().name == "GameOver", 5f));
+		OpenView().gameObject.SendMessage("Menu");
+		PlayerLoop.Run(1f);
+		Assert.Equal(Master.SceneMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("Info", OpenView().name);
+	}
+
+	[Fact]
+	public void WaypointRouteRunsItsStepsInOrderAndWinsOnLanding()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+		string[] seen = new string[level.Steps.Count];
+
+		// Each step is met by putting the aircraft where it asks to be.
+		for (int i = 0; i < level.Steps.Count; i++)
+		{
+			LevelStep step = level.CurrentStep;
+			seen[i] = step.Message.text;
+			Assert.Same(level.Steps[i], step);
+			if (step is LevelStep_TakeOff)
+				aircraft.SetPositionAndSpeed(new Vector3(0, 500, 3000), Quaternion.identity, 120);
+			else if (step is LevelStep_FlyTo)
+				aircraft.SetPositionAndSpeed(step.TargetGO.transform.position + new Vector3(0, 0, -500), Quaternion.identity, 120);
+			else if (step is LevelStep_LandingAirbase)
+				aircraft.SetPositionAndSpeed(step.TargetGO.transform.position, Quaternion.identity, 0);
+			Assert.True(Play.Until(() => level.CurrentStep != step, 15f), "step " + i + " did not complete");
+		}
+
+		Assert.Equal(new[] { "msg_takeoffairbase", "msg_bl3_wp1", "msg_bl3_wp2", "msg_bl3_wp2_a", "msg_bl3_wp3", "msg_bl3_wp3_a", "msg_landonairbase" }
+			.Select(Localization.Get), seen);
+		Assert.Equal(eGameState.WIN, Master.GameState);
+		Assert.Equal("WinFreeFlight", OpenView().name);
+	}
+
+	[Fact]
+	public void StepsWaitForTheirConditions()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+		LevelStep takeoff = level.CurrentStep;
+
+		// Airborne over the airfield is not yet a take-off; rolling on the ground never is.
+		aircraft.SetPositionAndSpeed(new Vector3(0, 300, 0), Quaternion.identity, 120);
+		PlayerLoop.Run(0.5f);
+		Assert.Same(takeoff, level.CurrentStep);
+		aircraft.SetPositionAndSpeed(new Vector3(0, 0, 5000), Quaternion.identity, 50);
+		PlayerLoop.Run(0.5f);
+		Assert.Same(takeoff, level.CurrentStep);
+
+		// A landing still rolling fast does not complete.
+		level.Steps.RemoveRange(1, 5);
+		aircraft.SetPositionAndSpeed(new Vector3(0, 500, 3000), Quaternion.identity, 120);
+		Assert.True(Play.Until(() => level.CurrentStep is LevelStep_LandingAirbase, 2f));
+		aircraft.SetPositionAndSpeed(new Vector3(0, 0, 0), Quaternion.identity, 60);
+		PlayerLoop.Run(0.2f);
+		Assert.IsType<LevelStep_LandingAirbase>(level.CurrentStep);
+		InputManager.ActiveInputManager.setAirbrake(1);
+		Assert.True(Play.Until(() => Master.GameState == eGameState.WIN, 30f));
+	}
+
+	[Fact]
+	public void RefuelMissionSetsFuelToHalfAndTheTankerFillsIt()
+	{
+		Level level = Play.Level("REFUEL");
+		Aircraft aircraft = level.ActiveAircraft;
+
+		Assert.Equal(eAereoState.INVOLO, aircraft.Stato);
+		Assert.True(Play.Until(() => aircraft.FuelLeft <= 3300f, 2f));
+		Assert.InRange(aircraft.FuelLeft, 3290f, 3300f);
+		Assert.Equal("FUEL_4", GameObject.Find("Gui").transform.Find("Fuel").GetComponent<UISprite>().spriteName);
+
+		GameObject tanker = ((Level_Refuel)level).WR;
+		Assert.IsType<LevelStep_Refuel>(level.CurrentStep);
+		aircraft.SetPositionAndSpeed(tanker.transform.position + new Vector3(0, 0, -3000), Quaternion.identity, 150);
+		PlayerLoop.Run(0.2f);
+		Assert.IsType<LevelStep_Refuel>(level.CurrentStep);
+		aircraft.SetPositionAndSpeed(tanker.transform.position + new Vector3(0, 0, -200), Quaternion.identity, 150);
+		Assert.True(Play.Until(() => level.CurrentStep is LevelStep_FlyTo, 1f));
+		Assert.Equal(aircraft.InitialFuel, aircraft.FuelLeft, 0);
+	}
+
+	[Fact]
+	public void LandingMissionStartsOnTheApproachToTheIls()
+	{
+		Level level = Play.Level("FS2");
+		Aircraft aircraft = level.ActiveAircraft;
+		Transform ils = RW_ILS.AllILSs.First().transform;
+		Vector3 offset = aircraft.transform.position - ils.position;
+
+		Assert.Equal(eAereoState.INVOLO, aircraft.Stato);
+		Assert.InRange(offset.y, 990, 2000);
+		Assert.InRange(new Vector3(offset.x, 0, offset.z).magnitude, 9000, 16500);
+		// Out along the approach, facing back towards the runway.
+		Assert.True(Vector3.Dot(offset, ils.forward) > 0);
+		Assert.True(Vector3.Dot(aircraft.transform.forward, -offset) > 0);
+		Assert.IsType<LevelStep_FlyTo>(level.CurrentStep);
+	}
+}
