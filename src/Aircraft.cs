@@ -22,7 +22,7 @@ public class Aircraft : ReplayObject
 	public float CoefficienteAerodinamica;
 	public float JATOPower;
 	public float MaxJATOPower;
-	// Degrees per second at full stick.
+	// Degrees per second the attitude follows the stick at.
 	public float PitchRate = 30f;
 	public float RollRate = 90f;
 	public float YawRate = 10f;
@@ -198,27 +198,27 @@ public class Aircraft : ReplayObject
 			Stato = eAereoState.INVOLO;
 	}
 
+	// The stick sets the attitude: pitch up to 30° and bank up to 60° at full travel, reached at
+	// PitchRate and RollRate; a banked aircraft turns at g·tan(bank)/V.
 	void Fly(float dt)
 	{
 		Stallo = Velocita < StallSpeed;
 		float authority = Mathf.Clamp01(Velocita / StallSpeed);
-		Vector3 euler = transform.localEulerAngles;
-		float bank = Mathf.DeltaAngle(0, euler.z);
-		transform.Rotate(-PitchInput * PitchRate * authority * dt, YawInput * YawRate * authority * dt, -RollInput * RollRate * dt, Space.Self);
-		// A banked aircraft turns: g·tan(bank)/V radians a second.
+		Vector3 euler = transform.eulerAngles;
+		float pitch = Mathf.MoveTowards(-Mathf.DeltaAngle(0, euler.x), PitchInput * 30f, PitchRate * authority * dt);
+		float bank = Mathf.MoveTowards(Mathf.DeltaAngle(0, euler.z), -RollInput * 60f, RollRate * dt);
+		float heading = euler.y + YawInput * YawRate * authority * dt;
 		if (Velocita > 1f)
-		{
-			float turn = Gravity * Mathf.Sin(bank * Mathf.Deg2Rad) / Mathf.Max(0.2f, Mathf.Cos(bank * Mathf.Deg2Rad)) / Velocita * Mathf.Rad2Deg;
-			transform.Rotate(0, -turn * authority * dt, 0, Space.World);
-		}
+			heading -= Gravity * Mathf.Tan(Mathf.Clamp(bank, -80f, 80f) * Mathf.Deg2Rad) / Velocita * Mathf.Rad2Deg * authority * dt;
 		if (Stallo)
 		{
 			// The nose drops and the aircraft sinks as lift fades.
-			transform.Rotate(20f * (1 - authority) * dt, 0, 0, Space.Self);
+			pitch -= 20f * (1 - authority) * dt;
 			sinkSpeed = Mathf.Min(sinkSpeed + Gravity * (1 - authority * authority) * dt, 60f);
 		}
 		else
 			sinkSpeed = Mathf.Max(0, sinkSpeed - Gravity * dt);
+		transform.rotation = Quaternion.Euler(-pitch, heading, bank);
 
 		Vector3 position = transform.position + Velocity * dt;
 		if (position.y <= 0)

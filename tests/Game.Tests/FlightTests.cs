@@ -54,6 +54,7 @@ public class FlightTests
 		Assert.Equal(eGearState.UP, aircraft.LandingGearState);
 		Assert.Equal(eAerealState.FLYING, InputManager.ActiveInputManager.StatoAereo);
 		aircraft.SetPositionAndSpeed(new Vector3(0, 1, 0), Quaternion.Euler(5, 0, 0), 60);
+		Input.acceleration = new Vector3(0, -0.1f, -1);
 		Assert.True(Play.Until(() => aircraft.Stato == eAereoState.COLLISIONETERRA, 3f));
 		Assert.Equal(eGameState.GAMEOVER, Master.GameState);
 	}
@@ -65,6 +66,7 @@ public class FlightTests
 		Aircraft aircraft = level.ActiveAircraft;
 
 		aircraft.SetPositionAndSpeed(new Vector3(0, 3, 0), Quaternion.Euler(2, 0, 0), 60);
+		Input.acceleration = new Vector3(0, -0.05f, -1);
 		Assert.True(Play.Until(() => aircraft.Stato != eAereoState.INVOLO, 3f));
 		Assert.Equal(eAereoState.ATERRA, aircraft.Stato);
 		Assert.Equal(eGameState.PLAYING, Master.GameState);

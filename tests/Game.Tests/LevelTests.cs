@@ -28,7 +28,8 @@ public class LevelTests
 		Assert.True(level.GUIMessage.gameObject.activeSelf);
 
 		Master.ActiveMenu = "Info";
-		level.ActiveAircraft.SetPositionAndSpeed(new Vector3(0, 100, 0), Quaternion.Euler(60, 0, 0), 100);
+		level.ActiveAircraft.SetPositionAndSpeed(new Vector3(0, 100, 0), Quaternion.Euler(30, 0, 0), 100);
+		Input.acceleration = new Vector3(0, -0.5f, -1);
 		Assert.True(Play.Until(() => Master.GameState == eGameState.GAMEOVER, 5f));
 		Assert.True(Play.Until(() => OpenView().name == "GameOver", 5f));
 		OpenView().gameObject.SendMessage("Menu");
