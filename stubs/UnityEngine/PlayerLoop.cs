@@ -136,12 +136,7 @@ namespace UnityEngine
 		{
 			foreach (var d in delayedDestroy.ToList())
 				if (d.Key <= Time.time) { delayedDestroy.Remove(d); toDestroy.Add(d.Value); }
-			while (toDestroy.Count > 0)
-			{
-				Object o = toDestroy[0];
-				toDestroy.RemoveAt(0);
-				DestroyNow(o);
-			}
+			DestroyPending();
 			if (pendingScene != null)
 			{
 				string scene = pendingScene;
@@ -153,6 +148,17 @@ namespace UnityEngine
 				Action builder;
 				if (sceneBuilders.TryGetValue(scene, out builder)) builder();
 				else Debug.LogError("Scene '" + scene + "' couldn't be loaded: no builder is registered for it");
+				DestroyPending();
+			}
+		}
+
+		static void DestroyPending()
+		{
+			while (toDestroy.Count > 0)
+			{
+				Object o = toDestroy[0];
+				toDestroy.RemoveAt(0);
+				DestroyNow(o);
 			}
 		}
 
