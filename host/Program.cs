@@ -132,6 +132,7 @@ public static class Program
 			foreach (UIWidget w in view.GetComponentsInChildren<UIWidget>())
 			{
 				if (w is UILabel label) Console.WriteLine("  " + w.name + ": " + label.text);
+				else if (w is UISlider slider) Console.WriteLine("  " + w.name + ": slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
 				else if (w is UISprite sprite) Console.WriteLine("  " + w.name + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 				else Console.WriteLine("  " + w.name);
 			}

@@ -50,6 +50,33 @@ public class Master
 		set { weatherEngine = value; }
 	}
 
+	public static StoreManager StoreManager = new StoreManager();
+
+	// The aircraft shown in the hangar, by ID.
+	public static string Aircraft = "MB339";
+
+	static List<AircraftItem> aircrafts;
+
+	public static List<AircraftItem> Aircrafts
+	{
+		get
+		{
+			if (aircrafts == null)
+				aircrafts = AircraftItem.Load();
+			return aircrafts;
+		}
+	}
+
+	public static AircraftItem SelectedAircraftItem
+	{
+		get { return Aircrafts.FirstOrDefault(a => a.ID == Aircraft); }
+	}
+
+	public static string GetRandomAircraft()
+	{
+		return Aircrafts[Random.Range(0, Aircrafts.Count)].ID;
+	}
+
 	static List<ScenarioItem> scenarios;
 
 	public static List<ScenarioItem> Scenarios
@@ -65,6 +92,6 @@ public class Master
 	/// <summary>The scenarios the player may fly.</summary>
 	public static List<ScenarioItem> ScenariosAvailable
 	{
-		get { return Scenarios.Where(s => s.Free).ToList(); }
+		get { return Scenarios.Where(s => s.Free || StoreManager.IsPurchased(s.ID)).ToList(); }
 	}
 }

@@ -1,0 +1,126 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuViewsTests
+{
+	static MenuView Open(string view)
+	{
+		MenuMaster.instance.LoadView(view);
+		return Program.OpenView();
+	}
+
+	static UISlider Slider(MenuView view, string path)
+	{
+		return view.transform.Find(path).GetComponent<UISlider>();
+	}
+
+	[Fact]
+	public void MeteoShowsTheSavedWeatherAndSavesItOnHome()
+	{
+		Play.Fresh();
+		PlayerPrefs.SetString("weatherengine", "settings");
+		PlayerPrefs.SetFloat("weathertime", 0.75f);
+		Master.WeatherEngine = null;
+		Play.Start();
+
+		MenuView meteo = Open("Meteo");
+		Assert.Equal(1f, Slider(meteo, "Mode").value);
+		Assert.True(meteo.transform.Find("Settings").gameObject.activeSelf);
+		Assert.Equal("SETTINGS", Play.Label(meteo, "Engine"));
+		Assert.Equal("TIME UTC 18:00", Play.Label(meteo, "Settings/TimeLabel"));
+
+		// Rain forces full cloud cover; clearing the clouds turns the rain back to normal.
+		Slider(meteo, "Settings/Type").value = 0.5f;
+		Assert.Equal(1f, Slider(meteo, "Settings/Clouds").value);
+		Assert.Equal("Overcast", Play.Label(meteo, "Settings/CloudsLabel"));
+		Slider(meteo, "Settings/Clouds").value = 0.25f;
+		Assert.Equal(0f, Slider(meteo, "Settings/Type").value);
+		Assert.Equal("Normal", Play.Label(meteo, "Settings/TypeLabel"));
+
+		Slider(meteo, "Mode").value = 0.5f;
+		Assert.False(meteo.transform.Find("Settings").gameObject.activeSelf);
+		meteo.gameObject.SendMessage("Home");
+		Assert.Equal("random", PlayerPrefs.GetString("weatherengine"));
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("weatherclouds"));
+		Assert.Equal("Home", Program.OpenView().name);
+	}
+
+	[Fact]
+	public void TeamHomeListsTheNextShowsAndOpensItsViews()
+	{
+		Play.Fresh();
+		Play.Start();
+		ScheduleDates dates = Resources.Load<ScheduleDates>("Schedules/ScheduleDates");
+		int now = System.DateTime.Now.Year * 100 + System.DateTime.Now.Month;
+		ScheduleDates.Date next = System.Linq.Enumerable.First(System.Linq.Enumerable.OrderBy(dates.dates, d => d.year * 100 + d.month), d => d.year * 100 + d.month >= now);
+
+		MenuView team = Open("BlueAngels");
+		Assert.Equal(next.month_string + " " + next.date, Play.Label(team, "Show0/date"));
+		Assert.Equal(next.eventname, Play.Label(team, "Show0/event"));
+		team.gameObject.SendMessage("Aircraft");
+		Assert.Equal("Hangar3D", Program.OpenView().name);
+	}
+
+	[Fact]
+	public void HangarShowsTheSelectedAircraftOnItsSlotAndHomeRemovesIt()
+	{
+		Play.Fresh();
+		Play.Start();
+		Master.Aircraft = "C130";
+
+		MenuView hangar = Open("Hangar3D");
+		Assert.Equal("C-130 Hercules", Play.Label(hangar, "Title"));
+		Transform slot = hangar.transform.Find("Main/Turntable/C130");
+		Assert.Equal(1, slot.childCount);
+		Assert.Equal(0, hangar.transform.Find("Main/Turntable/MB339").childCount);
+		hangar.gameObject.SendMessage("Home");
+		PlayerLoop.Run(0.1f);
+		Assert.Equal(0, slot.childCount);
+		Master.Aircraft = "MB339";
+	}
+
+	[Fact]
+	public void StoreAndRestoreLeaveScenariosUnpaid()
+	{
+		Play.Fresh();
+		Play.Start();
+
+		Open("Contents").gameObject.SendMessage("Restore");
+		MenuViewStore.SourceMenu = "Info";
+		MenuViewStore.ProductID = "Terracina";
+		MenuView store = Open("Store");
+		store.gameObject.SendMessage("Buy");
+		Assert.False(Master.StoreManager.IsPurchased("Terracina"));
+		store.gameObject.SendMessage("Back");
+		Assert.Equal("Info", Program.OpenView().name);
+		PlayerLoop.Run(0.1f);
+		Assert.Equal("distribution-build", Play.Label(Program.OpenView(), "BuildCode"));
+	}
+
+	[Fact]
+	public void AirshowPagerJumpsToAHeadersPageAndKeepsIt()
+	{
+		Play.Fresh();
+		Play.Start();
+
+		MenuView airshow = Open("Airshow");
+		Assert.Equal("RIVOLTO", Play.Label(airshow, "Title"));
+		airshow.transform.Find("Header2").gameObject.SendMessage("OnClick");
+		PlayerLoop.Run(0.5f);
+		Assert.Equal("TERRACINA", Play.Label(airshow, "Title"));
+		Assert.Equal(2, PlayerPrefs.GetInt("AIRSHOW_PANEL"));
+		// The current page's header is lit, the others dim.
+		Color lit = airshow.transform.Find("Header2/Light").GetComponent<UISprite>().color;
+		Color dim = airshow.transform.Find("Header0/Light").GetComponent<UISprite>().color;
+		Assert.True(lit.b < dim.b);
+
+		// A drag past a third of a page snaps to the next one; the first page can't go back further.
+		airshow.gameObject.SendMessage("OnDrag", new Vector2(-500, 0));
+		airshow.gameObject.SendMessage("OnPress", false);
+		PlayerLoop.Run(1f);
+		Assert.Equal("MANERBA", Play.Label(airshow, "Title"));
+
+		MenuMaster.instance.LoadView("Home");
+		Assert.Equal("MANERBA", Play.Label(Open("Airshow"), "Title"));
+	}
+}
