@@ -52,6 +52,11 @@ public class Master
 
 	public static StoreManager StoreManager = new StoreManager();
 
+	public static eMarket Market = eMarket.GOOGLE;
+
+	// The free build, with fewer missions.
+	public static bool LiteVersion;
+
 	// The aircraft shown in the hangar, by ID.
 	public static string Aircraft = "MB339";
 

@@ -48,3 +48,41 @@ public class TweenColor : UITweener
 	public Color from = Color.white;
 	public Color to = Color.white;
 }
+
+/// <summary>Lays its children out in a column, cellHeight apart.</summary>
+public class UIGrid : MonoBehaviour
+{
+	public float cellHeight = 200f;
+
+	public void Reposition()
+	{
+		int i = 0;
+		foreach (Transform child in transform)
+			child.localPosition = new Vector3(0, -cellHeight * i++, 0);
+	}
+}
+
+public static class NGUITools
+{
+	/// <summary>A copy of prefab under parent.</summary>
+	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	{
+		GameObject go = (GameObject)Object.Instantiate(prefab, parent.transform);
+		go.name = prefab.name;
+		go.layer = parent.layer;
+		return go;
+	}
+
+	public static void Destroy(Object obj)
+	{
+		GameObject go = obj as GameObject;
+		if (go != null)
+			go.transform.parent = null;
+		Object.Destroy(obj);
+	}
+
+	public static void DestroyImmediate(Object obj)
+	{
+		Object.DestroyImmediate(obj);
+	}
+}

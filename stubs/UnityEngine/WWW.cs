@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: WWW does a real HTTP GET (or reads a file:// URL). The setting
-// GAME_HOSTS ("host=http://127.0.0.1:port;other=...") points requests for a host at another
-// address, such as a loopback replacement server.
+// GAME_HOSTS ("host=http://127.0.0.1:port;other=...", where "*" stands for any host) points
+// requests for a host at another address, such as a loopback replacement server. Unset, every
+// request goes to http://127.0.0.1:5081, where the more-games replacement listens: nothing leaves
+// this machine.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -32,30 +34,38 @@ namespace UnityEngine
 		static Uri Redirect(Uri uri)
 		{
 			string setting = Environment.GetEnvironmentVariable("GAME_HOSTS");
-			if (string.IsNullOrEmpty(setting)) return uri;
+			if (string.IsNullOrEmpty(setting)) setting = "*=http://127.0.0.1:5081";
 			foreach (string entry in setting.Split(';'))
 			{
 				string[] pair = entry.Split(new[] { '=' }, 2);
-				if (pair.Length == 2 && string.Equals(pair[0].Trim(), uri.Host, StringComparison.OrdinalIgnoreCase))
+				if (pair.Length == 2 && (pair[0].Trim() == "*" || string.Equals(pair[0].Trim(), uri.Host, StringComparison.OrdinalIgnoreCase)))
 					return new Uri(new Uri(pair[1].Trim()), uri.PathAndQuery);
 			}
 			return uri;
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
-		public override bool keepWaiting { get { return !request.IsCompleted; } }
+		// Simulated time runs faster than the network: a request is waited for, so that it takes
+		// no time in the game.
+		public bool isDone { get { Settle(); return true; } }
+		public override bool keepWaiting { get { return !isDone; } }
+
+		void Settle()
+		{
+			try { request.Wait(TimeSpan.FromSeconds(15)); } catch (Exception) { }
+		}
 
 		public string error
 		{
 			get
 			{
-				if (!request.IsCompleted) return null;
+				Settle();
+				if (!request.IsCompleted) return "Request timed out";
 				if (request.IsFaulted) return request.Exception.GetBaseException().Message;
 				return request.IsCanceled ? "Request timed out" : null;
 			}
 		}
 
-		public byte[] bytes { get { return isDone && error == null ? request.Result : new byte[0]; } }
+		public byte[] bytes { get { return error == null ? request.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return new Texture2D(bytes) { name = url }; } }
 
