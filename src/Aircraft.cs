@@ -50,6 +50,7 @@ public class Aircraft : ReplayObject
 	public bool Agganciato;
 	public Transform Wire;
 	public GameObject ActiveCarrier;
+	public Rigidbody m_Rigidbody;
 
 	public ParticleSystem SmokeSystem;
 	public ParticleSystem[] OtherSmokeSystem = new ParticleSystem[0];
@@ -94,6 +95,7 @@ public class Aircraft : ReplayObject
 
 	protected virtual void Awake()
 	{
+		m_Rigidbody = GetComponent<Rigidbody>();
 		CoefficienteAerodinamica = MaxPower / (MaxSpeed * MaxSpeed);
 		FuelLeft = InitialFuel;
 		SetFlaps(0);
@@ -111,7 +113,9 @@ public class Aircraft : ReplayObject
 		transform.rotation = rotation;
 		Velocita = speed;
 		sinkSpeed = 0;
-		Stato = position.y > 0.5f ? eAereoState.INVOLO : eAereoState.ATERRA;
+		bool deck;
+		float ground = GroundHeight(out deck);
+		Stato = position.y > ground + 0.5f ? eAereoState.INVOLO : (deck ? eAereoState.INPONTE : eAereoState.ATERRA);
 	}
 
 	/// <summary>Applies LandingGearState; the gear stays down while the wheels carry the aircraft.</summary>
@@ -181,6 +185,22 @@ public class Aircraft : ReplayObject
 			Roll(dt);
 		else
 			Fly(dt);
+		if (m_Rigidbody != null)
+			m_Rigidbody.velocity = Velocity;
+	}
+
+	// The ground under the aircraft: a carrier's deck where one is below it, else y = 0.
+	float GroundHeight(out bool deck)
+	{
+		deck = false;
+		RaycastHit hit;
+		if (ActiveCarrier != null && Physics.Raycast(new Ray(transform.position + Vector3.up * 2f, Vector3.down), out hit, 500f) &&
+			hit.collider.transform.IsChildOf(ActiveCarrier.transform))
+		{
+			deck = true;
+			return hit.point.y;
+		}
+		return 0;
 	}
 
 	void Roll(float dt)
@@ -191,10 +211,14 @@ public class Aircraft : ReplayObject
 		transform.rotation = Quaternion.Euler(-pitch, transform.eulerAngles.y + steer * dt, 0);
 		Vector3 move = transform.forward * Velocita;
 		move.y = Velocita > StallSpeed ? move.y : 0;
+		if (Stato == eAereoState.INPONTE && ActiveCarrier != null && ActiveCarrier.GetComponent<Rigidbody>() != null)
+			move += ActiveCarrier.GetComponent<Rigidbody>().velocity;
+		bool deck;
 		Vector3 position = transform.position + move * dt;
-		position.y = Mathf.Max(0, position.y);
+		float ground = GroundHeight(out deck);
+		position.y = Mathf.Max(ground, position.y);
 		transform.position = position;
-		if (position.y > 0.5f)
+		if (position.y > ground + 0.5f)
 			Stato = eAereoState.INVOLO;
 	}
 
@@ -221,15 +245,17 @@ public class Aircraft : ReplayObject
 		transform.rotation = Quaternion.Euler(-pitch, heading, bank);
 
 		Vector3 position = transform.position + Velocity * dt;
-		if (position.y <= 0)
+		bool deck;
+		float ground = GroundHeight(out deck);
+		if (position.y <= ground)
 		{
-			position.y = 0;
+			position.y = ground;
 			float verticalSpeed = Velocity.y;
 			bool level = Mathf.Abs(Mathf.DeltaAngle(0, transform.eulerAngles.z)) < 15 && Mathf.DeltaAngle(0, transform.eulerAngles.x) < 15;
 			transform.position = position;
 			if (LandingGearState == eGearState.DOWN && verticalSpeed > -6f && level)
 			{
-				Stato = eAereoState.ATERRA;
+				Stato = deck ? eAereoState.INPONTE : eAereoState.ATERRA;
 				sinkSpeed = 0;
 				transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
 			}

@@ -20,6 +20,7 @@ public class Level : MonoBehaviour
 	public GameObject MainCamera;
 	public GameObject InnerCockpitCamera;
 	public GameObject CockpitCamera;
+	public Carrier ActiveCarrier;
 	public List<AircraftCamera> additionalCameras = new List<AircraftCamera>();
 	public Dictionary<string, SingleControlManager> SingleControls = new Dictionary<string, SingleControlManager>();
 	public List<GameObject> ReplayObjectList = new List<GameObject>();
@@ -105,6 +106,10 @@ public class Level : MonoBehaviour
 		if (shadow != null)
 			Shadow = (GameObject)Instantiate(shadow);
 		CockpitCamera = FindGO(go, "CockpitCamera");
+		if (ActiveCarrier == null)
+			ActiveCarrier = FindObjectOfType<Carrier>();
+		if (ActiveCarrier != null)
+			ActiveAircraft.SetActiveCarrier(ActiveCarrier.gameObject);
 		InnerCockpitCamera = GameObject.Find("innercockpitcamera");
 		additionalCameras.AddRange(ActiveAircraft.GetComponentsInChildren<AircraftCamera>());
 

@@ -146,7 +146,11 @@ namespace UnityEngine
 				objects.RemoveAll(g => g.destroyed);
 				SceneManagement.SceneManager.activeName = scene;
 				Action builder;
-				if (sceneBuilders.TryGetValue(scene, out builder)) builder();
+				if (sceneBuilders.TryGetValue(scene, out builder))
+				{
+					try { builder(); }
+					catch (Exception e) { Report(e); }
+				}
 				else Debug.LogError("Scene '" + scene + "' couldn't be loaded: no builder is registered for it");
 				DestroyPending();
 			}
@@ -301,10 +305,11 @@ namespace UnityEngine
 				return copy;
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject root = CopyTree(source, map);
+			List<KeyValuePair<Component, Component>> copies = new List<KeyValuePair<Component, Component>>();
+			GameObject root = CopyTree(source, map, copies);
 			root.name = source.name + "(Clone)";
-			foreach (object copied in map.Values.ToList())
-				if (copied is Component c && !(c is Transform)) FixFields(c, map);
+			foreach (var pair in copies)
+				CopySerialized(pair.Key, pair.Value, map);
 			RegisterTree(root);
 			root.transform.parentTransform = null;
 			if (parent != null) { root.transform.parentTransform = parent; parent.children.Add(root.transform); }
@@ -312,7 +317,7 @@ namespace UnityEngine
 			return original is GameObject ? (Object)root : (Object)map[original];
 		}
 
-		static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
+		static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> copies)
 		{
 			GameObject g = new GameObject(src.name, true);
 			g.selfActive = src.selfActive; g.layer = src.layer; g.tag = src.tag;
@@ -323,21 +328,18 @@ namespace UnityEngine
 			foreach (Component c in src.components.Skip(1))
 			{
 				if (c.destroyed) continue;
-				Component copy = (Component)memberwiseClone.Invoke(c, null);
+				// As Unity does: a new component whose serialized fields are copied; the rest keep
+				// their initial values.
+				Component copy = (Component)Activator.CreateInstance(c.GetType());
 				copy.owner = g;
-				copy.destroyPending = false;
-				if (copy is MonoBehaviour mb)
-				{
-					mb.awoken = false; mb.started = false;
-					mb.coroutines = new List<Coroutine>();
-					mb.invocations = new List<PlayerLoop.Invocation>();
-				}
+				if (c is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
+				copies.Add(new KeyValuePair<Component, Component>(c, copy));
 				g.components.Add(copy);
 				map[c] = copy;
 			}
 			foreach (Transform child in src.transform.children)
 			{
-				GameObject cg = CopyTree(child.gameObject, map);
+				GameObject cg = CopyTree(child.gameObject, map, copies);
 				cg.transform.parentTransform = t;
 				t.children.Add(cg.transform);
 			}
@@ -349,6 +351,26 @@ namespace UnityEngine
 			g.isAsset = false;
 			PlayerLoop.Register(g);
 			foreach (Transform child in g.transform.children) RegisterTree(child.gameObject);
+		}
+
+		// Public fields and [SerializeField] ones of a type Unity serializes.
+		static void CopySerialized(Component from, Component to, Dictionary<object, object> map)
+		{
+			for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || !Serialized(f.FieldType))
+						continue;
+					f.SetValue(to, Map(f.GetValue(from), map, 0));
+				}
+		}
+
+		static bool Serialized(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return Serialized(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
+			return t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t);
 		}
 
 		static void FixFields(object o, Dictionary<object, object> map)
@@ -370,7 +392,7 @@ namespace UnityEngine
 			if (map.TryGetValue(v, out mapped)) return mapped;
 			if (v is Object || v is string || v is Delegate) return v;
 			Type t = v.GetType();
-			if (t.IsArray && !t.GetElementType().IsPrimitive)
+			if (t.IsArray)
 			{
 				Array a = (Array)((Array)v).Clone();
 				for (int i = 0; i < a.Length; i++) a.SetValue(Map(a.GetValue(i), map, depth + 1), i);

@@ -119,3 +119,42 @@ public class FlightTests
 		Assert.False(herc.jatos[0].isPlaying);
 	}
 }
+
+public class CarrierTests
+{
+	static Aircraft LandOnDeck(bool hook)
+	{
+		Level level = Play.Level("CVN");
+		Aircraft aircraft = level.ActiveAircraft;
+		Transform carrier = Object.FindObjectOfType<Carrier>().transform;
+		aircraft.HookEnabled = hook;
+		Input.acceleration = new Vector3(0, -0.02f, -1);
+		aircraft.SetPositionAndSpeed(carrier.TransformPoint(new Vector3(0, 24f, -160)), carrier.rotation, 60);
+		Assert.True(Play.Until(() => aircraft.Stato != eAereoState.INVOLO, 3f));
+		Assert.Equal(eAereoState.INPONTE, aircraft.Stato);
+		Input.acceleration = new Vector3(0, 0, -1);
+		return aircraft;
+	}
+
+	[Fact]
+	public void TheHookCatchesAWireOnTheDeckAndStopsTheAircraft()
+	{
+		Aircraft aircraft = LandOnDeck(true);
+
+		Assert.True(Play.Until(() => aircraft.Agganciato, 3f));
+		Assert.True(Play.Until(() => aircraft.Velocita == 0, 5f));
+		Assert.Equal(eAereoState.INPONTE, aircraft.Stato);
+		CarrierWire caught = System.Linq.Enumerable.First(Object.FindObjectsOfType<CarrierWire>(), w => w.GetComponent<LineRenderer>().positions.Length == 4);
+		Assert.Equal(aircraft.Wire.position, caught.GetComponent<LineRenderer>().positions[1]);
+	}
+
+	[Fact]
+	public void WithTheHookUpTheAircraftRollsOverTheWires()
+	{
+		Aircraft aircraft = LandOnDeck(false);
+
+		PlayerLoop.Run(2f);
+		Assert.False(aircraft.Agganciato);
+		Assert.True(aircraft.Velocita > 40);
+	}
+}

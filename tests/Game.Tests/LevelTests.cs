@@ -15,6 +15,7 @@ public class LevelTests
 		Level level = Play.Level("FS4");
 
 		Assert.IsType<Level_BL3>(level);
+		Assert.Empty(PlayerLoop.Errors);
 		Assert.Equal("Rivolto", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.IsType<Aircraft_PAN>(level.ActiveAircraft);
 		Assert.Equal(eGameState.PLAYING, Master.GameState);

@@ -11,6 +11,7 @@ public class MenuShellTests
 		Play.Start();
 
 		Assert.NotEmpty(PlayBox.PlayBoxes);
+		Assert.Empty(PlayerLoop.Errors);
 		Assert.NotNull(GameObject.Find("Manager"));
 		Assert.Equal("Home", Program.OpenView().name);
 		AudioSource music = MenuMusic.instance.GetComponent<AudioSource>();
