@@ -58,22 +58,36 @@ public static class Program
 			if (words.Length == 0)
 				continue;
 			string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : null;
-			switch (words[0])
+			if (words[0] == "quit")
+				return 0;
+			if (words[0] == "show") { Show(); continue; }
+			try
 			{
-				case "open": MenuMaster.instance.LoadView(arg); break;
-				case "send": Send(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
-				case "click": Click(arg); break;
-				case "slider": Slide(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "0"); break;
-				case "tilt": Tilt(arg); break;
-				case "play": Play(arg); break;
-				case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); continue;
-				case "show": Show(); continue;
-				case "quit": return 0;
-				default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> | play <PlayBoxID> | slider <control> <value> | tilt <x> <y> | wait <seconds> | show | quit"); continue;
+				Command(words, arg);
+			}
+			catch (Exception e)
+			{
+				// As in the player, a script's exception is logged and the game goes on.
+				Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 			}
 			PlayerLoop.Run(0.1f);
 		}
 		return 0;
+	}
+
+	static void Command(string[] words, string arg)
+	{
+		switch (words[0])
+		{
+			case "open": MenuMaster.instance.LoadView(arg); break;
+			case "send": Send(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
+			case "click": Click(arg); break;
+			case "slider": Slide(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "0"); break;
+			case "tilt": Tilt(arg); break;
+			case "play": Play(arg); break;
+			case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture) - 0.1f); break;
+			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | slider <control> <value> | tilt <x> <y> | wait <seconds> | show | quit"); break;
+		}
 	}
 
 	static void Send(string method, string arg)
@@ -84,9 +98,15 @@ public static class Program
 		else view.gameObject.SendMessage(method, arg);
 	}
 
-	// NGUI's press and click on a widget.
+	// NGUI's press and click on a widget, optionally at a screen point ("Map 512 384").
 	static void Click(string name)
 	{
+		string[] parts = name.Split(' ');
+		if (parts.Length == 3)
+		{
+			name = parts[0];
+			Input.mousePosition = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), 0);
+		}
 		GameObject target = GameObject.Find(name);
 		MenuView view = OpenView();
 		if (target == null && view != null)
@@ -132,6 +152,8 @@ public static class Program
 			foreach (UIWidget w in view.GetComponentsInChildren<UIWidget>())
 			{
 				if (w is UILabel label) Console.WriteLine("  " + w.name + ": " + label.text);
+				else if (w is UISprite pin && w.transform.parent.GetComponent<MapManager>() != null)
+					Console.WriteLine("  pin " + w.name + " at " + Mathf.RoundToInt(w.transform.localPosition.x) + " " + Mathf.RoundToInt(w.transform.localPosition.y));
 				else if (w is UISlider slider) Console.WriteLine("  " + w.name + ": slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
 				else if (w is UISprite sprite) Console.WriteLine("  " + w.name + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 				else Console.WriteLine("  " + w.name);

@@ -27,6 +27,9 @@ public class Master
 	// The culture numbers in scripts and data are written in.
 	public static System.Globalization.CultureInfo SysCulture = System.Globalization.CultureInfo.InvariantCulture;
 
+	// The culture numbers and dates are shown in.
+	public static System.Globalization.CultureInfo AppCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+
 	// Keyboard and mouse input instead of touches.
 	public static bool InputKeyboard;
 

@@ -5,20 +5,31 @@ using System.Globalization;
 
 /// <summary>
 /// The world database: the airports read from the "World/Airports" table in Resources
-/// (Ident,Name,Latitude,Longitude,Heading).
+/// (Ident,Name,Latitude,Longitude,Heading) and the cities from "World/Cities" (Name,Latitude,Longitude).
 /// </summary>
 public static class RW_Main
 {
-	public static List<RW_Airport> Airports;
+	static List<RW_Airport> airports;
+	static List<RW_City> cities;
+
+	public static List<RW_Airport> Airports
+	{
+		get { Init(); return airports; }
+	}
+
+	public static List<RW_City> Cities
+	{
+		get { Init(); return cities; }
+	}
 
 	const float EarthRadiusKm = 6371f;
 
 	/// <summary>Loads the database once; later calls do nothing.</summary>
 	public static void Init()
 	{
-		if (Airports != null)
+		if (airports != null)
 			return;
-		Airports = new List<RW_Airport>();
+		airports = new List<RW_Airport>();
 		string[] lines = Resources.Load<TextAsset>("World/Airports").text.Replace("\r", "").Split('\n');
 		for (int i = 1; i < lines.Length; i++)
 		{
@@ -31,7 +42,20 @@ public static class RW_Main
 			airport.Latitude = float.Parse(v[2], CultureInfo.InvariantCulture);
 			airport.Longitude = float.Parse(v[3], CultureInfo.InvariantCulture);
 			airport.Heading = float.Parse(v[4], CultureInfo.InvariantCulture);
-			Airports.Add(airport);
+			airports.Add(airport);
+		}
+		cities = new List<RW_City>();
+		lines = Resources.Load<TextAsset>("World/Cities").text.Replace("\r", "").Split('\n');
+		for (int i = 1; i < lines.Length; i++)
+		{
+			string[] v = lines[i].Split(',');
+			if (v.Length < 3)
+				continue;
+			RW_City city = new RW_City();
+			city.Name = v[0];
+			city.Latitude = float.Parse(v[1], CultureInfo.InvariantCulture);
+			city.Longitude = float.Parse(v[2], CultureInfo.InvariantCulture);
+			cities.Add(city);
 		}
 	}
 

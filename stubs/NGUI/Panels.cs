@@ -4,12 +4,14 @@ using UnityEngine;
 public class UIPanel : MonoBehaviour
 {
 	public float alpha = 1f;
+	public Vector2 clipOffset;
 }
 
 public class UIRoot : MonoBehaviour { }
 
 public class UIScrollView : MonoBehaviour
 {
+	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 	public void ResetPosition() { }
 }
 

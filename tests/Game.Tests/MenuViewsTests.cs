@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -122,5 +123,41 @@ public class MenuViewsTests
 
 		MenuMaster.instance.LoadView("Home");
 		Assert.Equal("MANERBA", Play.Label(Open("Airshow"), "Title"));
+	}
+}
+
+public class SchedulesTests
+{
+	[Fact]
+	public void CalendarGroupsByMonthSelectsTheNextShowAndFollowsTheMap()
+	{
+		Play.Fresh();
+		Play.Start();
+		MenuMaster.instance.LoadView("Schedules");
+		PlayerLoop.Run(0.2f);
+		MenuViewSchedules view = (MenuViewSchedules)Program.OpenView();
+		ScheduleDateView[] rows = view.GetComponentsInChildren<ScheduleDateView>();
+		ScheduleMonthView[] months = view.GetComponentsInChildren<ScheduleMonthView>();
+		int now = System.DateTime.Now.Year * 100 + System.DateTime.Now.Month;
+
+		Assert.Equal(view.Dates.dates.Length, rows.Length);
+		Assert.Equal(view.Dates.dates.Select(d => d.year * 100 + d.month).Distinct().Count(), months.Length);
+		ScheduleDateView selected = rows.Single(r => r.background.spriteName == "BA_SHOW_Item_SEL");
+		Assert.Equal(rows.Where(r => r.date.year * 100 + r.date.month >= now).OrderBy(r => r.date.year * 100 + r.date.month).First(), selected);
+		// A pin for every date, and the map centred on the selected one.
+		Assert.Equal(rows.Length, MapManager.ActiveMapManager.Pins.Count(p => p.Waypoint != null));
+		MapPin selectedPin = MapManager.ActiveMapManager.Pins.Single(p => p.Waypoint == selected.date);
+		Assert.Equal(new Vector2(Screen.width / 2f, Screen.height / 2f), MapManager.ActiveMapManager.ScreenPosition(selectedPin));
+
+		// Choosing another row zooms onto it; clicking a pin on the map selects its row.
+		ScheduleDateView other = rows.First(r => r != selected);
+		other.gameObject.SendMessage("OnClick");
+		Assert.Equal("BA_SHOW_Item_SEL", other.background.spriteName);
+		Assert.Equal("BA_SHOW_Item1", selected.background.spriteName);
+		MapManager.ActiveMapManager.Zoom(selected.date.Latitude, selected.date.Longitude, 0.03f);
+		PlayerLoop.Run(0.1f);
+		Input.mousePosition = new Vector3(Screen.width / 2f + 5, Screen.height / 2f, 0);
+		view.transform.Find("Map").gameObject.SendMessage("OnClick");
+		Assert.Equal("BA_SHOW_Item_SEL", selected.background.spriteName);
 	}
 }
