@@ -14,6 +14,8 @@ public class InputManager : MonoBehaviour
 	public float Potenza { get; set; }
 	public float Airbrake { get; private set; }
 	public float Rudder { get; set; }
+	// The smoke switch.
+	public bool Smoke { get; set; }
 	public float PanAngle { get; private set; }
 	public float Zoom { get; private set; }
 

@@ -191,11 +191,13 @@ public class Level : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the game intro, whose button starts the mission; a level scene without one starts it
-	/// at once.
+	/// Opens the game intro, whose button starts the mission, unless the mission has begun; a
+	/// level scene without one starts it at once.
 	/// </summary>
 	public virtual void ShowStart()
 	{
+		if (CurrentStep != null)
+			return;
 		if (MenuMaster.instance.GetView("GameIntro") != null)
 			MenuMaster.instance.LoadView("GameIntro");
 		else

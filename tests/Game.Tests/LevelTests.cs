@@ -40,6 +40,22 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void AMissionWithoutItsOwnStartWaitsOnTheGameIntro()
+	{
+		Play.Fresh();
+		Play.Start();
+		Master.SelectedPlayBox = PlayBox.PlayBoxes.Find(p => p.ID == "REFUEL");
+		MenuMaster.instance.LoadingBriefing.SetActive(true);
+		PlayerLoop.Run(1f);
+
+		Assert.Equal("GameIntro", OpenView().name);
+		Assert.Null(Level.ActiveLevel.CurrentStep);
+		OpenView().gameObject.SendMessage("StartMission");
+		Assert.IsType<LevelStep_Refuel>(Level.ActiveLevel.CurrentStep);
+		Assert.Equal("InGame", OpenView().name);
+	}
+
+	[Fact]
 	public void WaypointRouteRunsItsStepsInOrderAndWinsOnLanding()
 	{
 		Level level = Play.Level("FS4");

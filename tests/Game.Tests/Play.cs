@@ -34,6 +34,10 @@ public static class Play
 		Master.SelectedPlayBox = PlayBox.PlayBoxes.Find(p => p.ID == playBoxId);
 		MenuMaster.instance.LoadingBriefing.SetActive(true);
 		PlayerLoop.Run(1f);
+		// The player presses start on the game intro.
+		if (Program.OpenView().name == "GameIntro")
+			Program.OpenView().gameObject.SendMessage("StartMission");
+		PlayerLoop.Run(0.1f);
 		return global::Level.ActiveLevel;
 	}
 
