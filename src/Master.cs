@@ -85,6 +85,14 @@ public class Master
 		return Aircrafts[Random.Range(0, Aircrafts.Count)].ID;
 	}
 
+	/// <summary>Forgets every saved preference and the state kept from it.</summary>
+	public static void ResetPrefs()
+	{
+		PlayerPrefs.DeleteAll();
+		weatherEngine = null;
+		ActiveMenu = null;
+	}
+
 	static List<ScenarioItem> scenarios;
 
 	public static List<ScenarioItem> Scenarios

@@ -90,3 +90,15 @@ public class UILocalize : MonoBehaviour
 		if (label != null && !string.IsNullOrEmpty(key)) label.text = Localization.Get(key);
 	}
 }
+
+/// <summary>A text field: typing sets value, and submitting runs the onSubmit delegates.</summary>
+public class UIInput : MonoBehaviour
+{
+	public string value = "";
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+
+	public void Submit()
+	{
+		EventDelegate.Execute(onSubmit);
+	}
+}
