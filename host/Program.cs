@@ -22,7 +22,7 @@ public static class Program
 		if (scene == null)
 			return;
 		foreach (Transform root in scene.transform)
-			UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
+			PlayerLoop.Place(root.gameObject);
 	}
 
 	// A level scene: the shared in-game objects, the scenario's own scenery, then the selected
@@ -32,7 +32,7 @@ public static class Program
 		BuildScene("Scenes/Level");
 		BuildScene("Scenes/" + scene);
 		GameObject level = Resources.Load<GameObject>("Levels/" + Master.SelectedPlayBox.levelName);
-		UnityEngine.Object.Instantiate(level).name = level.name;
+		PlayerLoop.Place(level);
 	}
 
 	/// <summary>Starts the game at the menu scene and runs its first frames.</summary>
@@ -162,8 +162,19 @@ public static class Program
 		if (gui != null)
 			foreach (UIWidget w in gui.GetComponentsInChildren<UIWidget>())
 			{
+				if (w.GetComponentInParent<ControlPanelManager>() != null) continue;
 				if (w is UILabel label && label.text != "") Console.WriteLine("  hud " + w.name + ": " + label.text);
-				else if (w is UISprite sprite && sprite.enabled) Console.WriteLine("  hud " + w.name + ": " + sprite.spriteName);
+				else if (w.GetComponent<GUI_PFD_Vertical_Speed>() != null) Console.WriteLine("  hud " + w.name + ": needle at " + Mathf.RoundToInt(w.transform.localPosition.y));
+				else if (w.GetComponent<GUI_HUD_Compass>() != null) Console.WriteLine("  hud " + w.name + ": tape at " + Mathf.RoundToInt(w.transform.localPosition.x));
+				else if (w is UISprite sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) Console.WriteLine("  hud " + w.name + ": " + sprite.spriteName);
+			}
+		if (gui != null)
+			foreach (SingleControlManager control in gui.GetComponentsInChildren<SingleControlManager>())
+			{
+				UISlider slider = control.GetComponent<UISlider>();
+				UIWidget shown = control.GetComponentsInChildren<UISprite>().FirstOrDefault(s => s.enabled && s.transform.parent == control.transform && (s.name == "Checkmark" || s.name == "Background"));
+				string warning = control.transform.Find("speedEvidence") != null && control.transform.Find("speedEvidence").gameObject.activeSelf ? " WARNING" : "";
+				Console.WriteLine("  control " + control.name + ": " + (slider != null ? slider.value.ToString("0.00", CultureInfo.InvariantCulture) : ((UISprite)shown).spriteName) + warning);
 			}
 		if (Manager.instance != null)
 			foreach (GUIMessage message in Manager.instance.GetComponentsInChildren<GUIMessage>())

@@ -58,6 +58,12 @@ public class Aircraft : ReplayObject
 	public List<GameObject> goRefuels = new List<GameObject>();
 	public float CameraDistance = 12f;
 	public float CameraHeight = 3f;
+	// The chase camera leads by the speed over the factor, kept between min and max.
+	public float CameraVelocitySmoothFactor = 10f;
+	public float CameraVelocitySmoothMin = 1f;
+	public float CameraVelocitySmoothMax = 20f;
+	// Takes off and lands vertically.
+	public bool Vertical;
 
 	float sinkSpeed;
 	bool ended;

@@ -244,7 +244,7 @@ public class CameraSmooth : MonoBehaviour {
 			} 
 		}
 		
-		if(Level.ActiveLevel.CameraView == 0) {
+		if(Level.ActiveLevel.currentView == 0) {
 			// Casts down from 100 units above the camera across 200 units so ground both above and
 			// below the camera is found.
 			Ray r = new Ray( new Vector3(this.cameraObject.position.x, this.cameraObject.position.y + 100f, this.cameraObject.position.z),Vector3.down);

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The pilot's inputs: throttle and airbrake from the on-screen controls, pitch and roll from the
 /// device's tilt (relative to the calibrated rest position), rudder, and the camera's pan and zoom.
+/// It sits on the gear switch, whose OnSwitch asks for the gear (checked is up).
 /// </summary>
 public class InputManager : MonoBehaviour
 {
@@ -16,7 +17,7 @@ public class InputManager : MonoBehaviour
 	public float Rudder { get; set; }
 	// The smoke switch.
 	public bool Smoke { get; set; }
-	public float PanAngle { get; private set; }
+	public Vector2 PanAngle { get; private set; }
 	public float Zoom { get; private set; }
 
 	Vector3 calibration;
@@ -62,7 +63,7 @@ public class InputManager : MonoBehaviour
 		Airbrake = Mathf.Clamp01(value);
 	}
 
-	public void setPanAngle(float value)
+	public void setPanAngle(Vector2 value)
 	{
 		PanAngle = value;
 	}
@@ -70,6 +71,36 @@ public class InputManager : MonoBehaviour
 	public void setZoom(float value)
 	{
 		Zoom = value;
+	}
+
+	// The gear switch moved; the switch then shows where the gear really is.
+	void OnSwitch()
+	{
+		SingleControlManager_SwitchGear gearSwitch = GetComponent<SingleControlManager_SwitchGear>();
+		Aircraft aircraft = Level.ActiveLevel.ActiveAircraft;
+		aircraft.LandingGearState = gearSwitch.Checked ? eGearState.UP : eGearState.DOWN;
+		aircraft.UpdateLandingState();
+		gearSwitch.Checked = aircraft.LandingGearState == eGearState.UP;
+	}
+
+	/// <summary>The radar aims at the next enabled target tag.</summary>
+	public void NextRadarTarget()
+	{
+		System.Collections.Generic.List<TargetTag> tags = RW_NavigationManager.instance.TargetTags;
+		if (tags.Count == 0)
+			return;
+		int current = tags.FindIndex(t => t.Name == RW_NavigationManager.instance.CurrentIdent);
+		RW_NavigationManager.instance.SetTargetTag(tags[(current + 1) % tags.Count]);
+	}
+
+	/// <summary>The catapult throws the aircraft off the carrier's deck at flying speed.</summary>
+	public void SetLancio()
+	{
+		Level level = Level.ActiveLevel;
+		if (level.ActiveCarrier == null || level.ActiveAircraft.Stato != eAereoState.INPONTE)
+			return;
+		level.ActiveCarrier.Launch0();
+		level.ActiveAircraft.Velocita = Mathf.Max(level.ActiveAircraft.Velocita, level.ActiveAircraft.StallSpeed * 1.3f);
 	}
 
 	/// <summary>The current tilt becomes level flight.</summary>
@@ -89,7 +120,7 @@ public class InputManager : MonoBehaviour
 	/// <summary>Centres the camera's pan and zoom.</summary>
 	public void ResetView(bool immediate)
 	{
-		PanAngle = 0;
+		PanAngle = Vector2.zero;
 		Zoom = 0;
 	}
 

@@ -112,6 +112,10 @@ public class Level : MonoBehaviour
 			ActiveAircraft.SetActiveCarrier(ActiveCarrier.gameObject);
 		InnerCockpitCamera = GameObject.Find("innercockpitcamera");
 		additionalCameras.AddRange(ActiveAircraft.GetComponentsInChildren<AircraftCamera>());
+		CameraSmooth chase = CameraGroup.GetComponentInChildren<CameraSmooth>();
+		chase.Target = ActiveAircraft.transform;
+		chase.distance = ActiveAircraft.CameraDistance;
+		chase.height = ActiveAircraft.CameraHeight;
 
 		InstantiateControls();
 		LoadWeatherSet();
@@ -254,6 +258,9 @@ public class Level : MonoBehaviour
 		CancelInvoke("ComputeStats");
 		SetGUIEnabled(false);
 		SetView(0);
+		// The camera leaves the chase and orbits the aircraft.
+		CameraGroup.GetComponent<CameraSmooth>().enabled = false;
+		CameraGroup.GetComponent<RotateAR2>().enabled = true;
 		SetRecording(false);
 		InputManager.ActiveInputManager.ResetView(true);
 		if (GUIMessage != null)

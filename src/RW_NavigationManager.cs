@@ -39,6 +39,8 @@ public class RW_NavigationManager : MonoBehaviour
 		target = tag;
 		CurrentIdent = tag != null ? tag.Name : string.Empty;
 		CurrentILS = tag != null ? tag.GetComponentInChildren<RW_ILS>() : null;
+		if (GUITargetMarks.instance != null)
+			GUITargetMarks.instance.SearchTargets();
 	}
 
 	void Update()

@@ -118,6 +118,7 @@ namespace UnityEngine
 	{
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal MonoBehaviour owner;
+		internal string name;
 		internal object waiting;
 		internal float resumeAt;
 		internal bool done;
@@ -162,7 +163,13 @@ namespace UnityEngine
 		}
 		public Coroutine StartCoroutine(string method)
 		{
-			return StartCoroutine(PlayerLoop.Call(this, method) as IEnumerator);
+			Coroutine c = StartCoroutine(PlayerLoop.Call(this, method) as IEnumerator);
+			if (c != null) c.name = method;
+			return c;
+		}
+		public void StopCoroutine(string method)
+		{
+			foreach (Coroutine c in coroutines.Where(c => c.name == method).ToList()) StopCoroutine(c);
 		}
 		public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
 		public void StopCoroutine(IEnumerator routine)

@@ -27,6 +27,9 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 
+		/// <summary>Puts a copy of template in the scene under its own name, as a scene's object loads.</summary>
+		public static GameObject Place(GameObject template) { return (GameObject)Cloner.Clone(template, null, true); }
+
 		/// <summary>Destroys every object and resets time: a fresh player.</summary>
 		public static void Reset()
 		{
@@ -294,7 +297,9 @@ namespace UnityEngine
 
 		internal static Transform TransformOf(Object o) { return (o as GameObject)?.transform ?? (o as Component)?.transform; }
 
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original, Transform parent) { return Clone(original, parent, false); }
+
+		internal static Object Clone(Object original, Transform parent, bool keepName)
 		{
 			if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -307,7 +312,7 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> copies = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyTree(source, map, copies);
-			root.name = source.name + "(Clone)";
+			root.name = keepName ? source.name : source.name + "(Clone)";
 			foreach (var pair in copies)
 				CopySerialized(pair.Key, pair.Value, map);
 			RegisterTree(root);

@@ -71,6 +71,19 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public RenderTexture targetTexture;
 		public float depth;
+		public float nearClipPlane = 0.3f;
+
+		/// <summary>Pixels from the screen's bottom left, z the distance in front of the camera.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			float f = 1f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float aspect = (float)Screen.width / Screen.height;
+			float z = Mathf.Abs(local.z) < 1e-5f ? 1e-5f : local.z;
+			return new Vector3((local.x * f / aspect / z * 0.5f + 0.5f) * Screen.width, (local.y * f / z * 0.5f + 0.5f) * Screen.height, local.z);
+		}
+
+		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
 		// Camera space looks down -z, world space +z.
 		public Matrix4x4 cameraToWorldMatrix { get { return Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1f, 1f, -1f)); } }
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
@@ -103,14 +116,92 @@ namespace UnityEngine
 	}
 
 	[System.Serializable]
-	public class Gradient
+	public struct GradientColorKey
 	{
-		public Color Evaluate(float time) { return Color.white; }
+		public Color color;
+		public float time;
+		public GradientColorKey(Color color, float time) { this.color = color; this.time = time; }
 	}
 
 	[System.Serializable]
+	public struct GradientAlphaKey
+	{
+		public float alpha;
+		public float time;
+		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+	}
+
+	/// <summary>Colours and alphas between their keys, linearly.</summary>
+	[System.Serializable]
+	public class Gradient
+	{
+		public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
+		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
+		public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
+
+		public Color Evaluate(float time)
+		{
+			Color c = Color.white;
+			if (colorKeys.Length > 0)
+			{
+				int i = 0;
+				while (i < colorKeys.Length - 1 && colorKeys[i + 1].time < time) i++;
+				GradientColorKey a = colorKeys[i], b = colorKeys[Mathf.Min(i + 1, colorKeys.Length - 1)];
+				c = b.time > a.time ? Color.Lerp(a.color, b.color, (time - a.time) / (b.time - a.time)) : (time < a.time ? a.color : b.color);
+			}
+			if (alphaKeys.Length > 0)
+			{
+				int i = 0;
+				while (i < alphaKeys.Length - 1 && alphaKeys[i + 1].time < time) i++;
+				GradientAlphaKey a = alphaKeys[i], b = alphaKeys[Mathf.Min(i + 1, alphaKeys.Length - 1)];
+				c.a = b.time > a.time ? Mathf.Lerp(a.alpha, b.alpha, (time - a.time) / (b.time - a.time)) : (time < a.time ? a.alpha : b.alpha);
+			}
+			return c;
+		}
+	}
+
+	[System.Serializable]
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	/// <summary>Values between the keys, linearly; before the first and after the last, the end values.</summary>
+	[System.Serializable]
 	public class AnimationCurve
 	{
-		public float Evaluate(float time) { return 0f; }
+		public Keyframe[] keys = new Keyframe[0];
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		}
+
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0) return 0f;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	/// <summary>Legacy text on screen and in the world.</summary>
+	public class GUIText : Behaviour
+	{
+		public Material material = new Material();
+		public string text = "";
+		public Color color = Color.white;
+	}
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
 	}
 }
