@@ -298,11 +298,20 @@ public class Level : MonoBehaviour
 			Gui.SetActive(enabled);
 	}
 
+	/// <summary>0 the chase camera, 1 the cockpit, 2 on the aircraft's own camera mounts.</summary>
 	public void SetView(int view)
 	{
 		currentView = view;
 		if (Cockpit != null)
 			Cockpit.SetActive(view == 1);
+		if (view >= 2 && view - 2 < additionalCameras.Count)
+			additionalCameras[view - 2].Init();
+		else if (MainCamera.transform.parent != CameraGroup.transform)
+		{
+			MainCamera.transform.parent = CameraGroup.transform;
+			MainCamera.transform.localPosition = Vector3.zero;
+			MainCamera.transform.localRotation = Quaternion.identity;
+		}
 	}
 
 	/// <summary>Replays are recorded by Level_Replay; a plain level keeps nothing.</summary>

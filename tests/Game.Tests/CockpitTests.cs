@@ -109,3 +109,27 @@ public class CockpitTests
 		Assert.Equal("WinFreeFlight", Program.OpenView().name);
 	}
 }
+
+public class ViewTests
+{
+	[Fact]
+	public void ViewsSwitchBetweenChaseCockpitAndTheAircraftsCameras()
+	{
+		Level level = Play.Level("REFUEL");
+		Transform camera = level.MainCamera.transform;
+
+		level.SetView(1);
+		Assert.True(level.Cockpit.activeSelf);
+		level.SetView(2);
+		Assert.False(level.Cockpit.activeSelf);
+		Assert.Equal(level.ActiveAircraft.transform.Find("TailCamera"), camera.parent);
+		Assert.Equal(level.ActiveAircraft.transform.Find("TailCamera").position, camera.position);
+		level.SetView(0);
+		Assert.Equal(level.CameraGroup.transform, camera.parent);
+		// The target camera looks from the aircraft at the step's target.
+		PlayerLoop.Run(0.1f);
+		Transform targetCamera = GameObject.Find("TargetCamera").transform;
+		Vector3 toTarget = level.CurrentStep.TargetGO.transform.position - targetCamera.position;
+		Assert.True(Vector3.Angle(targetCamera.forward, toTarget) < 1f);
+	}
+}
