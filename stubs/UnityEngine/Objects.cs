@@ -249,6 +249,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.owner = this;
+			Cloner.FillSerializable(c);
 			components.Add(c);
 			if (activeInHierarchy && c is MonoBehaviour mb) PlayerLoop.Awaken(mb);
 			return c;

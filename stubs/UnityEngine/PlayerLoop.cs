@@ -358,6 +358,17 @@ namespace UnityEngine
 			foreach (Transform child in g.transform.children) RegisterTree(child.gameObject);
 		}
 
+		/// <summary>As Unity does, serialized fields of a serializable class type are never null.</summary>
+		internal static void FillSerializable(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.FieldType.IsClass &&
+						!typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string) && !f.FieldType.IsArray &&
+						Serialized(f.FieldType) && f.GetValue(c) == null && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(c, Activator.CreateInstance(f.FieldType));
+		}
+
 		// Public fields and [SerializeField] ones of a type Unity serializes.
 		static void CopySerialized(Component from, Component to, Dictionary<object, object> map)
 		{

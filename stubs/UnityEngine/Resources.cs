@@ -155,6 +155,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(t);
 			c.owner = g;
+			Cloner.FillSerializable(c);
 			g.components.Add(c);
 			return c;
 		}
