@@ -113,6 +113,9 @@ public class InputManager : MonoBehaviour
 	public void InitializeInputGUI(int gearState, float throttle)
 	{
 		setPotenza(throttle);
+		SingleControlManager_SwitchGear gearSwitch = GetComponent<SingleControlManager_SwitchGear>();
+		if (gearSwitch != null)
+			gearSwitch.Checked = (eGearState)gearState == eGearState.UP;
 		if (Level.ActiveLevel.Controls != null)
 			Level.ActiveLevel.Controls.BroadcastMessage("setByCurrentState", SendMessageOptions.DontRequireReceiver);
 	}
