@@ -133,3 +133,37 @@ public class ViewTests
 		Assert.True(Vector3.Angle(targetCamera.forward, toTarget) < 1f);
 	}
 }
+
+public class TouchCameraTests
+{
+	static void Touch(TouchPhase phase, float x)
+	{
+		Input.touches = new[] { new Touch { fingerId = 1, phase = phase, position = new Vector2(x, 300) } };
+		PlayerLoop.Frame();
+	}
+
+	[Fact]
+	public void ADragPansTheCameraAndATapCentresIt()
+	{
+		Play.Level("REFUEL");
+		try
+		{
+			Touch(TouchPhase.Began, 300);
+			Touch(TouchPhase.Moved, 700);
+			Touch(TouchPhase.Ended, 700);
+			Input.touches = new Touch[0];
+			PlayerLoop.Run(2f);
+			Assert.True(InputManager.ActiveInputManager.PanAngle.x < -0.5f);
+
+			Touch(TouchPhase.Began, 300);
+			Touch(TouchPhase.Ended, 300);
+			Input.touches = new Touch[0];
+			PlayerLoop.Run(2f);
+			Assert.InRange(InputManager.ActiveInputManager.PanAngle.x, -0.05f, 0.05f);
+		}
+		finally
+		{
+			Input.touches = new Touch[0];
+		}
+	}
+}
