@@ -93,7 +93,7 @@ public class ScriptPilot : MonoBehaviour
 		float drag = coefficient * Velocita * Velocita * (1 + AirBrakes + (LandingGearState == eGearState.UP ? 0 : 0.2f));
 		float slope = Gravity * transform.forward.y;
 		if (TargetSpeed > 0)
-			ThrottleInput = Mathf.Clamp01((drag + slope + (TargetSpeed - Velocita) * 0.5f) / MaxPower);
+			ThrottleInput = Mathf.Clamp01((drag + slope + (TargetSpeed - Velocita) / Mathf.Max(dt, 1e-4f)) / MaxPower);
 		Velocita = Mathf.Max(0, Velocita + (ThrottleInput * MaxPower - drag - slope) * dt);
 		transform.Rotate(-PitchInput * PitchRate * dt, YawInput * YawRate * dt, -RollInput * RollRate * dt, Space.Self);
 		transform.position += transform.forward * Velocita * dt;
