@@ -45,6 +45,11 @@ public class Aircraft : ReplayObject
 	public float YawInput;
 	public float ThrottleInput;
 	public float AirBrakes;
+	// Guidance: the stick inputs a guide asks for, blended in by AutoForce (0 to 1).
+	public float PitchInputRef;
+	public float RollInputRef;
+	public float YawInputRef;
+	public float AutoForce;
 
 	public bool HookEnabled;
 	public bool Agganciato;
@@ -162,9 +167,9 @@ public class Aircraft : ReplayObject
 		InputManager input = InputManager.ActiveInputManager;
 		if (input != null)
 		{
-			PitchInput = input.Pitch;
-			RollInput = input.Roll;
-			YawInput = input.Rudder;
+			PitchInput = Mathf.Lerp(input.Pitch, PitchInputRef, AutoForce);
+			RollInput = Mathf.Lerp(input.Roll, RollInputRef, AutoForce);
+			YawInput = Mathf.Lerp(input.Rudder, YawInputRef, AutoForce);
 			ThrottleInput = input.Potenza;
 			AirBrakes = input.Airbrake;
 		}

@@ -20,6 +20,9 @@ public class Master
 
 	public static PlayBox SelectedPlayBox;
 
+	// The maneuver shown in the briefing carousel.
+	public static int ManovraSelected;
+
 	public static eGameState GameState;
 
 	public static bool Paused;

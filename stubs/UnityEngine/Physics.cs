@@ -43,6 +43,14 @@ namespace UnityEngine
 		public int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
+		/// <summary>Unity's built-in layers; any other name gets the next free user layer.</summary>
+		public static int NameToLayer(string name)
+		{
+			int layer;
+			if (!layers.TryGetValue(name, out layer)) layers[name] = layer = 8 + layers.Count - 5;
+			return layer;
+		}
 	}
 
 	public class Collider : Component

@@ -72,6 +72,8 @@ namespace UnityEngine
 		public RenderTexture targetTexture;
 		public float depth;
 		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public int cullingMask = -1;
 
 		/// <summary>Pixels from the screen's bottom left, z the distance in front of the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 p)

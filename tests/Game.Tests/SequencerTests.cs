@@ -65,3 +65,42 @@ public class SequencerTests
 		Assert.Equal(new Vector3(1, 2, 3), wait.RSC_position);
 	}
 }
+
+public class BriefingCarouselTests
+{
+	[Fact]
+	public void NextAndPrevStepThroughTheBriefingsWhoseSequenceLoops()
+	{
+		Play.Fresh();
+		Play.Start();
+		Master.SelectedPlayBox = new PlayBox { ID = "RV2", aircraft = "MB339" };
+		MenuMaster.instance.LoadView("Briefing3D");
+		MenuView view = Program.OpenView();
+		Transform main = view.transform.Find("Main");
+
+		Assert.Equal("HALF ROLL", Play.Label(view, "Title"));
+		Assert.True(main.Find("HalfRoll").gameObject.activeSelf);
+		view.gameObject.SendMessage("Next");
+		Assert.Equal("ROLL", Play.Label(view, "Title"));
+		Assert.False(main.Find("HalfRoll").gameObject.activeSelf);
+		// Before the first comes the last.
+		view.gameObject.SendMessage("Prev");
+		Assert.Equal("HALF ROLL", Play.Label(view, "Title"));
+
+		// The pony flies the script, and when it ends the briefing starts it over.
+		Transform pony = main.Find("HalfRoll/Pony");
+		RSequencer sequencer = pony.GetComponent<RSequencer>();
+		Assert.True(Play.Until(() => sequencer.Finished, 60f));
+		PlayerLoop.Run(1.5f);
+		Assert.False(sequencer.Finished);
+		Assert.Equal(new Vector3(0, 500, 0), pony.localPosition, new Vector3Comparer(200f));
+	}
+
+	class Vector3Comparer : System.Collections.Generic.IEqualityComparer<Vector3>
+	{
+		readonly float tolerance;
+		public Vector3Comparer(float tolerance) { this.tolerance = tolerance; }
+		public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) <= tolerance; }
+		public int GetHashCode(Vector3 v) { return 0; }
+	}
+}
