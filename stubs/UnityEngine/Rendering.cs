@@ -61,8 +61,12 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh = new Mesh();
 		public Mesh sharedMesh;
+		public Mesh mesh
+		{
+			get { if (sharedMesh == null) sharedMesh = new Mesh(); return sharedMesh; }
+			set { sharedMesh = value; }
+		}
 	}
 
 	public class Camera : Behaviour
