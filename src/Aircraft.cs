@@ -74,6 +74,41 @@ public class Aircraft : ReplayObject
 	bool ended;
 	bool smoke;
 
+	public class AircraftFrame : ObjectFrame
+	{
+		public float Potenza;
+		public float JATOPower;
+		public eGearState Gear;
+		public bool Smoke;
+	}
+
+	public override ObjectFrame RecordReplayFrame()
+	{
+		AircraftFrame frame = new AircraftFrame();
+		frame.Position = transform.position;
+		frame.EulerAngles = transform.eulerAngles;
+		frame.Events = PendingReplayEvents;
+		PendingReplayEvents = string.Empty;
+		frame.Potenza = Potenza;
+		frame.JATOPower = JATOPower;
+		frame.Gear = LandingGearState;
+		frame.Smoke = Smoke;
+		return frame;
+	}
+
+	public override void SetReplayFrame(ObjectFrame Frame)
+	{
+		base.SetReplayFrame(Frame);
+		AircraftFrame frame = Frame as AircraftFrame;
+		if (frame == null)
+			return;
+		Potenza = frame.Potenza;
+		JATOPower = frame.JATOPower;
+		LandingGearState = frame.Gear;
+		if (Smoke != frame.Smoke)
+			Smoke = frame.Smoke;
+	}
+
 	public float Altitude
 	{
 		get { return transform.position.y; }

@@ -283,7 +283,7 @@ public class Level : MonoBehaviour
 	public virtual void ShowGameOverSummary()
 	{
 		SetGUIEnabled(false);
-		MenuMaster.instance.LoadViewImmediate("GameOver");
+		MenuMaster.instance.LoadViewImmediate("End");
 	}
 
 	/// <summary>Plays the selected play box again, or the next one where a subclass chooses it.</summary>
@@ -316,6 +316,33 @@ public class Level : MonoBehaviour
 
 	/// <summary>Replays are recorded by Level_Replay; a plain level keeps nothing.</summary>
 	public virtual void SetRecording(bool recording)
+	{
+	}
+
+	// The frame the instant replay starts from.
+	public int InstantReplayStartFrom { get; protected set; }
+
+	public virtual void InitReplay(int index)
+	{
+	}
+
+	public virtual void InitIstantReplay(int index)
+	{
+	}
+
+	public virtual void StartReplay()
+	{
+	}
+
+	public virtual void StopReplay()
+	{
+	}
+
+	public virtual void PlayPauseReplay()
+	{
+	}
+
+	public virtual void NextReplayCamera()
 	{
 	}
 

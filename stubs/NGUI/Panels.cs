@@ -83,6 +83,11 @@ public static class NGUITools
 		Object.Destroy(obj);
 	}
 
+	public static T FindInParents<T>(GameObject go) where T : Component
+	{
+		return go.GetComponentInParent<T>();
+	}
+
 	public static void DestroyImmediate(Object obj)
 	{
 		Object.DestroyImmediate(obj);

@@ -128,6 +128,8 @@ public class CarrierTests
 		Aircraft aircraft = level.ActiveAircraft;
 		Transform carrier = Object.FindObjectOfType<Carrier>().transform;
 		aircraft.HookEnabled = hook;
+		aircraft.LandingGearState = eGearState.DOWN;
+		InputManager.ActiveInputManager.setPotenza(0);
 		Input.acceleration = new Vector3(0, -0.02f, -1);
 		aircraft.SetPositionAndSpeed(carrier.TransformPoint(new Vector3(0, 24f, -160)), carrier.rotation, 60);
 		Assert.True(Play.Until(() => aircraft.Stato != eAereoState.INVOLO, 3f));

@@ -32,7 +32,7 @@ public class LevelTests
 		level.ActiveAircraft.SetPositionAndSpeed(new Vector3(0, 100, 0), Quaternion.Euler(30, 0, 0), 100);
 		Input.acceleration = new Vector3(0, -0.5f, -1);
 		Assert.True(Play.Until(() => Master.GameState == eGameState.GAMEOVER, 5f));
-		Assert.True(Play.Until(() => OpenView().name == "GameOver", 5f));
+		Assert.True(Play.Until(() => OpenView().name == "End", 5f));
 		OpenView().gameObject.SendMessage("Menu");
 		PlayerLoop.Run(1f);
 		Assert.Equal(Master.SceneMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+public class ReplayTests
+{
+	[Fact]
+	public void TheFlightIsRecordedAndPlayedBackFromItsStartPoints()
+	{
+		Level level = Play.Level("REFUEL");
+		Level_Replay replay = (Level_Replay)level;
+		Aircraft aircraft = level.ActiveAircraft;
+		Vector3 start = Level.FindGO(level.gameObject, "PlayerStart").transform.position;
+		PlayerLoop.Run(10f);
+		Vector3 end = aircraft.transform.position;
+		level.Win();
+		Assert.True(replay.ReplayFrameCount > 400);
+
+		MenuMaster.instance.LoadView("Replay");
+		MenuView view = Program.OpenView();
+		Assert.True(Master.Replay);
+		Assert.True(Vector3.Distance(start, aircraft.transform.position) < 10f);
+		PlayerLoop.Frame();
+		float thumb = view.transform.Find("Thumb").localPosition.x;
+		PlayerLoop.Run(5f);
+		Assert.True(view.transform.Find("Thumb").localPosition.x > thumb);
+		Vector3 midway = aircraft.transform.position;
+		Assert.True(Vector3.Distance(start, midway) > 100f && Vector3.Distance(end, midway) > 100f);
+
+		// Paused, nothing moves; the fifth start point is four fifths in.
+		view.gameObject.SendMessage("PlayPause");
+		PlayerLoop.Run(1f);
+		Assert.Equal(midway, aircraft.transform.position);
+		view.gameObject.SendMessage("replay_play5Click");
+		Assert.Equal(replay.ReplayFrameCount * 4 / 5, replay.replayIndex);
+
+		// The next camera goes to the cockpit.
+		view.gameObject.SendMessage("View");
+		Assert.Equal(1, level.currentView);
+
+		view.gameObject.SendMessage("Back");
+		Assert.False(Master.Replay);
+		Assert.Equal("WinFreeFlight", Program.OpenView().name);
+	}
+
+	[Fact]
+	public void TheInstantReplayStartsFromTheMissionsStartAndSkipLeavesIt()
+	{
+		Level level = Play.Level("REFUEL");
+		PlayerLoop.Run(3f);
+		level.GameOver("over");
+		MenuMaster.instance.LoadView("IstantReplay");
+		Assert.Equal(level.InstantReplayStartFrom, ((Level_Replay)level).replayIndex);
+		PlayerLoop.Run(1f);
+		Program.OpenView().gameObject.SendMessage("Skip");
+		Assert.Equal("End", Program.OpenView().name);
+		Assert.Equal(0f, Time.timeScale);
+	}
+}
+
+public class CarrierReplayTests
+{
+	[Fact]
+	public void ACatapultLaunchIsReplayed()
+	{
+		Level level = Play.Level("CVN");
+		Aircraft aircraft = level.ActiveAircraft;
+		Carrier carrier = Object.FindObjectOfType<Carrier>();
+		aircraft.SetPositionAndSpeed(carrier.transform.TransformPoint(new Vector3(0, 22.4f, 0)), carrier.transform.rotation, 0);
+		Assert.Equal(eAereoState.INPONTE, aircraft.Stato);
+		PlayerLoop.Run(1f);
+		InputManager.ActiveInputManager.SetLancio();
+		Assert.True(carrier.LaunchAudio.isPlaying);
+		Assert.True(aircraft.Velocita >= aircraft.StallSpeed);
+		PlayerLoop.Run(2f);
+		level.Win();
+		carrier.LaunchAudio.Stop();
+
+		MenuMaster.instance.LoadView("Replay");
+		Assert.True(Play.Until(() => carrier.LaunchAudio.isPlaying, 4f));
+	}
+}
