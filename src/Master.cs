@@ -33,6 +33,12 @@ public class Master
 	// The culture numbers and dates are shown in.
 	public static System.Globalization.CultureInfo AppCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
 
+	// A screen of seven inches or more across.
+	public static bool IsTablet
+	{
+		get { return Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi >= 7f; }
+	}
+
 	// Keyboard and mouse input instead of touches.
 	public static bool InputKeyboard;
 

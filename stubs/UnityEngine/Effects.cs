@@ -9,11 +9,44 @@ namespace UnityEngine
 		bool playing;
 		public Color startColor = Color.white;
 		public float startSpeed = 5f;
+		public float startSize = 1f;
+		public int maxParticles = 1000;
+		float rateMin = 10f, rateMax = 10f;
+
+		public struct MinMaxCurve
+		{
+			public float constantMin;
+			public float constantMax;
+			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+		}
+
+		/// <summary>A view of the system's emission, as Unity's modules are.</summary>
+		public struct EmissionModule
+		{
+			internal ParticleSystem system;
+			public MinMaxCurve rate
+			{
+				get { return new MinMaxCurve(system.rateMin, system.rateMax); }
+				set { system.rateMin = value.constantMin; system.rateMax = value.constantMax; }
+			}
+		}
+
+		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 		public void Clear() { }
+	}
+
+	/// <summary>The legacy particle emitter.</summary>
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true;
+		public float minEmission = 10f;
+		public float maxEmission = 10f;
+		public int particleCount;
+		public void ClearParticles() { particleCount = 0; }
 	}
 
 	public class AnimationState

@@ -214,6 +214,12 @@ namespace UnityEngine
 		public bool active { get { return activeSelf; } set { SetActive(value); } }
 		public bool CompareTag(string t) { return tag == t; }
 
+		public void SetActiveRecursively(bool value)
+		{
+			foreach (Transform child in transform.children.ToList()) child.gameObject.SetActiveRecursively(value);
+			SetActive(value);
+		}
+
 		public void SetActive(bool value)
 		{
 			if (selfActive == value) return;

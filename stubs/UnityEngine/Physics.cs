@@ -83,6 +83,11 @@ namespace UnityEngine
 		}
 	}
 
+	public class WheelCollider : Collider
+	{
+		public float radius = 0.5f;
+	}
+
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;

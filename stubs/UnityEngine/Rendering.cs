@@ -35,6 +35,8 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
+		public Vector2 mainTextureOffset;
+		public Vector2 mainTextureScale = Vector2.one;
 		public readonly System.Collections.Generic.Dictionary<string, Texture> textures = new System.Collections.Generic.Dictionary<string, Texture>();
 		public void SetTexture(string name, Texture texture) { textures[name] = texture; if (name == "_MainTex") mainTexture = texture; }
 	}
@@ -55,6 +57,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material = new Material();
 		public Material sharedMaterial;
+		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 	}
 
 	public class MeshRenderer : Renderer { }

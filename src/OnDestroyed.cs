@@ -1,0 +1,4 @@
+/// <summary>
+/// Told when a TimeDestroyer has destroyed its object.
+/// </summary>
+public delegate void OnDestroyed();

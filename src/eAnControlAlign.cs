@@ -1,0 +1,9 @@
+/// <summary>
+/// Where an AnElement sits across its parent.
+/// </summary>
+public enum eAnControlAlign
+{
+	CENTER,
+	LEFT,
+	RIGHT
+}
