@@ -35,6 +35,8 @@ public class Level : MonoBehaviour
 	public GUIMessage GUIMessage;
 
 	public List<LevelStep> Steps = new List<LevelStep>();
+	// The intro script played as the level's first step, when the level has one.
+	public TextAsset cinemaIntro;
 	int currentStepIndex = -1;
 
 	// 0 is the external view, 1 the cockpit.
@@ -123,6 +125,8 @@ public class Level : MonoBehaviour
 
 	protected virtual void Start()
 	{
+		if (cinemaIntro != null)
+			Steps.Insert(0, new LevelStep_CinemaIntro(cinemaIntro.text));
 		InitMission();
 		ShowStart();
 	}
@@ -160,7 +164,7 @@ public class Level : MonoBehaviour
 	public virtual void InitMission()
 	{
 		Master.GameState = eGameState.PLAYING;
-		GameObject firstTarget = Steps.Count > 0 ? Steps[0].FindTarget() : null;
+		GameObject firstTarget = Steps.Select(s => s.FindTarget()).FirstOrDefault(t => t != null);
 		GameObject takeoff = FindGO(firstTarget, "TakeoffTag");
 		if (challengerReference != null)
 		{

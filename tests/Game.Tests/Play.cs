@@ -35,7 +35,7 @@ public static class Play
 		MenuMaster.instance.LoadingBriefing.SetActive(true);
 		PlayerLoop.Run(1f);
 		// The player presses start on the game intro.
-		if (Program.OpenView().name == "GameIntro")
+		if (Program.OpenView() != null && Program.OpenView().name == "GameIntro")
 			Program.OpenView().gameObject.SendMessage("StartMission");
 		PlayerLoop.Run(0.1f);
 		return global::Level.ActiveLevel;

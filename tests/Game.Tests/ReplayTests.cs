@@ -79,3 +79,28 @@ public class CarrierReplayTests
 		Assert.True(Play.Until(() => carrier.LaunchAudio.isPlaying, 4f));
 	}
 }
+
+public class CinemaIntroTests
+{
+	[Fact]
+	public void TheIntroPlaysItsCaptionsThenTheMissionGoesOn()
+	{
+		Level level = Play.Level("RV4");
+		RCinemaIntro intro = RCinemaIntro.instance;
+		UILabel caption = intro.text.label;
+
+		Assert.IsType<LevelStep_CinemaIntro>(level.CurrentStep);
+		Assert.False(level.CameraGroup.activeSelf);
+		Assert.False(MenuMaster.instance.GetView("InGame").gameObject.activeSelf);
+		Assert.True(Play.Until(() => caption.text == "Rivolto air base", 3f));
+		Assert.True(Play.Until(() => caption.text.EndsWith("Home of the national aerobatic team"), 8f));
+		Assert.StartsWith("Rivolto air base", caption.text);
+		Assert.Contains("\n", caption.text);
+
+		Assert.True(Play.Until(() => level.CurrentStep is LevelStep_TakeOff, 10f));
+		Assert.Equal(RCinemaIntro.State.FadeOut, intro.CurrentState);
+		Assert.True(level.CameraGroup.activeSelf);
+		Assert.True(MenuMaster.instance.GetView("InGame").gameObject.activeSelf);
+		Assert.Equal("", caption.text);
+	}
+}
