@@ -82,13 +82,9 @@ public class Aircraft : ReplayObject
 		public bool Smoke;
 	}
 
-	public override ObjectFrame RecordReplayFrame()
+	protected override ObjectFrame CreateFrame()
 	{
 		AircraftFrame frame = new AircraftFrame();
-		frame.Position = transform.position;
-		frame.EulerAngles = transform.eulerAngles;
-		frame.Events = PendingReplayEvents;
-		PendingReplayEvents = string.Empty;
 		frame.Potenza = Potenza;
 		frame.JATOPower = JATOPower;
 		frame.Gear = LandingGearState;

@@ -36,9 +36,15 @@ public class ReplayObject : MonoBehaviour
 		PendingReplayEvents += name + ";";
 	}
 
+	// The frame a recording fills; objects that keep more than their pose make their own.
+	protected virtual ObjectFrame CreateFrame()
+	{
+		return new ObjectFrame();
+	}
+
 	public virtual ObjectFrame RecordReplayFrame()
 	{
-		ObjectFrame frame = new ObjectFrame();
+		ObjectFrame frame = CreateFrame();
 		frame.Position = transform.position;
 		frame.EulerAngles = transform.eulerAngles;
 		frame.Events = PendingReplayEvents;
