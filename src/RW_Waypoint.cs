@@ -7,5 +7,8 @@ using UnityEngine;
 public class RW_Waypoint : RW_Coordinate
 {
 	public string Ident;
+	public string uid;
 	public string Name;
+	// The kind of place, a letter.
+	public string Type;
 }

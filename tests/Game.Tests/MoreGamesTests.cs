@@ -31,7 +31,7 @@ public class MoreGamesTests
 			Environment.SetEnvironmentVariable("GAME_HOSTS", "*=http://127.0.0.1:" + port);
 			Assert.Equal(7, Titles(OpenMoreGames()).Length);
 
-			using (System.Net.HttpListener server = MoreGamesServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data")))
+			using (System.Net.HttpListener server = LoopbackServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data")))
 			{
 				Play.Fresh();
 				MenuView view = OpenMoreGames();

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class ToolsTests
+{
+	[Fact]
+	public void TheCalendarConverterPlacesEachShowThroughTheGeocoder()
+	{
+		Play.Fresh();
+		int port = 20000 + new System.Random().Next(20000);
+		using (System.Net.HttpListener server = LoopbackServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data")))
+		{
+			Environment.SetEnvironmentVariable("GAME_HOSTS", "*=http://127.0.0.1:" + port);
+			try
+			{
+				GameObject go = new GameObject("Converter");
+				go.SetActive(false);
+				AirshowConverter converter = go.AddComponent<AirshowConverter>();
+				converter.import = new TextAsset("<year>2027</year>\nMAY 16-17\nAir Show\nRivolto\nSEP 12\nOpen Day\nAviano\n");
+				converter.dates = ScriptableObject.CreateInstance<ScheduleDates>();
+				go.SetActive(true);
+				Assert.True(Play.Until(() => converter.dates.dates != null, 15f));
+
+				ScheduleDates.Date[] dates = converter.dates.dates;
+				Assert.Equal(2, dates.Length);
+				Assert.Equal(2027, dates[0].year);
+				Assert.Equal(5, dates[0].month);
+				Assert.Equal("16-17", dates[0].date);
+				Assert.Equal("Air Show", dates[0].eventname);
+				Assert.Equal(45.9787f, dates[0].Latitude, 3);
+				Assert.Equal(12.5965f, dates[1].Longitude, 3);
+				Assert.Equal("Aviano PN Italy", dates[1].capturename);
+				Assert.Equal("2027SEP12", dates[1].uid);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_HOSTS", null);
+			}
+		}
+	}
+}
