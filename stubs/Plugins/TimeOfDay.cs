@@ -19,6 +19,12 @@ public class TOD_Sky : MonoBehaviour
 	public TOD_CycleParameters Cycle = new TOD_CycleParameters();
 	public TOD_Components Components = new TOD_Components();
 
+	/// <summary>The sun's angle from the zenith in degrees: 0 at noon, 90 at six.</summary>
+	public float SunZenith
+	{
+		get { return Mathf.Abs(Cycle.DateTime.Hour + Cycle.DateTime.Minute / 60f - 12f) * 15f; }
+	}
+
 	void Awake()
 	{
 		Instance = this;

@@ -26,13 +26,32 @@ namespace UnityEngine
 		public byte[] EncodeToPNG() { return encoded; }
 	}
 
-	public class RenderTexture : Texture { }
+	public enum RenderTextureFormat { ARGB32, Depth }
+	public enum TextureWrapMode { Repeat, Clamp }
+	public enum CameraClearFlags { Skybox, SolidColor, Depth, Nothing }
+	public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting }
+	[System.Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
+
+	public class RenderTexture : Texture
+	{
+		public RenderTextureFormat format;
+		public TextureWrapMode wrapMode;
+		public bool isPowerOfTwo;
+		public RenderTexture() { }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.format = format; }
+	}
 }
 
 namespace UnityEngine
 {
 	public class Material : Object
 	{
+		public Shader shader;
+		public HideFlags hideFlags;
+		public readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public void SetFloat(string name, float value) { floats[name] = value; }
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
@@ -81,6 +100,16 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+		public CameraClearFlags clearFlags;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public RenderingPath renderingPath;
+		public bool useOcclusionCulling = true;
+		public Shader replacementShader;
+		public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; }
+		/// <summary>Nothing is drawn.</summary>
+		public void Render() { }
 
 		/// <summary>Pixels from the screen's bottom left, z the distance in front of the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 p)
@@ -101,6 +130,12 @@ namespace UnityEngine
 	public class Projector : Behaviour
 	{
 		public float aspectRatio = 1f;
+		public float nearClipPlane = 0.1f;
+		public float farClipPlane = 100f;
+		public bool orthographic;
+		public float orthographicSize = 10f;
+		public int ignoreLayers;
+		public Material material;
 	}
 
 	public class Light : Behaviour
@@ -109,9 +144,10 @@ namespace UnityEngine
 		public float intensity = 1f;
 	}
 
-	/// <summary>Global shader values, kept by name.</summary>
-	public static class Shader
+	/// <summary>A shader by name; global shader values are kept by name.</summary>
+	public class Shader : Object
 	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static readonly System.Collections.Generic.Dictionary<string, Matrix4x4> globalMatrices = new System.Collections.Generic.Dictionary<string, Matrix4x4>();
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { globalMatrices[name] = value; }
 	}

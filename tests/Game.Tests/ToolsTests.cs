@@ -41,3 +41,24 @@ public class ToolsTests
 		}
 	}
 }
+
+public class ShadowTests
+{
+	[Fact]
+	public void TheShadowFollowsTheAircraftAndNarrowsInABank()
+	{
+		Level level = Play.Level("REFUEL");
+		Transform shadow = level.Shadow.transform;
+		Transform aircraft = level.ActiveAircraft.transform;
+		Input.acceleration = new Vector3(-0.3f, 0, -1);
+		PlayerLoop.Run(2f);
+
+		Assert.Equal(aircraft.position.x, shadow.position.x, 1f);
+		Assert.Equal(aircraft.position.z, shadow.position.z, 1f);
+		Assert.Equal(Mathf.Abs(Mathf.Cos(aircraft.eulerAngles.z * Mathf.Deg2Rad)), shadow.GetComponent<Projector>().aspectRatio, 2);
+		Assert.True(shadow.GetComponent<Projector>().aspectRatio < 0.95f);
+		CharacterShadow hd = shadow.GetComponent<ShadowFollow>().BlobShadowHD.GetComponent<CharacterShadow>();
+		Assert.Same(level.ActiveAircraft.gameObject, hd.target);
+		Input.acceleration = new Vector3(0, 0, -1);
+	}
+}
