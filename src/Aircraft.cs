@@ -50,6 +50,8 @@ public class Aircraft : ReplayObject
 	public float RollInputRef;
 	public float YawInputRef;
 	public float AutoForce;
+	// Held to the recorded trail by the magnetic trailer.
+	public bool MagneticGuided;
 
 	public bool HookEnabled;
 	public bool Agganciato;

@@ -10,6 +10,10 @@ public class Manager : MonoBehaviour
 
 	public GUIMessage FooterMessage;
 	public GUIMessage maneuverText;
+	// The arrow pointing the player to the trail.
+	public UIWidget MagneticTrailer;
+	// The camera the interface is drawn with.
+	public Camera UICamera;
 
 	void Awake()
 	{

@@ -121,6 +121,12 @@ namespace UnityEngine
 			return new Vector3((local.x * f / aspect / z * 0.5f + 0.5f) * Screen.width, (local.y * f / z * 0.5f + 0.5f) * Screen.height, local.z);
 		}
 
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			Vector3 s = WorldToScreenPoint(p);
+			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+		}
+
 		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
 		// Camera space looks down -z, world space +z.
 		public Matrix4x4 cameraToWorldMatrix { get { return Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1f, 1f, -1f)); } }
@@ -150,6 +156,12 @@ namespace UnityEngine
 		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static readonly System.Collections.Generic.Dictionary<string, Matrix4x4> globalMatrices = new System.Collections.Generic.Dictionary<string, Matrix4x4>();
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { globalMatrices[name] = value; }
+	}
+
+	/// <summary>Immediate-mode debug text: nothing is drawn.</summary>
+	public static class GUILayout
+	{
+		public static void Label(string text) { }
 	}
 
 	/// <summary>Editor drawing: nothing is drawn.</summary>
@@ -220,6 +232,11 @@ namespace UnityEngine
 		public Keyframe[] keys = new Keyframe[0];
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		// Keys are joined linearly here, so an ease-in-out curve is its two end keys.
+		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return Linear(timeStart, valueStart, timeEnd, valueEnd);
+		}
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
