@@ -147,3 +147,35 @@ public class LevelTests
 		Assert.IsType<LevelStep_FlyTo>(level.CurrentStep);
 	}
 }
+
+public class GateTests
+{
+	static GameObject Gate(string name, Vector3 at)
+	{
+		GameObject gate = new GameObject(name);
+		gate.transform.position = at;
+		gate.AddComponent<BoxCollider>().isTrigger = true;
+		gate.GetComponent<BoxCollider>().size = new Vector3(300, 300, 4);
+		gate.AddComponent<Gate>();
+		return gate;
+	}
+
+	[Fact]
+	public void FlyingThroughTheStepsGatePassesItOtherGatesDoNot()
+	{
+		Level level = Play.Level("REFUEL");
+		Transform aircraft = level.ActiveAircraft.transform;
+		Vector3 start = aircraft.position;
+		GameObject other = Gate("Other", start + aircraft.forward * 400);
+		GameObject target = Gate("Target", start + aircraft.forward * 800);
+		// The refuel step becomes a gate step.
+		LevelStep_Gate step = new LevelStep_Gate();
+		step.TargetGO = target;
+		level.Steps[level.Steps.IndexOf(level.CurrentStep)] = step;
+
+		Assert.True(Play.Until(() => Vector3.Distance(start, aircraft.position) > 500, 10f));
+		Assert.False(step.Accomplished);
+		Assert.True(Play.Until(() => level.CurrentStep != step, 10f));
+		Assert.True(step.Accomplished);
+	}
+}
