@@ -33,6 +33,8 @@ public class Level : MonoBehaviour
 	public float randomStartRangeMin = 5000;
 	public float windDirection;
 	public GUIMessage GUIMessage;
+	// The music played at the win instead of the random clips.
+	public AudioClip CustomAudioClip;
 
 	public List<LevelStep> Steps = new List<LevelStep>();
 	// The intro script played as the level's first step, when the level has one.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Reflection;
 
@@ -25,6 +26,21 @@ public class PlayBox
 	// Options of the mission, such as "JATO".
 	public string tag = "";
 	public RW_Weather weather;
+
+	/// <summary>
+	/// Reports each scenario's share of missions flown with at least one star, as the progress of
+	/// its achievement.
+	/// </summary>
+	public static void CheckAchievements()
+	{
+		if (!Social.localUser.authenticated)
+			return;
+		foreach (IGrouping<string, PlayBox> scenario in PlayBoxes.GroupBy(p => p.ScenarioName))
+		{
+			int flown = scenario.Count(p => Enumerable.Range(0, 3).Any(mode => PlayerPrefs.GetInt(p.ID + "_STAR_MODE_" + mode, 0) > 0));
+			Social.ReportProgress("ACHIEVEMENT_" + scenario.Key.ToUpper(), 100.0 * flown / scenario.Count(), null);
+		}
+	}
 
 	public static void LoadPlayBoxes()
 	{
