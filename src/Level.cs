@@ -37,6 +37,9 @@ public class Level : MonoBehaviour
 	public AudioClip CustomAudioClip;
 
 	public List<LevelStep> Steps = new List<LevelStep>();
+	// The level's timed help hints, shown from the mission's start.
+	protected BriefingHelp[] briefings = new BriefingHelp[0];
+	public AircraftItem AircraftItem;
 	// The intro script played as the level's first step, when the level has one.
 	public TextAsset cinemaIntro;
 	int currentStepIndex = -1;
@@ -221,7 +224,27 @@ public class Level : MonoBehaviour
 		if (MenuMaster.instance.GetView("InGame") != null)
 			MenuMaster.instance.LoadView("InGame");
 		if (currentStepIndex < 0)
+		{
 			NextStep();
+			StartCoroutine(ShowBriefings());
+		}
+	}
+
+	System.Collections.IEnumerator ShowBriefings()
+	{
+		float start = Time.time;
+		foreach (BriefingHelp help in briefings.OrderBy(b => b.time).ToArray())
+		{
+			yield return new WaitForSeconds(Mathf.Max(0, start + help.time - Time.time));
+			if (Master.GameState == eGameState.PLAYING)
+				ViewBriefingHelp(help);
+		}
+	}
+
+	public void ViewBriefingHelp(BriefingHelp help)
+	{
+		if (Manager.instance != null && Manager.instance.BriefingHelp != null)
+			Manager.instance.BriefingHelp.Show(help);
 	}
 
 	void NextStep()

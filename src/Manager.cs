@@ -12,6 +12,7 @@ public class Manager : MonoBehaviour
 	public GUIMessage maneuverText;
 	// The arrow pointing the player to the trail.
 	public UIWidget MagneticTrailer;
+	public BriefingHelpPanel BriefingHelp;
 	// The camera the interface is drawn with.
 	public Camera UICamera;
 

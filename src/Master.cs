@@ -39,6 +39,9 @@ public class Master
 		get { return Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi >= 7f; }
 	}
 
+	// Flown from a remote controller: the touch camera is off.
+	public static bool RemoteControlled;
+
 	// Keyboard and mouse input instead of touches.
 	public static bool InputKeyboard;
 

@@ -7,6 +7,18 @@ public class MenuViewInGame : MenuView
 {
 	public GameObject BtnMap;
 	public GameObject PauseButton;
+	public GameObject EndRecordingButton;
+
+	public bool ShowEndRecording
+	{
+		set { if (EndRecordingButton != null) EndRecordingButton.SetActive(value); }
+	}
+
+	/// <summary>The end-recording button: the level ends its recording.</summary>
+	public void OnEndRecordingPressed()
+	{
+		Level.ActiveLevel.SendMessage("EndRecording", SendMessageOptions.DontRequireReceiver);
+	}
 
 	/// <summary>Seconds as minutes and seconds, "mm:ss".</summary>
 	public static string formatTime(float seconds)

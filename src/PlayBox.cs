@@ -26,6 +26,19 @@ public class PlayBox
 	// Options of the mission, such as "JATO".
 	public string tag = "";
 	public RW_Weather weather;
+	// Localization key of the mission's title, and its number in the scenario.
+	public string title = "";
+	public int index;
+
+	public string NumberAndTitle
+	{
+		get { return string.Format("{0:00}. {1}", index, Localization.Get(title)); }
+	}
+
+	public string FullTitleAndNumber
+	{
+		get { return string.Format("{0} - {1}", Localization.Get(ScenarioName.ToUpper()), NumberAndTitle); }
+	}
 
 	/// <summary>
 	/// Reports each scenario's share of missions flown with at least one star, as the progress of
