@@ -73,3 +73,53 @@ public class CustomFiguresTests
 		Assert.Equal("Settings", Program.OpenView().name);
 	}
 }
+
+public class CustomManeuversViewTests
+{
+	static CustomAerobaticFigureInfo Saved(string title, float duration, int minutesAgo)
+	{
+		CustomAerobaticFigureInfo info = CustomAerobaticFigureInfo.Create();
+		info.title = title;
+		info.duration = duration;
+		info.lastModificationDateTime = System.DateTime.Now.AddMinutes(-minutesAgo);
+		return info;
+	}
+
+	[Fact]
+	public void TheListShowsStoredFiguresNewestFirstAndActsOnTheirFiles()
+	{
+		Play.Fresh();
+		Play.Start();
+		CustomAerobaticFigureManager manager = CustomAerobaticFigureManager.GetInstance();
+		CustomAerobaticFigureInfo old = Saved("OLD LOOP", 40, 60), empty = Saved("EMPTY", 0.5f, 5), fresh = Saved("NEW ROLL", 20, 1);
+		manager.SaveCustomAerobaticFigureInfos(new List<CustomAerobaticFigureInfo> { old, empty, fresh });
+		manager.SaveCustomAerobaticFigureManeuvers(empty, new Maneuver[3]);
+
+		MenuMaster.instance.LoadView("CustomManeuvers");
+		PlayerLoop.Run(0.2f);
+		MenuView view = Program.OpenView();
+		CustomAerobaticFigureBox[] boxes = view.GetComponentsInChildren<CustomAerobaticFigureBox>();
+
+		// The empty figure is purged with its files; the rest come newest first, the first selected.
+		Assert.Equal(new[] { "NEW ROLL", "OLD LOOP" }, System.Array.ConvertAll(boxes, b => b.title.text));
+		Assert.False(manager.ExistSavedCustomAerobaticFigureManeuvers(empty));
+		Assert.Equal("CUSTOM_ITEM_SEL", boxes[0].background.spriteName);
+		Assert.True(view.transform.Find("Description").gameObject.activeSelf);
+
+		boxes[1].gameObject.SendMessage("OnClick");
+		Assert.Equal("CUSTOM_ITEM", boxes[0].background.spriteName);
+		Assert.Equal("CUSTOM_ITEM_SEL", boxes[1].background.spriteName);
+
+		// Renamed in its input, the figure keeps the new title in storage.
+		boxes[1].titleInput.value = "BIG LOOP";
+		boxes[1].titleInput.Submit();
+		List<CustomAerobaticFigureInfo> infos;
+		manager.LoadCustomAerobaticFigureInfos(out infos);
+		Assert.Contains(infos, i => i.title == "BIG LOOP");
+
+		boxes[0].transform.Find("Delete").gameObject.SendMessage("OnClick");
+		manager.LoadCustomAerobaticFigureInfos(out infos);
+		Assert.Single(infos);
+		Assert.Equal(old.fileName, infos[0].fileName);
+	}
+}

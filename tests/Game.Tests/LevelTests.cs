@@ -33,10 +33,12 @@ public class LevelTests
 		Input.acceleration = new Vector3(0, -0.5f, -1);
 		Assert.True(Play.Until(() => Master.GameState == eGameState.GAMEOVER, 5f));
 		Assert.True(Play.Until(() => OpenView().name == "End", 5f));
+		Assert.Equal("COMPLETE FLIGHT", Play.Label(OpenView(), "Title"));
 		OpenView().gameObject.SendMessage("Menu");
 		PlayerLoop.Run(1f);
 		Assert.Equal(Master.SceneMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-		Assert.Equal("Info", OpenView().name);
+		// A flight-simulator mission returns to the simulator's missions.
+		Assert.Equal("Simulator", OpenView().name);
 	}
 
 	[Fact]
