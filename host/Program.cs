@@ -85,8 +85,9 @@ public static class Program
 			case "slider": Slide(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "0"); break;
 			case "tilt": Tilt(arg); break;
 			case "play": Play(arg); break;
+			case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 			case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture) - 0.1f); break;
-			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | slider <control> <value> | tilt <x> <y> | wait <seconds> | show | quit"); break;
+			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | type <input> <text> | slider <control> <value> | tilt <x> <y> | wait <seconds> | show | quit"); break;
 		}
 	}
 
@@ -126,6 +127,15 @@ public static class Program
 		UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == name);
 		if (slider == null) { Console.WriteLine("no slider " + name); return; }
 		slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+	}
+
+	// Types text into an input field and submits it, as the keyboard does (the first field of that name).
+	static void Type(string name, string text)
+	{
+		UIInput input = UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.name == name);
+		if (input == null) { Console.WriteLine("no input " + name); return; }
+		input.value = text;
+		input.Submit();
 	}
 
 	// Chooses a play box and starts it, as the mission lists do.
