@@ -62,3 +62,77 @@ public class ShadowTests
 		Input.acceleration = new Vector3(0, 0, -1);
 	}
 }
+
+public class SmallScriptsTests
+{
+	static T Make<T>(GameObject go, System.Action<T> setup) where T : MonoBehaviour
+	{
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		setup(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	[Fact]
+	public void WithoutExternalStorageTheExpansionDownloadSaysSoAndHidesItsButton()
+	{
+		Play.Fresh();
+		GameObject label = new GameObject("Label");
+		label.AddComponent<UILabel>();
+		GameObject button = new GameObject("Download");
+		Make<OOBDownload>(new GameObject("OBB"), o => { o.Label = label.GetComponent<UILabel>(); o.BtnDownload = button; });
+		PlayerLoop.Frame();
+		Assert.Equal("External storage is not available!", label.GetComponent<UILabel>().text);
+		Assert.False(button.activeSelf);
+	}
+
+	[Fact]
+	public void PoolsTimersAndLinkedObjectsDoWhatTheySay()
+	{
+		Play.Fresh();
+		GameObject poolObject = new GameObject("Pool");
+		poolObject.SetActive(false);
+		GameObject a = new GameObject("a"), b = new GameObject("b");
+		a.transform.parent = poolObject.transform;
+		b.transform.parent = poolObject.transform;
+		a.SetActive(false);
+		GameObjectPool pool = poolObject.AddComponent<GameObjectPool>();
+		poolObject.SetActive(true);
+		Assert.Same(a, pool.PoolInstantiate(new Vector3(1, 2, 3), Quaternion.identity));
+		Assert.Equal(new Vector3(1, 2, 3), a.transform.position);
+		Assert.Null(pool.PoolInstantiate(Vector3.zero, Quaternion.identity));
+		Assert.False(pool.PoolDestroy(new GameObject("stranger")));
+		Assert.True(pool.PoolDestroy(b));
+		Assert.Same(b, pool.PoolInstantiate(Vector3.zero, Quaternion.identity));
+
+		bool told = false;
+		GameObject doomed = new GameObject("doomed");
+		TimeDestroyer timer = Make<TimeDestroyer>(doomed, t => t.Delay = 1f);
+		timer.Destroyed = () => told = true;
+		PlayerLoop.Run(0.5f);
+		Assert.True(doomed);
+		PlayerLoop.Run(1f);
+		Assert.False(doomed);
+		Assert.True(told);
+
+		GameObject related = new GameObject("related");
+		GameObject owner = new GameObject("owner");
+		Make<EnableAlso>(owner, e => e.RelatedGo = related);
+		owner.SetActive(false);
+		Assert.False(related.activeSelf);
+		owner.SetActive(true);
+		Assert.True(related.activeSelf);
+	}
+
+	[Fact]
+	public void BackReturnsToTheMenuScene()
+	{
+		Play.Fresh();
+		Program.RegisterScenes();
+		new GameObject("Back").AddComponent<back>();
+		PlayerLoop.Run(0.5f);
+		Assert.Equal(Master.SceneMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.NotNull(MenuMaster.instance);
+	}
+}
