@@ -72,6 +72,12 @@ public class Master
 	// The free build, with fewer missions.
 	public static bool LiteVersion;
 
+	// The detailed map tiles come with the full build.
+	public static bool isDetailedMapAvailable()
+	{
+		return !LiteVersion;
+	}
+
 	// The aircraft shown in the hangar, by ID.
 	public static string Aircraft = "MB339";
 

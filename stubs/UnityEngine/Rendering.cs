@@ -24,7 +24,41 @@ namespace UnityEngine
 			}
 		}
 		public byte[] EncodeToPNG() { return encoded; }
+
+		// Pixels, row 0 at the bottom as in Unity; image decoding is handed to SkiaSharp.
+		Color[] pixels;
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { pixels = new Color[width * height]; }
+		public bool LoadImage(byte[] data)
+		{
+			using (SkiaSharp.SKBitmap bitmap = SkiaSharp.SKBitmap.Decode(data))
+			{
+				if (bitmap == null) return false;
+				encoded = data; width = bitmap.Width; height = bitmap.Height;
+				pixels = new Color[width * height];
+				for (int y = 0; y < height; y++)
+					for (int x = 0; x < width; x++)
+					{
+						SkiaSharp.SKColor c = bitmap.GetPixel(x, height - 1 - y);
+						pixels[y * width + x] = new Color(c.Red / 255f, c.Green / 255f, c.Blue / 255f, c.Alpha / 255f);
+					}
+			}
+			return true;
+		}
+		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int row = 0; row < blockHeight; row++) System.Array.Copy(pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
+			return block;
+		}
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+		{
+			for (int row = 0; row < blockHeight; row++) System.Array.Copy(colors, row * blockWidth, pixels, (y + row) * width + x, blockWidth);
+		}
+		public void Apply() { }
 	}
+
+	public enum TextureFormat { RGB24, ARGB32, RGBA32 }
 
 	public enum RenderTextureFormat { ARGB32, Depth }
 	public enum TextureWrapMode { Repeat, Clamp }

@@ -59,6 +59,7 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Adapt(Load(path), typeof(T)) as T; }
 		public static Object Load(string path, Type type) { return Adapt(Load(path), type); }
 		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path), isDone = true }; }
+		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type), isDone = true }; }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path), isDone = true }; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 

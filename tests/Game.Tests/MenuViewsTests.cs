@@ -160,4 +160,29 @@ public class SchedulesTests
 		view.transform.Find("Map").gameObject.SendMessage("OnClick");
 		Assert.Equal("BA_SHOW_Item_SEL", selected.background.spriteName);
 	}
+
+	[Fact]
+	public void MapDetailLoadsWhenTheZoomedMapStopsAndHidesOnZoomOut()
+	{
+		Play.Fresh();
+		Play.Start();
+		MenuMaster.instance.LoadView("Schedules");
+		PlayerLoop.Run(0.2f);
+		GameObject world = Program.OpenView().transform.Find("WorldMap/World").gameObject;
+		Renderer detail = world.transform.Find("Detail").GetComponent<Renderer>();
+
+		// While dragging nothing loads; once released the 4x4 tiles (the blank map where none ships) load and show.
+		world.SendMessage("OnDrag", new Vector2(-30, 10));
+		PlayerLoop.Run(0.5f);
+		Assert.False(detail.enabled);
+		world.SendMessage("OnPress", false);
+		PlayerLoop.Run(2f);
+		Assert.True(detail.enabled);
+		Assert.NotEqual(Vector3.zero, detail.transform.localPosition);
+
+		// Zoomed out past the limit, a tile change hides it.
+		world.SendMessage("OnScroll", -1f);
+		world.SendMessage("OnDrag", new Vector2(-300, 0));
+		Assert.False(detail.enabled);
+	}
 }
