@@ -24,7 +24,8 @@ namespace UnityEngine
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
 				request = Task.FromException<byte[]>(new ArgumentException("Invalid URL " + url));
 			else if (uri.IsFile)
-				request = Task.Run(() => File.ReadAllBytes(uri.LocalPath));
+				// As on the device, extra slashes after "file://" still name a local path.
+				request = Task.Run(() => File.ReadAllBytes("/" + Uri.UnescapeDataString(url.Substring(7)).TrimStart('/')));
 			else
 				request = client.GetByteArrayAsync(Redirect(uri));
 		}

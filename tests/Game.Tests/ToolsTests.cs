@@ -88,6 +88,44 @@ public class SmallScriptsTests
 	}
 
 	[Fact]
+	public void TheRemoteBannerDownloadsItsImageOnceAndIsDroppedOnANewVersion()
+	{
+		Play.Fresh();
+		string folder = Path.Combine(Application.persistentDataPath, "served");
+		Directory.CreateDirectory(folder);
+		byte[] png = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources/Map/EmptyElevation.bytes"));
+		File.WriteAllBytes(Path.Combine(folder, "banner"), png);
+		int port = 20000 + new System.Random().Next(20000);
+		PlayerPrefs.SetString("Version", DynamicBuildCode.VersionCode);
+		PlayerPrefs.SetString("Remote_Banner", "http://127.0.0.1/game;http://127.0.0.1/banner");
+		System.Func<UITexture> show = () =>
+		{
+			GameObject go = new GameObject("Banner");
+			UITexture texture = go.AddComponent<UITexture>();
+			Make<RemoteIntroAds>(go, r => r.UrlTarget = "http://127.0.0.1/default");
+			Assert.True(Play.Until(() => texture.mainTexture != null, 15f));
+			return texture;
+		};
+		Environment.SetEnvironmentVariable("GAME_HOSTS", "*=http://127.0.0.1:" + port);
+		try
+		{
+			using (LoopbackServer.Start(port, folder))
+				Assert.Equal(256, show().mainTexture.width);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_HOSTS", null);
+		}
+		Assert.Equal(png, File.ReadAllBytes(Application.persistentDataPath + "//banner.png"));
+		// Read back from the saved copy with the server gone.
+		Assert.Equal(256, show().mainTexture.width);
+
+		PlayerPrefs.SetString("Version", "older");
+		Make<RemoteIntroAds>(new GameObject("Banner"), r => r.UrlTarget = "http://127.0.0.1/default");
+		Assert.Equal("", PlayerPrefs.GetString("Remote_Banner", ""));
+	}
+
+	[Fact]
 	public void PoolsTimersAndLinkedObjectsDoWhatTheySay()
 	{
 		Play.Fresh();
