@@ -29,6 +29,15 @@ public class PlayBox
 	// Localization key of the mission's title, and its number in the scenario.
 	public string title = "";
 	public int index;
+	// The difficulty level shown on the mission list.
+	public int tab;
+	// Localization key of the mission's description.
+	public string description = "";
+
+	public string ButtonDescription
+	{
+		get { return Localization.Get(description); }
+	}
 
 	public string NumberAndTitle
 	{

@@ -126,6 +126,54 @@ public class MenuViewsTests
 	}
 }
 
+public class MissionListTests
+{
+	static BA_MissionBox Box(MenuView view, string id)
+	{
+		return view.GetComponentsInChildren<BA_MissionBox>().First(b => b.gameObject.activeSelf && b.playbox != null && b.playbox.ID == id);
+	}
+
+	[Fact]
+	public void AClickSelectsASecondStartsAndAPaidScenarioGoesToTheStore()
+	{
+		Play.Fresh();
+		PlayerPrefs.SetInt("RV_ROUTE_STAR_MODE_0", 2);
+		Play.Start();
+		MenuMaster.instance.LoadView("AirShowList");
+		MenuViewMissionBoxList list = (MenuViewMissionBoxList)Program.OpenView();
+
+		// Six Rivolto missions make two pages; the first is selected, with its stars on its card.
+		Assert.Equal(2, list.numOfPanel());
+		Assert.Equal("START", Play.Label(list, "Start/Label"));
+		Assert.Equal("01. Free flight over Rivolto", Play.Label(list, "Title"));
+		BA_MissionBox route = Box(list, "RV_ROUTE");
+		Assert.Equal(new[] { 1f, 1f, 0.25f }, route.stars.Select(s => s.alpha));
+
+		route.gameObject.SendMessage("OnClick");
+		Assert.True(route.isSelect);
+		Assert.Equal("RV_ROUTE", PlayerPrefs.GetString("BOXLIST_Rivolto", ""));
+		Assert.Equal("AirShowList", Program.OpenView().name);
+		route.gameObject.SendMessage("OnClick");
+		Assert.Equal("Briefing3D", Program.OpenView().name);
+		Assert.Equal("RV_ROUTE", Master.SelectedPlayBox.ID);
+		Assert.Equal("AirShowList", Master.ActiveMenu);
+
+		MenuViewMissionBoxList.PlayBoxScenarioName = "Terracina";
+		try
+		{
+			MenuMaster.instance.LoadView("AirShowList");
+			Assert.Equal("BUY", Play.Label(list, "Start/Label"));
+			list.StartMission();
+			Assert.Equal("Store", Program.OpenView().name);
+			Assert.Equal("Terracina", MenuViewStore.ProductID);
+		}
+		finally
+		{
+			MenuViewMissionBoxList.PlayBoxScenarioName = "Rivolto";
+		}
+	}
+}
+
 public class SchedulesTests
 {
 	[Fact]
