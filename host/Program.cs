@@ -116,6 +116,7 @@ public static class Program
 			target = found != null ? found.gameObject : null;
 		}
 		if (target == null) { Console.WriteLine("no object " + name); return; }
+		UICamera.lastHit = new RaycastHit { collider = target.GetComponent<Collider>() };
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -126,6 +127,7 @@ public static class Program
 	{
 		UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == name);
 		if (slider == null) { Console.WriteLine("no slider " + name); return; }
+		UICamera.lastHit = new RaycastHit { collider = slider.GetComponent<Collider>() };
 		slider.value = float.Parse(value, CultureInfo.InvariantCulture);
 	}
 

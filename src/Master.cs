@@ -72,6 +72,12 @@ public class Master
 	// The free build, with fewer missions.
 	public static bool LiteVersion;
 
+	// The language of the texts, in lower case ("english", "italian").
+	public static string CurrentLanguage
+	{
+		get { return Localization.language.ToLower(); }
+	}
+
 	// The detailed map tiles come with the full build.
 	public static bool isDetailedMapAvailable()
 	{

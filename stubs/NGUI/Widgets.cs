@@ -63,6 +63,13 @@ public class EventDelegate
 	}
 }
 
+// NGUI's event camera: the last widget collider that a touch or the mouse hit (the host sets it
+// when it presses a widget).
+public class UICamera : MonoBehaviour
+{
+	public static RaycastHit lastHit;
+}
+
 public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();

@@ -126,6 +126,43 @@ public class MenuViewsTests
 	}
 }
 
+public class OfficerTests
+{
+	[Fact]
+	public void ButtonsAndTheTouchedSliderTurnThePageItsTextFollowsAndTheViewReopensThere()
+	{
+		Play.Fresh();
+		Play.Start();
+		MenuMaster.instance.LoadView("Officer");
+		MenuViewOfficer officer = (MenuViewOfficer)Program.OpenView();
+		PlayerLoop.Run(1f);
+		Assert.StartsWith("Commander.", Play.Label(officer, "Text/Label"));
+
+		officer.transform.Find("Button2").GetComponent<UIButton>().SendMessage("OnClick");
+		PlayerLoop.Run(1f);
+		Assert.StartsWith("Solo.", Play.Label(officer, "Text/Label"));
+
+		// A slider moved by code, not touched, leaves the page; touched, it rounds to a page.
+		UICamera.lastHit = new RaycastHit();
+		officer.slider.value = 0f;
+		PlayerLoop.Run(1f);
+		Assert.StartsWith("Solo.", Play.Label(officer, "Text/Label"));
+		UICamera.lastHit = new RaycastHit { collider = officer.slider.GetComponent<Collider>() };
+		officer.slider.value = 0.4f;
+		Localization.language = "Italian";
+		try
+		{
+			PlayerLoop.Run(1f);
+			Assert.StartsWith("Gregario sinistro.", Play.Label(officer, "Text/Label"));
+		}
+		finally
+		{
+			Localization.language = "English";
+		}
+		Assert.Equal(1, PlayerPrefs.GetInt("MenuViewOfficer_PANEL", 0));
+	}
+}
+
 public class MissionListTests
 {
 	static BA_MissionBox Box(MenuView view, string id)
