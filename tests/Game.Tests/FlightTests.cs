@@ -67,9 +67,16 @@ public class FlightTests
 
 		aircraft.SetPositionAndSpeed(new Vector3(0, 3, 0), Quaternion.Euler(2, 0, 0), 60);
 		Input.acceleration = new Vector3(0, -0.05f, -1);
+		ParticleEmitter tireSmoke = aircraft.transform.Find("WheelMain/TireSmoke").GetComponent<ParticleEmitter>();
+		Assert.False(tireSmoke.emit);
 		Assert.True(Play.Until(() => aircraft.Stato != eAereoState.INVOLO, 3f));
 		Assert.Equal(eAereoState.ATERRA, aircraft.Stato);
 		Assert.Equal(eGameState.PLAYING, Master.GameState);
+		// The touchdown gives one puff of tyre smoke for half a second.
+		PlayerLoop.Frame();
+		Assert.True(tireSmoke.emit);
+		PlayerLoop.Run(1f);
+		Assert.False(tireSmoke.emit);
 	}
 
 	[Fact]
