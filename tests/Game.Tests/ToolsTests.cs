@@ -126,6 +126,37 @@ public class SmallScriptsTests
 	}
 
 	[Fact]
+	public void FadesSpinsAndRandomMusicDoWhatTheySay()
+	{
+		Play.Fresh();
+		GameObject fading = new GameObject("Fade");
+		fading.AddComponent<UIPanel>();
+		Make<PanelSimpleFade>(fading, f => f.timeToFade = 2f);
+		GameObject spinning = new GameObject("Spin");
+		Make<SimpleRotation>(spinning, r => r.angle = new Vector3(0, 90, 0));
+		PlayerLoop.Frame();
+		Time.timeScale = 0;
+		try
+		{
+			PlayerLoop.Run(1f);
+			// Both run on real time, paused or not: half faded, and a quarter turn a second.
+			Assert.Equal(0.5f, fading.GetComponent<UIPanel>().alpha, 1);
+			Assert.Equal(90f, spinning.transform.eulerAngles.y, 0);
+		}
+		finally
+		{
+			Time.timeScale = 1;
+		}
+
+		GameObject music = new GameObject("Music");
+		AudioSource source = music.AddComponent<AudioSource>();
+		RandomMusic random = Make<RandomMusic>(music, m => m.ClipResources = new[] { "Sounds/MenuIntro", "Sounds/MenuLoop" });
+		random.Play();
+		Assert.Contains(source.clip.name, new[] { "MenuIntro", "MenuLoop" });
+		Assert.True(source.isPlaying);
+	}
+
+	[Fact]
 	public void PoolsTimersAndLinkedObjectsDoWhatTheySay()
 	{
 		Play.Fresh();
