@@ -108,9 +108,10 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material = new Material();
+		// A renderer draws its mesh's parts with one material each; the first is "material".
+		public Material[] materials = { new Material() };
+		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 		public Material sharedMaterial;
-		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 	}
 
 	public class MeshRenderer : Renderer { }

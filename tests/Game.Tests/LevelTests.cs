@@ -63,6 +63,10 @@ public class LevelTests
 		Level level = Play.Level("FS4");
 		Aircraft aircraft = level.ActiveAircraft;
 		string[] seen = new string[level.Steps.Count];
+		// The first waypoint's marker shows large from afar and shrinks as the aircraft closes in.
+		Transform marker = level.transform.Find("WP1/Marker");
+		PlayerLoop.Frame();
+		Assert.Equal(new Vector3(20, 50, 20), marker.localScale);
 
 		// Each step is met by putting the aircraft where it asks to be.
 		for (int i = 0; i < level.Steps.Count; i++)
@@ -73,7 +77,12 @@ public class LevelTests
 			if (step is LevelStep_TakeOff)
 				aircraft.SetPositionAndSpeed(new Vector3(0, 500, 3000), Quaternion.identity, 120);
 			else if (step is LevelStep_FlyTo)
+			{
 				aircraft.SetPositionAndSpeed(step.TargetGO.transform.position + new Vector3(0, 0, -500), Quaternion.identity, 120);
+				PlayerLoop.Frame();
+				if (step.TargetGO == marker.parent.gameObject)
+					Assert.True(marker.localScale.x < 4);
+			}
 			else if (step is LevelStep_LandingAirbase)
 				aircraft.SetPositionAndSpeed(step.TargetGO.transform.position, Quaternion.identity, 0);
 			Assert.True(Play.Until(() => level.CurrentStep != step, 15f), "step " + i + " did not complete");
