@@ -157,6 +157,50 @@ public class SmallScriptsTests
 	}
 
 	[Fact]
+	public void CameraCopiesCaptureSpinAndLowQualityDoWhatTheySay()
+	{
+		Play.Fresh();
+		Camera main = new GameObject("Main").AddComponent<Camera>();
+		main.fieldOfView = 40;
+		main.depth = 2;
+		Camera synced = Make<CameraSync>(new GameObject("Synced"), c => { c.gameObject.AddComponent<Camera>(); c.refCamera = main; }).GetComponent<Camera>();
+
+		GameObject target = new GameObject("Target");
+		target.transform.position = new Vector3(5, 5, 5);
+		GameObject holder = new GameObject("Holder");
+		holder.transform.position = new Vector3(1, 2, 3);
+		Make<CaptureGameObject>(holder, c => c.Target = target);
+		Assert.Same(holder.transform, target.transform.parent);
+		Assert.Equal(new Vector3(1, 2, 3), target.transform.position);
+
+		GameObject spun = new GameObject("Spun");
+		Make<RotateAR3>(spun, r => r.Speed = new Vector3(0, 0, 30));
+
+		// Under the quality level asked for, an object goes, or takes the lower material.
+		int quality = QualitySet.GlobalLevel;
+		QualitySet.GlobalLevel = 1;
+		try
+		{
+			GameObject hidden = new GameObject("Hidden");
+			Make<QualitySetDestroy>(hidden, q => q.disableMode = QualitySetDestroy.QualitySetDisableMode.ActiveFalse);
+			Material lower = new Material();
+			GameObject plain = new GameObject("Plain");
+			plain.AddComponent<MeshRenderer>();
+			Make<QualitySetDestroy>(plain, q => { q.disableMode = QualitySetDestroy.QualitySetDisableMode.Material; q.lowerMaterial = lower; });
+			PlayerLoop.Run(1f);
+			Assert.False(hidden.activeSelf);
+			Assert.Same(lower, plain.GetComponent<Renderer>().material);
+		}
+		finally
+		{
+			QualitySet.GlobalLevel = quality;
+		}
+		Assert.Equal(40f, synced.fieldOfView);
+		Assert.Equal(3f, synced.depth);
+		Assert.Equal(30f, spun.transform.localEulerAngles.z, 0);
+	}
+
+	[Fact]
 	public void PoolsTimersAndLinkedObjectsDoWhatTheySay()
 	{
 		Play.Fresh();
