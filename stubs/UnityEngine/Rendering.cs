@@ -11,36 +11,37 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		byte[] encoded = new byte[0];
+		// Pixels, row 0 at the bottom as in Unity; image decoding is handed to SkiaSharp.
+		Color[] pixels = new Color[0];
 		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		// An image as downloaded; PNG files give their size from the header.
+		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		// An image as downloaded, decoded as LoadImage does; bytes that are no image keep no size.
 		internal Texture2D(byte[] image)
 		{
 			encoded = image;
-			if (image.Length >= 24 && image[1] == 'P' && image[2] == 'N' && image[3] == 'G')
-			{
-				width = image[16] << 24 | image[17] << 16 | image[18] << 8 | image[19];
-				height = image[20] << 24 | image[21] << 16 | image[22] << 8 | image[23];
-			}
+			LoadImage(image);
 		}
 		public byte[] EncodeToPNG() { return encoded; }
 
-		// Pixels, row 0 at the bottom as in Unity; image decoding is handed to SkiaSharp.
-		Color[] pixels;
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { pixels = new Color[width * height]; }
+		// False, and the texture as it was, when the bytes are no image.
 		public bool LoadImage(byte[] data)
 		{
-			using (SkiaSharp.SKBitmap bitmap = SkiaSharp.SKBitmap.Decode(data))
+			using (SkiaSharp.SKData skData = SkiaSharp.SKData.CreateCopy(data))
+			using (SkiaSharp.SKCodec codec = SkiaSharp.SKCodec.Create(skData))
 			{
-				if (bitmap == null) return false;
-				encoded = data; width = bitmap.Width; height = bitmap.Height;
-				pixels = new Color[width * height];
-				for (int y = 0; y < height; y++)
-					for (int x = 0; x < width; x++)
-					{
-						SkiaSharp.SKColor c = bitmap.GetPixel(x, height - 1 - y);
-						pixels[y * width + x] = new Color(c.Red / 255f, c.Green / 255f, c.Blue / 255f, c.Alpha / 255f);
-					}
+				if (codec == null) return false;
+				using (SkiaSharp.SKBitmap bitmap = SkiaSharp.SKBitmap.Decode(codec))
+				{
+					encoded = data; width = bitmap.Width; height = bitmap.Height;
+					pixels = new Color[width * height];
+					for (int y = 0; y < height; y++)
+						for (int x = 0; x < width; x++)
+						{
+							SkiaSharp.SKColor c = bitmap.GetPixel(x, height - 1 - y);
+							pixels[y * width + x] = new Color(c.Red / 255f, c.Green / 255f, c.Blue / 255f, c.Alpha / 255f);
+						}
+				}
 			}
 			return true;
 		}
