@@ -48,7 +48,7 @@ public class BA_MissionBox : MonoBehaviour
 
 	void OnClick()
 	{
-		if (clickable && playbox != null)
+		if (clickable)
 			owner.MissionClick(this);
 	}
 }
