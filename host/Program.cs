@@ -141,7 +141,7 @@ public static class Program
 	}
 
 	// Chooses a play box and starts it, as the mission lists do.
-	static void Play(string id)
+	public static void Play(string id)
 	{
 		PlayBox box = PlayBox.PlayBoxes.FirstOrDefault(p => p.ID == id);
 		if (box == null) { Console.WriteLine("no play box " + id); return; }

@@ -33,8 +33,7 @@ public static class Play
 	{
 		Fresh();
 		Start();
-		Master.SelectedPlayBox = PlayBox.PlayBoxes.Find(p => p.ID == playBoxId);
-		MenuMaster.instance.LoadingBriefing.SetActive(true);
+		Program.Play(playBoxId);
 		PlayerLoop.Run(1f);
 		// The player presses start on the game intro.
 		if (Program.OpenView() != null && Program.OpenView().name == "GameIntro")
