@@ -62,8 +62,7 @@ public class CustomFiguresTests
 		manager.SaveCustomAerobaticFigureInfos(new List<CustomAerobaticFigureInfo> { info });
 		manager.SaveCustomAerobaticFigureManeuvers(info, new[] { Recorded(0), null, null });
 
-		MenuMaster.instance.LoadView("Reset");
-		Program.OpenView().gameObject.SendMessage("Reset");
+		Play.Open("Reset").gameObject.SendMessage("Reset");
 
 		Assert.False(PlayerPrefs.HasKey("CURRENT_LEVEL"));
 		List<CustomAerobaticFigureInfo> infos;
@@ -95,9 +94,8 @@ public class CustomManeuversViewTests
 		manager.SaveCustomAerobaticFigureInfos(new List<CustomAerobaticFigureInfo> { old, empty, fresh });
 		manager.SaveCustomAerobaticFigureManeuvers(empty, new Maneuver[3]);
 
-		MenuMaster.instance.LoadView("CustomManeuvers");
+		MenuView view = Play.Open("CustomManeuvers");
 		PlayerLoop.Run(0.2f);
-		MenuView view = Program.OpenView();
 		CustomAerobaticFigureBox[] boxes = view.GetComponentsInChildren<CustomAerobaticFigureBox>();
 
 		// The empty figure is purged with its files; the rest come newest first, the first selected.

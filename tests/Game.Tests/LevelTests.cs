@@ -4,11 +4,6 @@ using Xunit;
 
 public class LevelTests
 {
-	static MenuView OpenView()
-	{
-		return Program.OpenView();
-	}
-
 	[Fact]
 	public void FlightMissionLoadsItsSceneStartsOnTheRunwayAndReturnsToTheMenu()
 	{
@@ -19,7 +14,7 @@ public class LevelTests
 		Assert.Equal("Rivolto", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.IsType<Aircraft_PAN>(level.ActiveAircraft);
 		Assert.Equal(eGameState.PLAYING, Master.GameState);
-		Assert.Equal("InGame", OpenView().name);
+		Assert.Equal("InGame", Program.OpenView().name);
 		// On the ground at LIPI's take-off point, gear down, with the take-off call on the radio.
 		Vector3 takeoff = GameObject.Find("LIPI").transform.Find("TakeoffTag").position;
 		Assert.True(Vector3.Distance(takeoff, level.ActiveAircraft.transform.position) < 1f);
@@ -32,13 +27,13 @@ public class LevelTests
 		level.ActiveAircraft.SetPositionAndSpeed(new Vector3(0, 100, 0), Quaternion.Euler(30, 0, 0), 100);
 		Input.acceleration = new Vector3(0, -0.5f, -1);
 		Assert.True(Play.Until(() => Master.GameState == eGameState.GAMEOVER, 5f));
-		Assert.True(Play.Until(() => OpenView().name == "End", 5f));
-		Assert.Equal("COMPLETE FLIGHT", Play.Label(OpenView(), "Title"));
-		OpenView().gameObject.SendMessage("Menu");
+		Assert.True(Play.Until(() => Program.OpenView().name == "End", 5f));
+		Assert.Equal("COMPLETE FLIGHT", Play.Label(Program.OpenView(), "Title"));
+		Program.OpenView().gameObject.SendMessage("Menu");
 		PlayerLoop.Run(1f);
 		Assert.Equal(Master.SceneMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		// A flight-simulator mission returns to the simulator's missions.
-		Assert.Equal("Simulator", OpenView().name);
+		Assert.Equal("Simulator", Program.OpenView().name);
 	}
 
 	[Fact]
@@ -50,11 +45,11 @@ public class LevelTests
 		MenuMaster.instance.LoadingBriefing.SetActive(true);
 		PlayerLoop.Run(1f);
 
-		Assert.Equal("GameIntro", OpenView().name);
+		Assert.Equal("GameIntro", Program.OpenView().name);
 		Assert.Null(Level.ActiveLevel.CurrentStep);
-		OpenView().gameObject.SendMessage("StartMission");
+		Program.OpenView().gameObject.SendMessage("StartMission");
 		Assert.IsType<LevelStep_Refuel>(Level.ActiveLevel.CurrentStep);
-		Assert.Equal("InGame", OpenView().name);
+		Assert.Equal("InGame", Program.OpenView().name);
 	}
 
 	[Fact]
@@ -91,7 +86,7 @@ public class LevelTests
 		Assert.Equal(new[] { "msg_takeoffairbase", "msg_bl3_wp1", "msg_bl3_wp2", "msg_bl3_wp2_a", "msg_bl3_wp3", "msg_bl3_wp3_a", "msg_landonairbase" }
 			.Select(Localization.Get), seen);
 		Assert.Equal(eGameState.WIN, Master.GameState);
-		Assert.Equal("WinFreeFlight", OpenView().name);
+		Assert.Equal("WinFreeFlight", Program.OpenView().name);
 	}
 
 	[Fact]

@@ -58,8 +58,7 @@ public class MenuShellTests
 		MenuMaster.instance.LoadView("Nowhere");
 		Assert.Equal("Home", Program.OpenView().name);
 
-		MenuMaster.instance.LoadView("Exit");
-		Program.OpenView().gameObject.SendMessage("Exit");
+		Play.Open("Exit").gameObject.SendMessage("Exit");
 		Assert.True(Application.QuitRequested);
 	}
 
@@ -73,8 +72,7 @@ public class MenuShellTests
 		MenuViewQuestion.YesDelegate = () => answer = "yes";
 		MenuViewQuestion.NoDelegate = null;
 
-		MenuMaster.instance.LoadView("Question");
-		MenuView view = Program.OpenView();
+		MenuView view = Play.Open("Question");
 		Assert.Equal("Leave the airshow?", Play.Label(view, "Text"));
 		view.gameObject.SendMessage("No");
 		Assert.Null(answer);

@@ -4,12 +4,6 @@ using Xunit;
 
 public class MenuViewsTests
 {
-	static MenuView Open(string view)
-	{
-		MenuMaster.instance.LoadView(view);
-		return Program.OpenView();
-	}
-
 	static UISlider Slider(MenuView view, string path)
 	{
 		return view.transform.Find(path).GetComponent<UISlider>();
@@ -24,7 +18,7 @@ public class MenuViewsTests
 		Master.WeatherEngine = null;
 		Play.Start();
 
-		MenuView meteo = Open("Meteo");
+		MenuView meteo = Play.Open("Meteo");
 		Assert.Equal(1f, Slider(meteo, "Mode").value);
 		Assert.True(meteo.transform.Find("Settings").gameObject.activeSelf);
 		Assert.Equal("SETTINGS", Play.Label(meteo, "Engine"));
@@ -55,7 +49,7 @@ public class MenuViewsTests
 		int now = System.DateTime.Now.Year * 100 + System.DateTime.Now.Month;
 		ScheduleDates.Date next = System.Linq.Enumerable.First(System.Linq.Enumerable.OrderBy(dates.dates, d => d.year * 100 + d.month), d => d.year * 100 + d.month >= now);
 
-		MenuView team = Open("BlueAngels");
+		MenuView team = Play.Open("BlueAngels");
 		Assert.Equal(next.month_string + " " + next.date, Play.Label(team, "Show0/date"));
 		Assert.Equal(next.eventname, Play.Label(team, "Show0/event"));
 		team.gameObject.SendMessage("Aircraft");
@@ -69,7 +63,7 @@ public class MenuViewsTests
 		Play.Start();
 		Master.Aircraft = "C130";
 
-		MenuView hangar = Open("Hangar3D");
+		MenuView hangar = Play.Open("Hangar3D");
 		Assert.Equal("C-130 Hercules", Play.Label(hangar, "Title"));
 		Transform slot = hangar.transform.Find("Main/Turntable/C130");
 		Assert.Equal(1, slot.childCount);
@@ -86,10 +80,10 @@ public class MenuViewsTests
 		Play.Fresh();
 		Play.Start();
 
-		Open("Contents").gameObject.SendMessage("Restore");
+		Play.Open("Contents").gameObject.SendMessage("Restore");
 		MenuViewStore.SourceMenu = "Info";
 		MenuViewStore.ProductID = "Terracina";
-		MenuView store = Open("Store");
+		MenuView store = Play.Open("Store");
 		store.gameObject.SendMessage("Buy");
 		Assert.False(Master.StoreManager.IsPurchased("Terracina"));
 		store.gameObject.SendMessage("Back");
@@ -104,7 +98,7 @@ public class MenuViewsTests
 		Play.Fresh();
 		Play.Start();
 
-		MenuView airshow = Open("Airshow");
+		MenuView airshow = Play.Open("Airshow");
 		Assert.Equal("RIVOLTO", Play.Label(airshow, "Title"));
 		airshow.transform.Find("Header2").gameObject.SendMessage("OnClick");
 		PlayerLoop.Run(0.5f);
@@ -122,7 +116,7 @@ public class MenuViewsTests
 		Assert.Equal("MANERBA", Play.Label(airshow, "Title"));
 
 		MenuMaster.instance.LoadView("Home");
-		Assert.Equal("MANERBA", Play.Label(Open("Airshow"), "Title"));
+		Assert.Equal("MANERBA", Play.Label(Play.Open("Airshow"), "Title"));
 	}
 }
 
@@ -133,8 +127,7 @@ public class OfficerTests
 	{
 		Play.Fresh();
 		Play.Start();
-		MenuMaster.instance.LoadView("Officer");
-		MenuViewOfficer officer = (MenuViewOfficer)Program.OpenView();
+		MenuViewOfficer officer = (MenuViewOfficer)Play.Open("Officer");
 		PlayerLoop.Run(1f);
 		Assert.StartsWith("Commander.", Play.Label(officer, "Text/Label"));
 
@@ -176,8 +169,7 @@ public class MissionListTests
 		Play.Fresh();
 		PlayerPrefs.SetInt("RV_ROUTE_STAR_MODE_0", 2);
 		Play.Start();
-		MenuMaster.instance.LoadView("AirShowList");
-		MenuViewMissionBoxList list = (MenuViewMissionBoxList)Program.OpenView();
+		MenuViewMissionBoxList list = (MenuViewMissionBoxList)Play.Open("AirShowList");
 
 		// Six Rivolto missions make two pages; the first is selected, with its stars on its card.
 		Assert.Equal(2, list.numOfPanel());
@@ -218,9 +210,8 @@ public class SchedulesTests
 	{
 		Play.Fresh();
 		Play.Start();
-		MenuMaster.instance.LoadView("Schedules");
+		MenuViewSchedules view = (MenuViewSchedules)Play.Open("Schedules");
 		PlayerLoop.Run(0.2f);
-		MenuViewSchedules view = (MenuViewSchedules)Program.OpenView();
 		ScheduleDateView[] rows = view.GetComponentsInChildren<ScheduleDateView>();
 		ScheduleMonthView[] months = view.GetComponentsInChildren<ScheduleMonthView>();
 		int now = System.DateTime.Now.Year * 100 + System.DateTime.Now.Month;
@@ -251,9 +242,8 @@ public class SchedulesTests
 	{
 		Play.Fresh();
 		Play.Start();
-		MenuMaster.instance.LoadView("Schedules");
+		GameObject world = Play.Open("Schedules").transform.Find("WorldMap/World").gameObject;
 		PlayerLoop.Run(0.2f);
-		GameObject world = Program.OpenView().transform.Find("WorldMap/World").gameObject;
 		Renderer detail = world.transform.Find("Detail").GetComponent<Renderer>();
 
 		// While dragging nothing loads; once released the 4x4 tiles (the blank map where none ships) load and show.

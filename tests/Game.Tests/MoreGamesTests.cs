@@ -10,9 +10,9 @@ public class MoreGamesTests
 	static MenuView OpenMoreGames()
 	{
 		Play.Start();
-		MenuMaster.instance.LoadView("Moregames");
+		MenuView view = Play.Open("Moregames");
 		PlayerLoop.Run(0.5f);
-		return Program.OpenView();
+		return view;
 	}
 
 	static string[] Titles(MenuView view)

@@ -55,6 +55,13 @@ public static class Play
 		return (T)MenuMaster.instance.GetView(name);
 	}
 
+	/// <summary>Opens a menu view as its button does and returns it.</summary>
+	public static MenuView Open(string view)
+	{
+		MenuMaster.instance.LoadView(view);
+		return Program.OpenView();
+	}
+
 	public static string Label(MenuView view, string child)
 	{
 		return view.transform.Find(child).GetComponent<UILabel>().text;

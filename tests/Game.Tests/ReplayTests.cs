@@ -15,8 +15,7 @@ public class ReplayTests
 		level.Win();
 		Assert.True(replay.ReplayFrameCount > 400);
 
-		MenuMaster.instance.LoadView("Replay");
-		MenuView view = Program.OpenView();
+		MenuView view = Play.Open("Replay");
 		Assert.True(Master.Replay);
 		Assert.True(Vector3.Distance(start, aircraft.transform.position) < 10f);
 		PlayerLoop.Frame();
