@@ -105,8 +105,9 @@ public class Level : MonoBehaviour
 			Cockpit = (GameObject)Instantiate(cockpit);
 			if (Gui != null)
 				Cockpit.transform.parent = Gui.transform;
-			if (FindGO(Cockpit, "Refuel") != null)
-				ActiveAircraft.goRefuels.Add(FindGO(Cockpit, "Refuel"));
+			GameObject refuel = FindGO(Cockpit, "Refuel");
+			if (refuel != null)
+				ActiveAircraft.goRefuels.Add(refuel);
 			Cockpit.SetActive(false);
 		}
 		Object shadow = Resources.Load(string.Format("Aircrafts/{0}/Shadow", AircraftModel));
@@ -171,6 +172,7 @@ public class Level : MonoBehaviour
 		Master.GameState = eGameState.PLAYING;
 		GameObject firstTarget = Steps.Select(s => s.FindTarget()).FirstOrDefault(t => t != null);
 		GameObject takeoff = FindGO(firstTarget, "TakeoffTag");
+		GameObject playerStart = FindGO(gameObject, "PlayerStart");
 		if (challengerReference != null)
 		{
 			ChallengerRelativePosition p = challengerPosition;
@@ -183,9 +185,9 @@ public class Level : MonoBehaviour
 			ActiveAircraft.SetPositionAndSpeed(position, rotation, speed);
 			StartCarrello = p.startFling ? eGearState.UP : StartCarrello;
 		}
-		else if (FindGO(gameObject, "PlayerStart") != null)
+		else if (playerStart != null)
 		{
-			Transform start = FindGO(gameObject, "PlayerStart").transform;
+			Transform start = playerStart.transform;
 			ActiveAircraft.SetPositionAndSpeed(start.position, start.rotation, StartSpeed);
 		}
 		else if (takeoff != null)
