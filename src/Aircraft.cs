@@ -255,8 +255,9 @@ public class Aircraft : ReplayObject
 		transform.rotation = Quaternion.Euler(-pitch, transform.eulerAngles.y + steer * dt, 0);
 		Vector3 move = transform.forward * Velocita;
 		move.y = Velocita > StallSpeed ? move.y : 0;
-		if (Stato == eAereoState.INPONTE && ActiveCarrier != null && ActiveCarrier.GetComponent<Rigidbody>() != null)
-			move += ActiveCarrier.GetComponent<Rigidbody>().velocity;
+		Rigidbody carrierBody = Stato == eAereoState.INPONTE && ActiveCarrier != null ? ActiveCarrier.GetComponent<Rigidbody>() : null;
+		if (carrierBody != null)
+			move += carrierBody.velocity;
 		bool deck;
 		Vector3 position = transform.position + move * dt;
 		float ground = GroundHeight(out deck);
