@@ -86,8 +86,9 @@ public static class Program
 			case "tilt": Tilt(arg); break;
 			case "play": Play(arg); break;
 			case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
+			case "record": Record(words[1], words.Length > 2 ? words[2] : Resources.Root); break;
 			case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture) - 0.1f); break;
-			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | type <input> <text> | slider <control> <value> | tilt <x> <y> | wait <seconds> | show | quit"); break;
+			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | type <input> <text> | slider <control> <value> | tilt <x> <y> | wait <seconds> | record <figure> [folder] | show | quit"); break;
 		}
 	}
 
@@ -147,6 +148,33 @@ public static class Program
 		if (box == null) { Console.WriteLine("no play box " + id); return; }
 		Master.SelectedPlayBox = box;
 		MenuMaster.instance.LoadingBriefing.SetActive(true);
+	}
+
+	/// <summary>The figure tool, as the editor runs it: the figure's scripts are flown by its aircraft and
+	/// recorded (AerobaticFigurePlayer.Record), then the asset is saved with the recorded states in the
+	/// Resources folder given.</summary>
+	public static void Record(string figurePath, string folder)
+	{
+		AerobaticFigure figure = Resources.Load<AerobaticFigure>(figurePath);
+		if (figure == null) { Console.WriteLine("no figure " + figurePath); return; }
+		GameObject tool = new GameObject("AerobaticFigurePlayer");
+		tool.SetActive(false);
+		AerobaticFigurePlayer player = tool.AddComponent<AerobaticFigurePlayer>();
+		player.figure = figure;
+		player.showCenter = new GameObject("ShowCenter");
+		player.showMultiCameras = false;
+		player.BriefingPlayer = new GameObject("BriefingPlayer").AddComponent<AerobaticFigureBriefingPlayer>();
+		tool.SetActive(true);
+		PlayerLoop.Frame();
+		player.Record();
+		float end = Time.time + 600;
+		while (player.recording && Time.time < end)
+			PlayerLoop.Frame();
+		if (player.recording) { Console.WriteLine("the scripts of " + figurePath + " did not end in 600 s"); return; }
+		Resources.Save(figure, figurePath, System.IO.Path.Combine(folder, figurePath + ".json"));
+		foreach (GameObject o in new[] { tool, player.showCenter, player.BriefingPlayer.gameObject })
+			UnityEngine.Object.Destroy(o);
+		Console.WriteLine("recorded " + figurePath + ": " + string.Join(", ", figure.Maneuvers.Select(m => m.recorded.Length + " states")));
 	}
 
 	// The device's tilt: x rolls, y pitches.

@@ -4,6 +4,7 @@
 // or an asset {"asset":"ClassName","fields":{...}}. Field values: numbers, strings, booleans, enums
 // by name, arrays, vectors and colours as arrays, serializable classes as objects,
 // {"resource":"path"}, {"child":"Panel/Label"} for an object of the same prefab, {"placeholder":true}.
+// Resources.Save (stand-in only, as the editor saves a changed asset) writes an asset in that format.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,11 +64,98 @@ namespace UnityEngine
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path), isDone = true }; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 
+		/// <summary>Writes an asset to a file in the asset format (stand-in only, as the editor saves a
+		/// changed asset); the next Load of that path reads the file again.</summary>
+		public static void Save(Object asset, string path, string file)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+			File.WriteAllText(file, AssetWriter.Write(asset));
+			cache.Remove(path);
+		}
+
+		internal static string PathOf(Object o)
+		{
+			if (o is Component c) o = c.gameObject;
+			foreach (KeyValuePair<string, Object> entry in cache)
+				if (ReferenceEquals(entry.Value, o)) return entry.Key;
+			return null;
+		}
+
 		internal static Object Adapt(Object o, Type type)
 		{
 			if (o == null || type.IsInstanceOfType(o)) return o;
 			if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
 			return null;
+		}
+	}
+
+	static class AssetWriter
+	{
+		static readonly System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+
+		internal static string Write(Object asset)
+		{
+			System.Text.StringBuilder b = new System.Text.StringBuilder();
+			b.Append("{\"asset\": \"").Append(asset.GetType().Name).Append("\", \"fields\": ");
+			Fields(b, asset, typeof(ScriptableObject));
+			return b.Append("}\n").ToString();
+		}
+
+		// The fields Unity serializes: public ones and those marked SerializeField, not NonSerialized.
+		static void Fields(System.Text.StringBuilder b, object o, Type stop)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = o.GetType(); t != null && t != stop && t != typeof(object); t = t.BaseType)
+				fields.InsertRange(0, t.GetFields(flags).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized));
+			b.Append('{');
+			for (int i = 0; i < fields.Count; i++)
+			{
+				if (i > 0) b.Append(", ");
+				b.Append('"').Append(fields[i].Name).Append("\": ");
+				Value(b, fields[i].GetValue(o));
+			}
+			b.Append('}');
+		}
+
+		static void Value(System.Text.StringBuilder b, object v)
+		{
+			if (v == null) b.Append("null");
+			else if (v is string s) b.Append(JsonSerializer.Serialize(s));
+			else if (v is bool x) b.Append(x ? "true" : "false");
+			else if (v is Enum) b.Append('"').Append(v).Append('"');
+			else if (v is float f) b.Append(f.ToString("0.####", inv));
+			else if (v is double d) b.Append(d.ToString("0.####", inv));
+			else if (v.GetType().IsPrimitive) b.Append(System.Convert.ToString(v, inv));
+			else if (v is Vector2 v2) Numbers(b, v2.x, v2.y);
+			else if (v is Vector3 v3) Numbers(b, v3.x, v3.y, v3.z);
+			else if (v is Vector4 v4) Numbers(b, v4.x, v4.y, v4.z, v4.w);
+			else if (v is Quaternion q) Numbers(b, q.x, q.y, q.z, q.w);
+			else if (v is Color c) Numbers(b, c.r, c.g, c.b, c.a);
+			else if (v is Rect r) Numbers(b, r.x, r.y, r.width, r.height);
+			else if (v is Object o)
+			{
+				string path = Resources.PathOf(o);
+				b.Append(path != null ? "{\"resource\": " + JsonSerializer.Serialize(path) + "}" : "{\"placeholder\": true}");
+			}
+			else if (v is IList list)
+			{
+				b.Append('[');
+				for (int i = 0; i < list.Count; i++)
+				{
+					if (i > 0) b.Append(',');
+					// Objects of a serializable class go one to a line.
+					if (list[i] != null && !list[i].GetType().IsPrimitive && !(list[i] is string) && !(list[i] is Enum)) b.Append("\n ");
+					Value(b, list[i]);
+				}
+				b.Append(']');
+			}
+			else Fields(b, v, null);
+		}
+
+		static void Numbers(System.Text.StringBuilder b, params float[] n)
+		{
+			b.Append('[').Append(string.Join(", ", n.Select(x => x.ToString("0.####", inv)))).Append(']');
 		}
 	}
 
@@ -224,7 +312,7 @@ namespace UnityEngine
 				if (e.TryGetProperty("placeholder", out v)) return Placeholder(t);
 				throw new InvalidDataException("An object field takes resource, child or placeholder");
 			}
-			object o = Activator.CreateInstance(t);
+			object o = Activator.CreateInstance(t, true);
 			SetFields(o, e, root);
 			return o;
 		}

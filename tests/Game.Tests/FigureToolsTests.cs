@@ -1,56 +1,40 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class FigureToolsTests
 {
-	static GameObject FlyObject()
-	{
-		GameObject prefab = new GameObject("Pony");
-		prefab.AddComponent<Rigidbody>().isKinematic = true;
-		ScriptPilot pilot = prefab.AddComponent<ScriptPilot>();
-		pilot.Velocita = 140;
-		pilot.TargetSpeed = 140;
-		return prefab;
-	}
-
-	static AerobaticFigure Figure()
-	{
-		AerobaticFigure figure = ScriptableObject.CreateInstance<AerobaticFigure>();
-		figure.title = "ROLL";
-		figure.Maneuvers = new[]
-		{
-			new Maneuver { FlyObject = FlyObject(), Script = new TextAsset("gear value:0\npilot_roll force:0.5 angle:180 closing:20 position:0,1,0 lerp:10\nwait for:1\n"), StartPosition = new Vector3(0, 300, 0) },
-			new Maneuver { FlyObject = FlyObject(), Script = new TextAsset("wait for:3\n"), StartPosition = new Vector3(30, 300, -30) }
-		};
-		return figure;
-	}
-
 	[Fact]
-	public void RecordingAFigureFillsEachManeuversStatesFromItsScript()
+	public void RecordingAFigureSavesEachManeuversStatesFromItsScript()
 	{
 		Play.Fresh();
-		AerobaticFigure figure = Figure();
-		GameObject tool = new GameObject("FigurePlayer");
-		tool.SetActive(false);
-		AerobaticFigurePlayer player = tool.AddComponent<AerobaticFigurePlayer>();
-		player.figure = figure;
-		player.showCenter = new GameObject("Center");
-		player.showMultiCameras = false;
-		player.BriefingPlayer = new GameObject("Briefing").AddComponent<AerobaticFigureBriefingPlayer>();
-		tool.SetActive(true);
-		PlayerLoop.Frame();
+		string folder = Path.Combine(Path.GetTempPath(), "figures-" + Guid.NewGuid().ToString("N"));
+		Program.Record("Figures/Roll", folder);
 
-		player.Record();
-		Assert.True(Play.Until(() => !player.recording, 30f));
-
-		PilotState[] roll = figure.Maneuvers[0].recorded, straight = figure.Maneuvers[1].recorded;
-		Assert.True(roll.Length > 10);
-		Assert.True(straight.Length > 20);
+		// Read back from the saved asset.
+		string resources = Resources.Root;
+		AerobaticFigure figure;
+		try
+		{
+			Resources.Root = folder;
+			figure = Resources.Load<AerobaticFigure>("Figures/Roll");
+		}
+		finally
+		{
+			Resources.Root = resources;
+		}
+		PilotState[] roll = figure.Maneuvers[0].recorded, halfRolls = figure.Maneuvers[1].recorded;
+		Assert.True(roll.Length > 40 && halfRolls.Length > 40);
 		// About ten samples a second, starting where the maneuver starts.
-		Assert.InRange(straight[20].time - straight[10].time, 0.9f, 1.2f);
+		Assert.InRange(roll[20].time - roll[10].time, 0.9f, 1.3f);
 		Assert.Equal(new Vector3(0, 300, 0), roll[0].position);
-		Assert.Equal(eGearState.UP, roll[roll.Length - 1].gear);
-		Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0, roll[roll.Length - 1].rotation.eulerAngles.z)), 150f, 210f);
+		Assert.Equal(new Vector3(40, 300, -40), halfRolls[0].position);
+		// The roll turns the aircraft upside down on its way round and ends with the wings level.
+		Assert.Contains(roll, s => Mathf.Abs(Mathf.DeltaAngle(0, s.rotation.eulerAngles.z)) > 150f);
+		Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0, roll[roll.Length - 1].rotation.eulerAngles.z)), 0f, 15f);
+		Assert.Equal("Solista", figure.Maneuvers[1].FlyObject.name);
+		Assert.Equal("HalfRoll", figure.Maneuvers[1].Script.name);
 	}
 
 	[Fact]
