@@ -109,11 +109,18 @@ public static class Program
 			name = parts[0];
 			Input.mousePosition = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), 0);
 		}
-		GameObject target = GameObject.Find(name);
+		// "Button(Clone)#2": the second object of that name in the open view.
+		int nth = 1;
+		if (name.Contains("#"))
+		{
+			nth = int.Parse(name.Substring(name.LastIndexOf('#') + 1));
+			name = name.Substring(0, name.LastIndexOf('#'));
+		}
+		GameObject target = nth == 1 ? GameObject.Find(name) : null;
 		MenuView view = OpenView();
 		if (target == null && view != null)
 		{
-			Transform found = view.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
+			Transform found = view.GetComponentsInChildren<Transform>().Where(t => t.name == name).Skip(nth - 1).FirstOrDefault();
 			target = found != null ? found.gameObject : null;
 		}
 		if (target == null) { Console.WriteLine("no object " + name); return; }

@@ -25,6 +25,6 @@ public class PlayAsCustomManeuversPanelScript : MonoBehaviour
 
 	void Show()
 	{
-		ponyLabel.text = string.Format(Localization.Get("PLAY_AS_PONY"), info.playAsPony);
+		ponyLabel.text = Localization.Get("PLAY_AS_PONY") + " " + info.playAsPony;
 	}
 }

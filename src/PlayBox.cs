@@ -33,6 +33,8 @@ public class PlayBox
 	public int tab;
 	// Localization key of the mission's description.
 	public string description = "";
+	// The mission is flown with an aircraft drawn at random (Master.GetRandomAircraft).
+	public bool randomAircraft;
 
 	public string ButtonDescription
 	{
@@ -50,6 +52,21 @@ public class PlayBox
 	}
 
 	/// <summary>
+	/// A mission stays locked until the one before it (whose nextID names it) has been flown with at
+	/// least one star.
+	/// </summary>
+	public bool IsLocked()
+	{
+		PlayBox previous = PlayBoxes.FirstOrDefault(p => p.nextID == ID);
+		return previous != null && !previous.HasStars();
+	}
+
+	bool HasStars()
+	{
+		return Enumerable.Range(0, 3).Any(mode => PlayerPrefs.GetInt(ID + "_STAR_MODE_" + mode, 0) > 0);
+	}
+
+	/// <summary>
 	/// Reports each scenario's share of missions flown with at least one star, as the progress of
 	/// its achievement.
 	/// </summary>
@@ -59,7 +76,7 @@ public class PlayBox
 			return;
 		foreach (IGrouping<string, PlayBox> scenario in PlayBoxes.GroupBy(p => p.ScenarioName))
 		{
-			int flown = scenario.Count(p => Enumerable.Range(0, 3).Any(mode => PlayerPrefs.GetInt(p.ID + "_STAR_MODE_" + mode, 0) > 0));
+			int flown = scenario.Count(p => p.HasStars());
 			Social.ReportProgress("ACHIEVEMENT_" + scenario.Key.ToUpper(), 100.0 * flown / scenario.Count(), null);
 		}
 	}

@@ -17,6 +17,7 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
+	public int fontSize = 16;
 
 	public string text
 	{
@@ -73,6 +74,8 @@ public class UICamera : MonoBehaviour
 public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+	public Color defaultColor = Color.white;
+	public Color hover = Color.white;
 	[SerializeField] bool mEnabled = true;
 
 	public bool isEnabled
@@ -84,6 +87,17 @@ public class UIButton : MonoBehaviour
 	void OnClick()
 	{
 		if (isEnabled) EventDelegate.Execute(onClick);
+	}
+}
+
+/// <summary>A check box: a click turns its value over.</summary>
+public class UIToggle : MonoBehaviour
+{
+	public bool value;
+
+	void OnClick()
+	{
+		value = !value;
 	}
 }
 

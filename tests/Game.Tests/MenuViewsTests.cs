@@ -261,3 +261,74 @@ public class SchedulesTests
 		Assert.False(detail.enabled);
 	}
 }
+
+public class AirshowComposerTests
+{
+	static void Click(Component widget)
+	{
+		widget.gameObject.SendMessage("OnClick");
+		PlayerLoop.Run(3f);
+	}
+
+	[Fact]
+	public void FlownFiguresAreIncludedThePlayAsChoiceIsKeptAndStartTakesTheShow()
+	{
+		Play.Fresh();
+		// The roll has been flown in its mission, the half roll not yet.
+		PlayerPrefs.SetInt("RollBA_PLAYED", 1);
+		Play.Start();
+		MenuView view = Play.Open("AirshowComposer");
+		AirshowManovraButton[] buttons = view.GetComponentsInChildren<AirshowManovraButton>();
+		AirshowManovraButton roll = buttons[0], halfRoll = buttons[1];
+		Assert.True(roll.IsAvailable);
+		Assert.False(halfRoll.IsAvailable);
+
+		// The half roll only says where to fly it, and a second click doesn't include it.
+		Click(halfRoll);
+		Click(halfRoll);
+		Assert.Equal("Fly this figure in RIVOLTO to add it", Play.Label(view, "PlayAsTitle"));
+		Assert.False(halfRoll.IsIncluded);
+		Assert.False(view.transform.Find("Start").GetComponent<UIButton>().isEnabled);
+
+		// A click selects the roll, a second one includes it, a third leaves it out.
+		Click(roll);
+		Assert.Equal("ROLL", Play.Label(view, "FigureTitle"));
+		Assert.False(roll.IsIncluded);
+		Click(roll);
+		Assert.True(roll.IsIncluded);
+		Assert.Equal("1 figure in the show", Play.Label(view, "Text"));
+		Assert.True(view.transform.Find("Start").GetComponent<UIButton>().isEnabled);
+		Click(roll);
+		Assert.False(roll.IsIncluded);
+
+		// ALL includes every available figure, then NONE leaves them all out.
+		view.gameObject.SendMessage("ToggleAllNone");
+		Assert.True(roll.IsIncluded);
+		Assert.False(halfRoll.IsIncluded);
+		Assert.Equal("NONE", Play.Label(view, "All/Label"));
+		view.gameObject.SendMessage("ToggleAllNone");
+		Assert.False(roll.IsIncluded);
+		Assert.Equal("ALL", Play.Label(view, "All/Label"));
+
+		// The roll's solo is pony 10; the choice survives a restart.
+		Click(roll);
+		Transform playAs = view.transform.Find("PlayAs");
+		Assert.False(playAs.Find("Pony6").GetComponent<PANPlayAsButton>().IsAvailable());
+		Click(playAs.Find("Pony10"));
+		PlayerLoop.Reset();
+		Play.Start();
+		view = Play.Open("AirshowComposer");
+		roll = view.GetComponentsInChildren<AirshowManovraButton>()[0];
+		Click(roll);
+		playAs = view.transform.Find("PlayAs");
+		Assert.True(playAs.Find("Pony10").GetComponent<PANPlayAsButton>().IsSelected());
+		Assert.False(playAs.Find("Pony1").GetComponent<PANPlayAsButton>().IsSelected());
+		Assert.Equal(1, PlayerPrefs.GetInt("Roll_defaultindex"));
+
+		// Start takes the included figures to the level.
+		Click(roll);
+		view.gameObject.SendMessage("StartMission");
+		Assert.Equal(new[] { "Roll" }, MenuViewComposeAirshow.includedFigures.Select(f => f.name));
+		Assert.True(MenuMaster.instance.LoadingBriefing.activeSelf);
+	}
+}
