@@ -206,6 +206,8 @@ public static class Program
 				else Console.WriteLine("  " + w.name);
 			}
 		GameObject gui = GameObject.Find("Gui");
+		if (gui != null && gui.GetComponent<UIPanel>().alpha == 0)
+			gui = null;
 		if (gui != null)
 			foreach (UIWidget w in gui.GetComponentsInChildren<UIWidget>())
 			{

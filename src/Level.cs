@@ -323,10 +323,12 @@ public class Level : MonoBehaviour
 		MenuMaster.PlaySceneLevel(Master.SelectedPlayBox.sceneName);
 	}
 
+	// The GUI's panel is hidden or shown; the Gui object stays active, so the radio under it can
+	// still be reached and stopped.
 	public void SetGUIEnabled(bool enabled)
 	{
 		if (Gui != null)
-			Gui.SetActive(enabled);
+			Gui.GetComponent<UIPanel>().alpha = enabled ? 1 : 0;
 	}
 
 	/// <summary>0 the chase camera, 1 the cockpit, 2 on the aircraft's own camera mounts.</summary>

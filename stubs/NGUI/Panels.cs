@@ -1,4 +1,5 @@
 // Small working replacement for NGUI's panels, scroll views, grids, sliders and tweens.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -39,6 +40,8 @@ public class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
+	// Run when the tween reaches its end.
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	protected float factor;
 	bool forward = true;
 
@@ -66,7 +69,10 @@ public class UITweener : MonoBehaviour
 		factor = Mathf.Clamp01(factor + (forward ? 1 : -1) * dt / Mathf.Max(duration, 1e-4f));
 		Sample(factor);
 		if (factor == (forward ? 1f : 0f))
+		{
 			enabled = false;
+			EventDelegate.Execute(onFinished);
+		}
 	}
 
 	protected virtual void Sample(float t)

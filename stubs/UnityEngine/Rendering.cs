@@ -112,7 +112,7 @@ namespace UnityEngine
 		// A renderer draws its mesh's parts with one material each; the first is "material".
 		public Material[] materials = { new Material() };
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
-		public Material sharedMaterial;
+		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
