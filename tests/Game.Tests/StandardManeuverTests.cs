@@ -1,0 +1,38 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StandardManeuverTests
+{
+	[Fact]
+	public void TheTrailIsFlownScoredAndWonAndTheWinViewSavesTheResult()
+	{
+		Level level = Play.Level("RV_ROLL");
+		Assert.IsType<Level_PanStandardManeuver>(level);
+		// The intro ends; the wingman flies its recording and the magnet keeps the player on the trail.
+		AircraftBot wingman = Object.FindObjectsOfType<AircraftBot>().Single();
+		Vector3 from = wingman.transform.position;
+		PlayerLoop.Run(5f);
+		Assert.True(Vector3.Distance(from, wingman.transform.position) > 500);
+		Assert.True(InGamePoints.instance.points > 0);
+
+		// The trail's end wins and opens the instant replay; skipping it shows the result.
+		Assert.True(Play.Until(() => Program.OpenView() != null && Program.OpenView().name == "IstantReplay", 40f));
+		Assert.Equal(eGameState.WIN, Master.GameState);
+		Program.OpenView().gameObject.SendMessage("Skip");
+		PlayerLoop.Run(8f);
+		MenuView win = Program.OpenView();
+		Assert.Equal("Win", win.name);
+		int points = PlayerPrefs.GetInt("RV_ROLL_POINTS_RECORD");
+		Assert.True(points > 0);
+		Assert.Equal(string.Format(Master.AppCulture, "FINAL SCORE {0:N0}", points), Play.Label(win, "FinalScore"));
+		Assert.True(PlayerPrefs.GetInt("RV_ROLL_STAR_MODE_0") > 0);
+		// The official figure flown can now join an airshow.
+		Assert.Equal(1, PlayerPrefs.GetInt("RollBA_PLAYED"));
+		Assert.Equal("OFFICIAL\n1/18 (+1)", Play.Label(win, "Medals/LabelOfficial"));
+
+		// Next briefs the following mission.
+		win.gameObject.SendMessage("Next");
+		Assert.Equal("RIVOLTO - 08. Half roll", Play.Label(Program.OpenView(), "Title"));
+	}
+}
