@@ -148,13 +148,17 @@ public static class Program
 		input.Submit();
 	}
 
-	// Chooses a play box and starts it, as the mission lists do.
+	// Chooses a play box and starts it, as the mission lists do; an airshow opens its composer.
 	public static void Play(string id)
 	{
 		PlayBox box = PlayBox.PlayBoxes.FirstOrDefault(p => p.ID == id);
 		if (box == null) { Console.WriteLine("no play box " + id); return; }
 		Master.SelectedPlayBox = box;
-		MenuMaster.instance.LoadingBriefing.SetActive(true);
+		// An airshow is composed first.
+		if (box.playBoxType == PlayBox.PlayBoxType.Airshow)
+			MenuMaster.instance.LoadView("AirshowComposer");
+		else
+			MenuMaster.instance.LoadingBriefing.SetActive(true);
 	}
 
 	/// <summary>The figure tool, as the editor runs it: the figure's scripts are flown by its aircraft and

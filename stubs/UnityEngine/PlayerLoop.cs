@@ -53,21 +53,33 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.BeginFrame(FrameTime);
-			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+			StartNew();
 			float frameTime = Time.time;
 			Time.inFixedStep = true;
 			while (Time.fixedTime + Time.fixedDeltaTime <= frameTime)
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
+				StartNew();
 				foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate");
 				Physics.Step();
 			}
 			Time.inFixedStep = false;
+			StartNew();
 			foreach (MonoBehaviour mb in Live()) Call(mb, "Update");
 			RunInvokes();
 			RunCoroutines();
 			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
 			EndFrame();
+		}
+
+		// Start runs before a component's first FixedUpdate or Update, also for one enabled by
+		// another's Start.
+		static void StartNew()
+		{
+			List<MonoBehaviour> fresh;
+			while ((fresh = Live().Where(mb => !mb.started).ToList()).Count > 0)
+				foreach (MonoBehaviour mb in fresh)
+					if (!mb.started) { mb.started = true; Call(mb, "Start"); }
 		}
 
 		static List<MonoBehaviour> Live()

@@ -4,6 +4,8 @@
 // or an asset {"asset":"ClassName","fields":{...}}. Field values: numbers, strings, booleans, enums
 // by name, arrays, vectors and colours as arrays, serializable classes as objects,
 // {"resource":"path"}, {"child":"Panel/Label"} for an object of the same prefab, {"placeholder":true}.
+// A file that holds only {"resource":"path"} is that resource under a second path (a prefab variant
+// with no changes).
 // Resources.Save (stand-in only, as the editor saves a changed asset) writes an asset in that format.
 using System;
 using System.Collections;
@@ -51,7 +53,10 @@ namespace UnityEngine
 			if (o == null && File.Exists(file + ".json"))
 			{
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file + ".json")))
-					o = PrefabReader.Read(doc.RootElement, Path.GetFileName(path));
+				{
+					JsonElement alias;
+					o = doc.RootElement.TryGetProperty("resource", out alias) ? Load(alias.GetString()) : PrefabReader.Read(doc.RootElement, Path.GetFileName(path));
+				}
 			}
 			if (o != null) cache[path] = o;
 			return o;

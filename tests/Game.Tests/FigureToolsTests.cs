@@ -33,7 +33,7 @@ public class FigureToolsTests
 		// The roll turns the aircraft upside down on its way round and ends with the wings level.
 		Assert.Contains(roll, s => Mathf.Abs(Mathf.DeltaAngle(0, s.rotation.eulerAngles.z)) > 150f);
 		Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0, roll[roll.Length - 1].rotation.eulerAngles.z)), 0f, 15f);
-		Assert.Equal("Solista", figure.Maneuvers[1].FlyObject.name);
+		Assert.Equal("PANSolo", figure.Maneuvers[1].FlyObject.name);
 		Assert.Equal("HalfRoll", figure.Maneuvers[1].Script.name);
 	}
 
