@@ -23,6 +23,8 @@ public class CustomAerobaticFigureInfo
 		info.title = Localization.Get("NEW_FIGURE");
 		// New figures are set in the first scenario, as the CustomManeuvers view starts in.
 		info.location = "Rivolto";
+		// Flown as the first pony until the player picks another.
+		info.playAsPony = 1;
 		return info;
 	}
 }

@@ -90,6 +90,9 @@ public class Level : MonoBehaviour
 			Gui = GameObject.Find("Gui");
 		if (Controls == null)
 			Controls = FindGO(Gui, "Controls");
+		// The input manager sits on the gear switch, which some missions hide before it wakes.
+		if (Controls != null)
+			InputManager.ActiveInputManager = Controls.GetComponentInChildren<InputManager>(true);
 		if (CameraGroup == null)
 			CameraGroup = GameObject.Find("CameraGroup");
 		if (MainCamera == null)

@@ -55,12 +55,16 @@ public class EventDelegate
 {
 	public MonoBehaviour target;
 	public string methodName;
+	// The method's one argument, when it takes one.
+	public string parameter;
 
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
 		foreach (EventDelegate d in list.ToArray())
-			if (d.target) d.target.SendMessage(d.methodName, SendMessageOptions.DontRequireReceiver);
+			if (d.target == null) continue;
+			else if (d.parameter != null) d.target.SendMessage(d.methodName, d.parameter, SendMessageOptions.DontRequireReceiver);
+			else d.target.SendMessage(d.methodName, SendMessageOptions.DontRequireReceiver);
 	}
 }
 

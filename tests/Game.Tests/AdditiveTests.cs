@@ -1,0 +1,58 @@
+using UnityEngine;
+using Xunit;
+
+public class AdditiveTests
+{
+	static void Send(string message, string argument = null)
+	{
+		if (argument == null) Program.OpenView().gameObject.SendMessage(message);
+		else Program.OpenView().gameObject.SendMessage(message, argument);
+		PlayerLoop.Run(3f);
+	}
+
+	[Fact]
+	public void RolesAreRecordedOneByOneSavedInTheFigureAndTheFigureIsThenFlown()
+	{
+		Play.Fresh();
+		// The additive levels take the play box's weather or a random one.
+		Master.WeatherEngine = "random";
+		Play.Start();
+		Play.Open("CustomManeuvers");
+		Send("CreateCustomAerobaticFigureInfo");
+		CustomAerobaticFigureInfo info = Level_AdditiveMode.info;
+
+		// The first role is flown from the runway and ends with End Recording.
+		Send("StartMission");
+		InputManager.ActiveInputManager.setPotenza(1);
+		PlayerLoop.Run(27f);
+		MenuMaster.instance.GetView("InGame").gameObject.SendMessage("OnEndRecordingPressed");
+		PlayerLoop.Run(1f);
+		Assert.Equal("WinAdditive", Program.OpenView().name);
+		Maneuver[] saved;
+		CustomAerobaticFigureManager.GetInstance().LoadCustomAerobaticFigureManeuvers(info, new GameObject[3], out saved);
+		Assert.NotNull(saved[0]);
+		float first = saved[0].recorded[saved[0].recorded.Length - 1].time;
+
+		// The solo is recorded next while the first role flies beside it; the recording ends with
+		// the first role's.
+		Send("RecordAs", "2");
+		Assert.Equal("AdditiveMode", Program.OpenView().name);
+		Assert.Equal("SOLO", Play.Label(Program.OpenView(), "Role"));
+		Send("StartRecording");
+		AircraftBot firstRole = Object.FindObjectOfType<AircraftBot>();
+		Assert.Equal("0", firstRole.name);
+		Assert.True(Play.Until(() => Program.OpenView().name == "WinAdditive", first + 5));
+		CustomAerobaticFigureManager.GetInstance().LoadCustomAerobaticFigureManeuvers(info, new GameObject[3], out saved);
+		Assert.InRange(saved[2].recorded[0].time, 0f, 0.2f);
+		Assert.InRange(saved[2].recorded[saved[2].recorded.Length - 1].time, first - 1, first + 1);
+		Assert.Null(saved[1]);
+
+		// Back in the list, the saved figure is flown along its first role's trail and scored.
+		Send("Menu");
+		Send("Play");
+		Assert.IsType<LevelCustomManeuver>(Level.ActiveLevel);
+		Send("StartMission");
+		Assert.True(Play.Until(() => Master.GameState == eGameState.WIN, first + 5));
+		Assert.True(InGamePoints.instance.points > 0);
+	}
+}
