@@ -45,7 +45,10 @@ public static class Program
 
 	public static MenuView OpenView()
 	{
-		return MenuMaster.instance == null ? null : MenuMaster.instance.Views.FirstOrDefault(v => v != null && v.gameObject.activeSelf);
+		if (MenuMaster.instance == null)
+			return null;
+		MenuView current = MenuMaster.instance.CurrentView;
+		return current != null && current.gameObject.activeSelf ? current : MenuMaster.instance.Views.FirstOrDefault(v => v != null && v.gameObject.activeSelf);
 	}
 
 	public static int Main()

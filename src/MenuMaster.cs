@@ -19,6 +19,12 @@ public class MenuMaster : MonoBehaviour
 	public MenuView[] Views;
 
 	MenuView currentView;
+
+	// The view opened last; another may stay shown under it.
+	public MenuView CurrentView
+	{
+		get { return currentView; }
+	}
 	readonly List<string> history = new List<string>();
 	bool loadingLevel;
 
