@@ -249,3 +249,84 @@ public class SmallScriptsTests
 		Assert.NotNull(MenuMaster.instance);
 	}
 }
+
+public class EffectsTests
+{
+	static GameObject Child(Transform parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.SetActive(false);
+		child.transform.parent = parent;
+		child.transform.localPosition = Vector3.zero;
+		return child;
+	}
+
+	[Fact]
+	public void DustSprayAndEngineSoundFollowTheAircraft()
+	{
+		Level level = Play.Level("FS4");
+		Aircraft aircraft = level.ActiveAircraft;
+
+		// Dust: only a vertical aircraft with power near the ground raises it; with no ground hit
+		// below, it sits 30 under the aircraft, large and faint.
+		GameObject dust = Child(aircraft.transform, "Dust");
+		ParticleSystem dustSystem = dust.AddComponent<ParticleSystem>();
+		dust.AddComponent<VerticalDust>().layermask = 0;
+		dust.SetActive(true);
+		PlayerLoop.Run(0.2f);
+		Assert.False(dustSystem.isPlaying);
+		aircraft.Vertical = true;
+		InputManager.ActiveInputManager.setPotenza(1);
+		PlayerLoop.Frame();
+		Assert.True(dustSystem.isPlaying);
+		Assert.Equal(-30f, dust.transform.localPosition.y, 3);
+		Assert.Equal(5f, dustSystem.startSize);
+		Assert.Equal(0.1f, dustSystem.startColor.a, 3);
+
+		// Spray: the ocean's trigger starts the trails, pinned on the water, the side ones only
+		// above 10.
+		GameObject[] trails = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+			trails[i] = Child(aircraft.transform, "Trail" + i);
+		foreach (GameObject t in trails) { t.AddComponent<ParticleEmitter>(); t.SetActive(true); }
+		GameObject sprayHolder = Child(aircraft.transform, "Spray");
+		AircraftBoatTrail spray = sprayHolder.AddComponent<AircraftBoatTrail>();
+		spray.BoatTrail = trails[0]; spray.BoatTrail1 = trails[1]; spray.BoatTrail2 = trails[2]; spray.BoatTrail3 = trails[3];
+		sprayHolder.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.False(trails[0].GetComponent<ParticleEmitter>().emit);
+		Collider ocean = new GameObject("Ocean").AddComponent<BoxCollider>();
+		aircraft.Velocita = 5;
+		sprayHolder.SendMessage("OnTriggerEnter", ocean);
+		sprayHolder.SendMessage("OnTriggerStay", ocean);
+		Assert.True(trails[0].GetComponent<ParticleEmitter>().emit);
+		Assert.False(trails[1].GetComponent<ParticleEmitter>().emit);
+		Assert.Equal(0.2f, trails[0].transform.position.y, 3);
+
+		// Engine sound: a bot closing on the camera sounds higher than one going away.
+		Transform camera = Camera.main.transform;
+		GameObject bot = new GameObject("Bot");
+		bot.SetActive(false);
+		AudioSource engine = bot.AddComponent<AudioSource>();
+		bot.AddComponent<AircraftBotSound>().targets = new[] { new AircraftBotSound.Target { source = engine } };
+		bot.transform.position = camera.position + camera.forward * 2000;
+		bot.transform.rotation = Quaternion.LookRotation(-camera.forward);
+		bot.SetActive(true);
+		float closing = 0, leaving = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			bot.transform.position = Vector3.MoveTowards(bot.transform.position, camera.position, 300 * PlayerLoop.FrameTime);
+			PlayerLoop.Frame();
+			closing = engine.pitch;
+		}
+		bot.transform.rotation = Quaternion.LookRotation(camera.forward);
+		for (int i = 0; i < 60; i++)
+		{
+			bot.transform.position += camera.forward * 300 * PlayerLoop.FrameTime;
+			PlayerLoop.Frame();
+			leaving = engine.pitch;
+		}
+		Assert.True(closing > 0.85f);
+		Assert.True(leaving < 0.85f);
+	}
+}
