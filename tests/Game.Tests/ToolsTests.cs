@@ -303,7 +303,9 @@ public class EffectsTests
 		Assert.False(trails[1].GetComponent<ParticleEmitter>().emit);
 		Assert.Equal(0.2f, trails[0].transform.position.y, 3);
 
-		// Engine sound: a bot closing on the camera sounds higher than one going away.
+		// Engine sound: a bot closing on the camera sounds higher than one going away. (The clock
+		// restarts with each test, so the listener's last jump is marked afresh.)
+		DopplerSupport.Reset();
 		Transform camera = Camera.main.transform;
 		GameObject bot = new GameObject("Bot");
 		bot.SetActive(false);
