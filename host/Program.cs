@@ -235,6 +235,8 @@ public static class Program
 		if (Manager.instance != null)
 			foreach (GUIMessage message in Manager.instance.GetComponentsInChildren<GUIMessage>())
 				if (message.Label.text != "") Console.WriteLine("  message: " + message.Label.text);
+		if (RCinemaIntro.instance != null && RCinemaIntro.instance.text.label.text != "")
+			Console.WriteLine("  caption: " + RCinemaIntro.instance.text.label.text.Replace("\n", " / "));
 		AudioSource music = MenuMusic.instance != null ? MenuMusic.instance.GetComponent<AudioSource>() : null;
 		if (music != null && music.isPlaying)
 			Console.WriteLine("music: " + music.clip.name);
