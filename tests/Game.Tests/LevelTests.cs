@@ -185,3 +185,51 @@ public class GateTests
 		Assert.True(step.Accomplished);
 	}
 }
+
+public class TrafficTests
+{
+	static TrajectoryTriggerAircraft2 Waypoint(string name, Vector3 at, Transform next)
+	{
+		GameObject waypoint = new GameObject(name);
+		waypoint.transform.position = at;
+		BoxCollider box = waypoint.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(200, 200, 200);
+		TrajectoryTriggerAircraft2 trigger = waypoint.AddComponent<TrajectoryTriggerAircraft2>();
+		trigger.TriggerColliderName = "Body";
+		trigger.NextTarget = next;
+		trigger.OverridesSpeed = true;
+		trigger.TargetSpeed = 60;
+		return trigger;
+	}
+
+	[Fact]
+	public void ScriptedTrafficFliesToEachWaypointItsTriggerHandsOn()
+	{
+		Level level = Play.Level("REFUEL");
+		Vector3 from = level.ActiveAircraft.transform.position + new Vector3(3000, 500, 0);
+		Transform last = new GameObject("Last").transform;
+		last.position = from + new Vector3(2000, 0, 1000);
+		TrajectoryTriggerAircraft2 first = Waypoint("First", from + new Vector3(0, 0, 1000), last);
+
+		GameObject traffic = new GameObject("Traffic");
+		traffic.SetActive(false);
+		traffic.transform.position = from;
+		TrajectoryControllerAircraft controller = traffic.AddComponent<TrajectoryControllerAircraft>();
+		controller.NextTarget = first.transform;
+		controller.TargetSpeed = 100;
+		controller.TargetDistance = 0;
+		GameObject body = new GameObject("Body");
+		body.transform.parent = traffic.transform;
+		body.transform.localPosition = Vector3.zero;
+		body.AddComponent<BoxCollider>();
+		traffic.AddComponent<Rigidbody>();
+		traffic.SetActive(true);
+
+		// It heads for the first waypoint; flying into it, it is handed the last one and slows down.
+		Assert.True(Play.Until(() => controller.NextTarget == last, 20f));
+		Assert.Equal(60, controller.TargetSpeed);
+		PlayerLoop.Run(10f);
+		Assert.True(Vector3.Angle(traffic.transform.forward, last.position - traffic.transform.position) < 20);
+	}
+}
