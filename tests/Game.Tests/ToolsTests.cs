@@ -248,6 +248,37 @@ public class SmallScriptsTests
 		Assert.Equal(Master.SceneMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.NotNull(MenuMaster.instance);
 	}
+
+	[Fact]
+	public void CameraMatrixMoverAndPlayAsListDoWhatTheySay()
+	{
+		Play.Fresh();
+		PlayBox.LoadPlayBoxes();
+		// The camera's camera-to-world matrix is published to the shaders after each frame.
+		GameObject camera = new GameObject("Camera");
+		camera.transform.position = new Vector3(10, 20, 30);
+		Make<CameraToWorld>(camera, c => c.gameObject.AddComponent<Camera>());
+		// The Doppler test object crosses the world at 100 a second.
+		GameObject mover = new GameObject("Mover");
+		Make<Doppler>(mover, d => { });
+		// The play-as list names each figure mission's pony choices.
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			Make<PlayAsTest>(new GameObject("PlayAsTest"), t => { });
+			PlayerLoop.Run(1f);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Equal(new Vector3(10, 20, 29), Shader.globalMatrices["_Camera2World"].MultiplyPoint3x4(Vector3.forward));
+		Assert.Equal(100f, mover.transform.position.x, 0);
+		Assert.Contains("RV_ROLL Play as:1;2;3;", log.ToString());
+		Assert.Contains("RV_HALFROLL Play as:10;", log.ToString());
+	}
 }
 
 public class EffectsTests
