@@ -362,4 +362,28 @@ public class EffectsTests
 		Assert.True(closing > 0.85f);
 		Assert.True(leaving < 0.85f);
 	}
+
+	[Fact]
+	public void TheMenuMapPutsTheShowsPinOnItsPlaceAndNamesIt()
+	{
+		Play.Fresh();
+		GameObject map = new GameObject("Map");
+		map.SetActive(false);
+		MenuMapManager manager = map.AddComponent<MenuMapManager>();
+		manager.texture = new GameObject("Texture").AddComponent<UIWidget>();
+		manager.pin = new GameObject("Pin").AddComponent<UIWidget>();
+		GameObject title = new GameObject("Title");
+		title.AddComponent<UILabel>();
+		manager.airportTitle = title.AddComponent<UILabelWriter>();
+		manager.pinMargin = 20;
+		map.SetActive(true);
+		ScheduleDates.Date show = new ScheduleDates.Date { month_string = "JUNE", date = "2", eventname = "Air show", locationname = "Rivolto", Latitude = 0, Longitude = 90 };
+
+		manager.initFromSchedule(show, false);
+		PlayerLoop.Run(2f);
+		// 90 degrees east is three quarters across; the map pans no further than 30 % of its size.
+		Assert.Equal(new Vector3(-360, 0, 0), manager.texture.transform.localPosition);
+		Assert.Equal(new Vector3(0.75f * 1200 - 360, 20, 0), manager.pin.transform.localPosition);
+		Assert.Equal("JUNE 2\nAir show\nRivolto", title.GetComponent<UILabel>().text);
+	}
 }
