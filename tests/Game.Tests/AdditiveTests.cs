@@ -55,4 +55,25 @@ public class AdditiveTests
 		Assert.True(Play.Until(() => Master.GameState == eGameState.WIN, first + 5));
 		Assert.True(InGamePoints.instance.points > 0);
 	}
+
+	[Fact]
+	public void FlyingAwayFromTheShowWarnsThenEndsTheRecording()
+	{
+		Play.Fresh();
+		Master.WeatherEngine = "random";
+		Play.Start();
+		Play.Open("CustomManeuvers");
+		Send("CreateCustomAerobaticFigureInfo");
+		Send("StartMission");
+		Transform aircraft = Level.ActiveLevel.ActiveAircraft.transform;
+		UILabel help = Manager.instance.BriefingHelp.text;
+
+		aircraft.position = new Vector3(0, 500, 21000);
+		PlayerLoop.Frame();
+		Assert.Equal("You are leaving the show area.", help.text);
+		Assert.Equal(eGameState.PLAYING, Master.GameState);
+		aircraft.position = new Vector3(0, 500, 23000);
+		PlayerLoop.Frame();
+		Assert.Equal(eGameState.GAMEOVER, Master.GameState);
+	}
 }
