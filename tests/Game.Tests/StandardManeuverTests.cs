@@ -35,4 +35,30 @@ public class StandardManeuverTests
 		win.gameObject.SendMessage("Next");
 		Assert.Equal("RIVOLTO - 08. Half roll", Play.Label(Program.OpenView(), "Title"));
 	}
+
+	[Fact]
+	public void AControlCuePressedOnTimeEarnsTheMostAndLateOrWrongPressesLess()
+	{
+		Play.Level("RV_ROLL");
+		InGamePoints points = InGamePoints.instance;
+		PlayerLoop.Run(1f);
+		int before = points.extra;
+
+		// A cue is due four seconds after it shows; pressing the other way scores nothing.
+		points.NotifyAction(InGamePoints.ActionType.GearDown);
+		PlayerLoop.Run(2f);
+		points.GearPressed(false);
+		Assert.Equal(before, points.extra);
+		// Half a second early earns 4000 less 3000 a second off.
+		PlayerLoop.Run(1.5f);
+		points.GearPressed(true);
+		Assert.InRange(points.extra - before, 2400, 2600);
+
+		// A rudder cue pressed a second late earns 1000.
+		before = points.extra;
+		points.NotifyAction(InGamePoints.ActionType.RudderLeft);
+		PlayerLoop.Run(5f);
+		points.RudderPressed(-1);
+		Assert.InRange(points.extra - before, 900, 1100);
+	}
 }
