@@ -19,14 +19,14 @@ public class MenuMaster : MonoBehaviour
 	public MenuView[] Views;
 
 	MenuView currentView;
+	readonly List<string> history = new List<string>();
+	bool loadingLevel;
 
 	// The view opened last; another may stay shown under it.
 	public MenuView CurrentView
 	{
 		get { return currentView; }
 	}
-	readonly List<string> history = new List<string>();
-	bool loadingLevel;
 
 	protected virtual void Awake()
 	{

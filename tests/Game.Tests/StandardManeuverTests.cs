@@ -31,7 +31,8 @@ public class StandardManeuverTests
 		Assert.Equal(1, PlayerPrefs.GetInt("RollBA_PLAYED"));
 		Assert.Equal("OFFICIAL\n1/18 (+1)", Play.Label(win, "Medals/LabelOfficial"));
 
-		// Next briefs the following mission.
+		// The next mission is unlocked by this one's stars, and Next briefs it.
+		Assert.True(win.transform.Find("Next").GetComponent<UIButton>().isEnabled);
 		win.gameObject.SendMessage("Next");
 		Assert.Equal("RIVOLTO - 08. Half roll", Play.Label(Program.OpenView(), "Title"));
 	}
