@@ -59,13 +59,11 @@ namespace UnityEngine
 			while (Time.fixedTime + Time.fixedDeltaTime <= frameTime)
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
-				StartNew();
-				foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate");
+				foreach (MonoBehaviour mb in StartNew()) Call(mb, "FixedUpdate");
 				Physics.Step();
 			}
 			Time.inFixedStep = false;
-			StartNew();
-			foreach (MonoBehaviour mb in Live()) Call(mb, "Update");
+			foreach (MonoBehaviour mb in StartNew()) Call(mb, "Update");
 			RunInvokes();
 			RunCoroutines();
 			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
@@ -73,13 +71,18 @@ namespace UnityEngine
 		}
 
 		// Start runs before a component's first FixedUpdate or Update, also for one enabled by
-		// another's Start.
-		static void StartNew()
+		// another's Start; answers the live components once all have started.
+		static List<MonoBehaviour> StartNew()
 		{
+			List<MonoBehaviour> live = Live();
 			List<MonoBehaviour> fresh;
-			while ((fresh = Live().Where(mb => !mb.started).ToList()).Count > 0)
+			while ((fresh = live.Where(mb => !mb.started).ToList()).Count > 0)
+			{
 				foreach (MonoBehaviour mb in fresh)
 					if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+				live = Live();
+			}
+			return live;
 		}
 
 		static List<MonoBehaviour> Live()
