@@ -19,6 +19,7 @@ public class MenuViewAirshowPAN : MenuViewPageScroll
 	protected override void SetupPanel(int panel)
 	{
 		PlayerPrefs.SetInt("AIRSHOW_PANEL", panel);
+		MenuViewMissionBoxList.PlayBoxScenarioName = playBoxScenarios[panel];
 		scenarioTitle.text = Localization.Get(playBoxScenarios[panel].ToUpper());
 	}
 

@@ -613,6 +613,6 @@ public class MenuViewMissionBoxList : MenuViewPageScroll
 
     public override void Back()
     {
-        MenuMaster.instance.LoadView("AirShow");
+        MenuMaster.instance.LoadView("Airshow");
     }
 }

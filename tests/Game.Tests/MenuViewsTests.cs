@@ -100,23 +100,27 @@ public class MenuViewsTests
 
 		MenuView airshow = Play.Open("Airshow");
 		Assert.Equal("RIVOLTO", Play.Label(airshow, "Title"));
-		airshow.transform.Find("Header2").gameObject.SendMessage("OnClick");
+		airshow.transform.Find("Header1").gameObject.SendMessage("OnClick");
 		PlayerLoop.Run(0.5f);
 		Assert.Equal("TERRACINA", Play.Label(airshow, "Title"));
-		Assert.Equal(2, PlayerPrefs.GetInt("AIRSHOW_PANEL"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AIRSHOW_PANEL"));
 		// The current page's header is lit, the others dim.
-		Color lit = airshow.transform.Find("Header2/Light").GetComponent<UISprite>().color;
+		Color lit = airshow.transform.Find("Header1/Light").GetComponent<UISprite>().color;
 		Color dim = airshow.transform.Find("Header0/Light").GetComponent<UISprite>().color;
 		Assert.True(lit.b < dim.b);
 
-		// A drag past a third of a page snaps to the next one; the first page can't go back further.
+		// A drag past a third of a page snaps to the next one; the last page can't go further.
+		airshow.gameObject.SendMessage("OnDrag", new Vector2(500, 0));
+		airshow.gameObject.SendMessage("OnPress", false);
+		PlayerLoop.Run(1f);
+		Assert.Equal("RIVOLTO", Play.Label(airshow, "Title"));
 		airshow.gameObject.SendMessage("OnDrag", new Vector2(-500, 0));
 		airshow.gameObject.SendMessage("OnPress", false);
 		PlayerLoop.Run(1f);
-		Assert.Equal("MANERBA", Play.Label(airshow, "Title"));
+		Assert.Equal("TERRACINA", Play.Label(airshow, "Title"));
 
 		MenuMaster.instance.LoadView("Home");
-		Assert.Equal("MANERBA", Play.Label(Play.Open("Airshow"), "Title"));
+		Assert.Equal("TERRACINA", Play.Label(Play.Open("Airshow"), "Title"));
 	}
 }
 
@@ -187,18 +191,38 @@ public class MissionListTests
 		Assert.Equal("RV_ROUTE", Master.SelectedPlayBox.ID);
 		Assert.Equal("AirShowList", Master.ActiveMenu);
 
-		MenuViewMissionBoxList.PlayBoxScenarioName = "Terracina";
+		// The scenario pager's Terracina page leads to its list.
+		MenuView pager = Play.Open("Airshow");
+		pager.transform.Find("Header1").gameObject.SendMessage("OnClick");
+		pager.transform.Find("Missions").gameObject.SendMessage("OnClick");
+		Assert.Equal("AirShowList", Program.OpenView().name);
+		Assert.Equal("BUY", Play.Label(list, "Start/Label"));
+		list.StartMission();
+		Assert.Equal("Store", Program.OpenView().name);
+		Assert.Equal("Terracina", MenuViewStore.ProductID);
+	}
+
+	[Fact]
+	public void PlayOfAnUnpaidScenarioOpensTheStoreAndStartsOnceBought()
+	{
+		Play.Fresh();
+		Play.Start();
+		Program.Play("TR_FREE");
+		PlayerLoop.Run(1f);
+		Assert.Equal("Store", Program.OpenView().name);
+		Assert.Equal("Terracina", MenuViewStore.ProductID);
+		Assert.Null(Master.SelectedPlayBox);
+		Assert.Equal("Menu", Application.loadedLevelName);
 		try
 		{
-			MenuMaster.instance.LoadView("AirShowList");
-			Assert.Equal("BUY", Play.Label(list, "Start/Label"));
-			list.StartMission();
-			Assert.Equal("Store", Program.OpenView().name);
-			Assert.Equal("Terracina", MenuViewStore.ProductID);
+			Master.StoreManager.SetPurchasedForTest("Terracina");
+			Program.Play("TR_FREE");
+			PlayerLoop.Run(1f);
+			Assert.Equal("GameIntro", Program.OpenView().name);
 		}
 		finally
 		{
-			MenuViewMissionBoxList.PlayBoxScenarioName = "Rivolto";
+			Master.StoreManager = new StoreManager();
 		}
 	}
 }

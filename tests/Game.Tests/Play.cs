@@ -18,6 +18,7 @@ public static class Play
 		Master.IntroMusicPlayed = false;
 		Master.Ads = false;
 		Master.SelectedPlayBox = null;
+		MenuViewMissionBoxList.PlayBoxScenarioName = "Rivolto";
 		// Calm air from the weather settings, so that flights are repeatable.
 		Master.WeatherEngine = "settings";
 		Input.acceleration = new Vector3(0, 0, -1);
