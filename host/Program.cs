@@ -85,13 +85,15 @@ public static class Program
 			case "open": MenuMaster.instance.LoadView(arg); break;
 			case "send": Send(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
 			case "click": Click(arg); break;
+			case "drag": Drag(words[1], words.Length > 2 ? words[2] : "0 0"); break;
+			case "hold": Hold(words[1], float.Parse(words.Length > 2 ? words[2] : "1", CultureInfo.InvariantCulture)); break;
 			case "slider": Slide(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "0"); break;
 			case "tilt": Tilt(arg); break;
 			case "play": Play(arg); break;
 			case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 			case "record": Record(words[1], words.Length > 2 ? words[2] : Resources.Root); break;
 			case "wait": PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture) - 0.1f); break;
-			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | type <input> <text> | slider <control> <value> | tilt <x> <y> | wait <seconds> | record <figure> [folder] | show | quit"); break;
+			default: Console.WriteLine("? open <View> | send <Method> [arg] | click <object> [x y] | play <PlayBoxID> | type <input> <text> | drag <object> <dx> <dy> | hold <object> <seconds> | slider <control> <value> | tilt <x> <y> | wait <seconds> | record <figure> [folder] | show | quit"); break;
 		}
 	}
 
@@ -131,6 +133,27 @@ public static class Program
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A touch that drags over a widget by dx dy and lifts (a selector: up, sideways or down).
+	static void Drag(string name, string delta)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null) { Console.WriteLine("no object " + name); return; }
+		string[] v = delta.Split(' ');
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnDrag", new Vector2(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture)), SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A widget held down for some seconds of play (a rudder pedal).
+	static void Hold(string name, float seconds)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null) { Console.WriteLine("no object " + name); return; }
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Run(seconds);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	// Drags an on-screen slider to a value from 0 to 1.
@@ -238,7 +261,7 @@ public static class Program
 				UISlider slider = control.GetComponent<UISlider>();
 				UIWidget shown = control.GetComponentsInChildren<UISprite>().FirstOrDefault(s => s.enabled && s.transform.parent == control.transform && (s.name == "Checkmark" || s.name == "Background"));
 				string warning = control.transform.Find("speedEvidence") != null && control.transform.Find("speedEvidence").gameObject.activeSelf ? " WARNING" : "";
-				Console.WriteLine("  control " + control.name + ": " + (slider != null ? slider.value.ToString("0.00", CultureInfo.InvariantCulture) : ((UISprite)shown).spriteName) + warning);
+				Console.WriteLine("  control " + control.name + ": " + (slider != null ? slider.value.ToString("0.00", CultureInfo.InvariantCulture) : control is SingleControlManager_Selector selector ? "position " + selector.SelectedIndex : ((UISprite)shown).spriteName) + warning);
 			}
 		if (Manager.instance != null)
 			foreach (GUIMessage message in Manager.instance.GetComponentsInChildren<GUIMessage>())

@@ -42,6 +42,8 @@ public class InputManager : MonoBehaviour
 		get { return Level.ActiveLevel.ActiveAircraft.LandingGearState; }
 	}
 
+	/// <summary>On the ground, or in the air with take-off flaps (the selector's centre), the gear may
+	/// move (ON_GROUND); full flaps is the landing configuration (PARK); clean is FLYING.</summary>
 	public eAerealState StatoAereo
 	{
 		get
@@ -49,7 +51,9 @@ public class InputManager : MonoBehaviour
 			Aircraft aircraft = Level.ActiveLevel.ActiveAircraft;
 			if (aircraft.Stato == eAereoState.ATERRA || aircraft.Stato == eAereoState.INPONTE)
 				return eAerealState.ON_GROUND;
-			return aircraft.LandingGearState == eGearState.DOWN && aircraft.Flaps >= 20f ? eAerealState.PARK : eAerealState.FLYING;
+			if (aircraft.Flaps >= InputControl.FlapsDegrees[2])
+				return eAerealState.PARK;
+			return aircraft.Flaps > 0 ? eAerealState.ON_GROUND : eAerealState.FLYING;
 		}
 	}
 
@@ -66,6 +70,7 @@ public class InputManager : MonoBehaviour
 	public void setPanAngle(Vector2 value)
 	{
 		PanAngle = value;
+		Level.ActiveLevel.CameraGroup.GetComponent<CameraSmooth>().SetPanAngle(value);
 	}
 
 	public void setZoom(float value)

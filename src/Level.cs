@@ -280,7 +280,12 @@ public class Level : MonoBehaviour
 	void ComputeStats()
 	{
 		if (Master.GameState == eGameState.PLAYING && ActiveAircraft.Velocita > ActiveAircraft.StallSpeed)
+		{
 			Score += 1;
+			GUI_Score_Label label = Gui.GetComponentInChildren<GUI_Score_Label>();
+			if (label != null)
+				label.UpdateScore();
+		}
 	}
 
 	public virtual void Win()
@@ -340,11 +345,13 @@ public class Level : MonoBehaviour
 		currentView = view;
 		if (Cockpit != null)
 			Cockpit.SetActive(view == 1);
+		// The chase view rides the camera group; the cockpit view sits at the aircraft's cockpit camera.
+		Transform mount = view == 1 && CockpitCamera != null ? CockpitCamera.transform : CameraGroup.transform;
 		if (view >= 2 && view - 2 < additionalCameras.Count)
 			additionalCameras[view - 2].Init();
-		else if (MainCamera.transform.parent != CameraGroup.transform)
+		else if (MainCamera.transform.parent != mount)
 		{
-			MainCamera.transform.parent = CameraGroup.transform;
+			MainCamera.transform.parent = mount;
 			MainCamera.transform.localPosition = Vector3.zero;
 			MainCamera.transform.localRotation = Quaternion.identity;
 		}

@@ -7,7 +7,7 @@ public class LevelStep_LandingAirbase : LevelStep
 {
 	public override void Update()
 	{
-		if (Aircraft.Stato == eAereoState.ATERRA && Aircraft.Velocita < 5 && HorizontalDistance() < Distance)
+		if ((Aircraft.Stato == eAereoState.ATERRA || Aircraft.Stato == eAereoState.INPONTE) && Aircraft.Velocita < 5 && HorizontalDistance() < Distance)
 			Accomplished = true;
 	}
 }

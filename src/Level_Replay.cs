@@ -85,11 +85,16 @@ public class Level_Replay : Level
 		replaying = true;
 		paused = false;
 		Time.timeScale = 1;
+		// The replay is followed by the chase camera, not the win orbit.
+		CameraGroup.GetComponent<RotateAR2>().enabled = false;
+		CameraGroup.GetComponent<CameraSmooth>().enabled = true;
 	}
 
 	public override void StopReplay()
 	{
 		replaying = false;
+		CameraGroup.GetComponent<CameraSmooth>().enabled = Master.GameState != eGameState.WIN;
+		CameraGroup.GetComponent<RotateAR2>().enabled = Master.GameState == eGameState.WIN;
 	}
 
 	public override void PlayPauseReplay()

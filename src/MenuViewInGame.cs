@@ -31,5 +31,7 @@ public class MenuViewInGame : MenuView
 	public void Pause()
 	{
 		InputManager.ActiveInputManager.SetPaused();
+		// The pause view resumes the flight or leaves for the menu.
+		MenuMaster.instance.LoadView("Pause");
 	}
 }

@@ -1,6 +1,6 @@
 /// <summary>
-/// The aircraft as the controls see it: on the ground, flying clean, or flying in landing
-/// configuration (gear down and flaps out), which is when carrier landing guidance applies.
+/// The aircraft as the controls see it: on the ground or with take-off flaps, where the gear may
+/// move; flying clean; or with full landing flaps, which is when carrier landing guidance applies.
 /// </summary>
 public enum eAerealState
 {

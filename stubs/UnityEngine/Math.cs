@@ -388,7 +388,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(1);
+		// Seeded once per run, as the engine does.
+		static System.Random rng = new System.Random();
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int seed { set { InitState(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }

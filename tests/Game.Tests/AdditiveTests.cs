@@ -24,6 +24,7 @@ public class AdditiveTests
 		// The first role is flown from the runway and ends with End Recording.
 		Send("StartMission");
 		InputManager.ActiveInputManager.setPotenza(1);
+		GameObject.Find("Gui").transform.Find("Controls/Smoke").gameObject.SendMessage("OnClick");
 		PlayerLoop.Run(27f);
 		MenuMaster.instance.GetView("InGame").gameObject.SendMessage("OnEndRecordingPressed");
 		PlayerLoop.Run(1f);
@@ -31,6 +32,7 @@ public class AdditiveTests
 		Maneuver[] saved;
 		CustomAerobaticFigureManager.GetInstance().LoadCustomAerobaticFigureManeuvers(info, new GameObject[3], out saved);
 		Assert.NotNull(saved[0]);
+		Assert.True(saved[0].recorded[saved[0].recorded.Length - 1].smoke);
 		float first = saved[0].recorded[saved[0].recorded.Length - 1].time;
 
 		// The solo is recorded next while the first role flies beside it; the recording ends with

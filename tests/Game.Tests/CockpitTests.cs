@@ -73,6 +73,38 @@ public class CockpitTests
 		Assert.True(throttle.AutoLocked);
 		Gui("Controls/Throttle").GetComponent<UISlider>().value = 0.9f;
 		Assert.False(throttle.AutoLocked);
+
+		// In the air the gear moves only with take-off flaps; a rudder pedal yaws while held.
+		StateManager.ActiveStateManager.ControlMode = 0;
+		level.ActiveAircraft.SetPositionAndSpeed(new Vector3(0, 500, 0), Quaternion.identity, 100);
+		gear.gameObject.SendMessage("OnClick");
+		Assert.Equal(eGearState.DOWN, level.ActiveAircraft.LandingGearState);
+		FlightTests.Drag(Gui("Controls/Flaps").gameObject, new Vector2(20, 0));
+		gear.gameObject.SendMessage("OnClick");
+		Assert.Equal(eGearState.UP, level.ActiveAircraft.LandingGearState);
+		float heading = level.ActiveAircraft.transform.eulerAngles.y;
+		Gui("Controls/RightRudder").gameObject.SendMessage("OnPress", true);
+		PlayerLoop.Run(1f);
+		Gui("Controls/RightRudder").gameObject.SendMessage("OnPress", false);
+		Assert.True(Mathf.DeltaAngle(heading, level.ActiveAircraft.transform.eulerAngles.y) > 2f);
+		Assert.Equal(0f, InputManager.ActiveInputManager.Rudder);
+	}
+
+	[Fact]
+	public void ThePauseButtonPausesAndItsViewResumesOrLeavesForTheMenu()
+	{
+		Play.Level("FS3");
+		GameObject.Find("Pause").SendMessage("OnClick");
+		Assert.True(Master.Paused);
+		Assert.Equal("Pause", Program.OpenView().name);
+		Program.OpenView().transform.Find("Resume").gameObject.SendMessage("OnClick");
+		Assert.False(Master.Paused);
+		Assert.Equal("InGame", Program.OpenView().name);
+
+		GameObject.Find("Pause").SendMessage("OnClick");
+		Program.OpenView().transform.Find("Menu").gameObject.SendMessage("OnClick");
+		PlayerLoop.Run(1f);
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -120,6 +152,7 @@ public class ViewTests
 
 		level.SetView(1);
 		Assert.True(level.Cockpit.activeSelf);
+		Assert.Equal(level.CockpitCamera.transform, camera.parent);
 		level.SetView(2);
 		Assert.False(level.Cockpit.activeSelf);
 		Assert.Equal(level.ActiveAircraft.transform.Find("TailCamera"), camera.parent);
@@ -154,6 +187,8 @@ public class TouchCameraTests
 			Input.touches = new Touch[0];
 			PlayerLoop.Run(2f);
 			Assert.True(InputManager.ActiveInputManager.PanAngle.x < -0.5f);
+			// The chase camera swings round the aircraft.
+			Assert.True(Level.ActiveLevel.MainCamera.transform.localPosition.magnitude > 1f);
 
 			Touch(TouchPhase.Began, 300);
 			Touch(TouchPhase.Ended, 300);

@@ -17,6 +17,7 @@ public class FlightTests
 		PlayerLoop.Run(3f);
 		Assert.True(StateManager.ActiveStateManager.Altitude > 20);
 		Assert.True(StateManager.ActiveStateManager.FuelLeft < 1f);
+		Assert.Equal(level.Score.ToString(), GameObject.Find("Gui").transform.Find("Score/Total").GetComponent<UILabel>().text);
 		Assert.Equal((int)(aircraft.Velocita / 0.514444f), int.Parse(GameObject.Find("Gui").transform.Find("Speed").GetComponent<UILabel>().text), 5f);
 	}
 
@@ -95,18 +96,29 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void FlapsSetTheStallSpeedOfEachType()
+	public void TheFlapsSelectorSetsTheStallSpeedOfEachType()
 	{
 		Level level = Play.Level("RV4");
 		Aircraft_C130 herc = (Aircraft_C130)level.ActiveAircraft;
 		float clean = herc.MaxPower / (herc.MaxSpeed * herc.MaxSpeed);
+		GameObject flaps = GameObject.Find("Flaps");
 
-		herc.SetFlaps(15);
-		Assert.Equal(51f, herc.StallSpeed);
-		Assert.Equal(clean * 1.3f, herc.CoefficienteAerodinamica, 6);
-		herc.SetFlaps(40);
+		// A sideways drag is take-off flaps, a downward one landing flaps, an upward one clean.
+		Drag(flaps, new Vector2(20, 0));
 		Assert.Equal(50f, herc.StallSpeed);
+		Assert.Equal(clean * 1.5f, herc.CoefficienteAerodinamica, 6);
+		Drag(flaps, new Vector2(0, -20));
 		Assert.Equal(clean * 1.6f, herc.CoefficienteAerodinamica, 6);
+		Drag(flaps, new Vector2(0, 20));
+		Assert.Equal(54f, herc.StallSpeed);
+		Assert.Equal(clean, herc.CoefficienteAerodinamica, 6);
+	}
+
+	public static void Drag(GameObject control, Vector2 delta)
+	{
+		control.SendMessage("OnPress", true);
+		control.SendMessage("OnDrag", delta);
+		control.SendMessage("OnPress", false);
 	}
 
 	[Fact]
@@ -116,7 +128,7 @@ public class FlightTests
 		Aircraft_C130 herc = (Aircraft_C130)level.ActiveAircraft;
 		Assert.True(herc.goJato.activeSelf);
 
-		herc.Rocket();
+		GameObject.Find("Jato").SendMessage("OnClick");
 		Assert.Equal(1f, InputManager.ActiveInputManager.Potenza);
 		PlayerLoop.Run(1f);
 		Assert.True(herc.jatos[0].isPlaying);
@@ -124,6 +136,12 @@ public class FlightTests
 		PlayerLoop.Run(15f);
 		Assert.Equal(0f, herc.JATOPower);
 		Assert.False(herc.jatos[0].isPlaying);
+
+		// Only an aircraft carrying JATO shows the button, only a carrier box the hook.
+		Play.Level("FS4");
+		Transform controls = GameObject.Find("Gui").transform.Find("Controls");
+		Assert.False(controls.Find("Jato").gameObject.activeSelf);
+		Assert.False(controls.Find("HookSwitch").gameObject.activeSelf);
 	}
 }
 
@@ -134,7 +152,9 @@ public class CarrierTests
 		Level level = Play.Level("CVN");
 		Aircraft aircraft = level.ActiveAircraft;
 		Transform carrier = Object.FindObjectOfType<Carrier>().transform;
-		aircraft.HookEnabled = hook;
+		if (hook)
+			GameObject.Find("Gui").transform.Find("Controls/HookSwitch").gameObject.SendMessage("OnClick");
+		Assert.Equal(hook, aircraft.HookEnabled);
 		aircraft.LandingGearState = eGearState.DOWN;
 		InputManager.ActiveInputManager.setPotenza(0);
 		Input.acceleration = new Vector3(0, -0.02f, -1);
@@ -153,6 +173,8 @@ public class CarrierTests
 		Assert.True(Play.Until(() => aircraft.Agganciato, 3f));
 		Assert.True(Play.Until(() => aircraft.Velocita == 0, 5f));
 		Assert.Equal(eAereoState.INPONTE, aircraft.Stato);
+		// Landed on the carrier: the mission goes on to its free flight.
+		Assert.IsType<LevelStep_FreeFlight>(Level.ActiveLevel.CurrentStep);
 		CarrierWire caught = System.Linq.Enumerable.First(Object.FindObjectsOfType<CarrierWire>(), w => w.GetComponent<LineRenderer>().positions.Length == 4);
 		Assert.Equal(aircraft.Wire.position, caught.GetComponent<LineRenderer>().positions[1]);
 	}

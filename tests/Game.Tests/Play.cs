@@ -13,6 +13,7 @@ public static class Play
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		PlayerLoop.Reset();
+		UnityEngine.Random.InitState(1);
 		Application.QuitRequested = false;
 		Master.ActiveMenu = null;
 		Master.IntroMusicPlayed = false;

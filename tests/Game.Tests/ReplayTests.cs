@@ -23,6 +23,8 @@ public class ReplayTests
 		PlayerLoop.Run(5f);
 		Assert.True(view.transform.Find("Thumb").localPosition.x > thumb);
 		Vector3 midway = aircraft.transform.position;
+		// The chase camera follows the replayed aircraft.
+		Assert.InRange(Vector3.Distance(level.MainCamera.transform.position, midway), 3f, 60f);
 		Assert.True(Vector3.Distance(start, midway) > 100f && Vector3.Distance(end, midway) > 100f);
 
 		// Paused, nothing moves; the fifth start point is four fifths in.
