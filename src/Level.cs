@@ -157,8 +157,8 @@ public class Level : MonoBehaviour
 
 	protected virtual void LoadWeatherSet(string WeatherSetMode)
 	{
-		if (WeatherSetMode == "random" || Master.SelectedPlayBox.weather == null)
-			Master.SelectedPlayBox.weather = WeatherSetMode == "settings" ? RW_Weather.FromSettings() : RW_Weather.GetRandom();
+		if (WeatherSetMode == "random")
+			Master.SelectedPlayBox.weather = RW_Weather.GetRandom();
 		RW_WeatherSet.instance.LoadWeather(Master.SelectedPlayBox.weather, true);
 		windDirection = Master.SelectedPlayBox.weather.WindDirection;
 		ActiveAircraft.wind = new Vector3(Mathf.Sin(windDirection * Mathf.Deg2Rad) * Master.SelectedPlayBox.weather.Wind, 0,
@@ -209,12 +209,12 @@ public class Level : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the game intro, whose button starts the mission, unless the mission has begun; a
-	/// level scene without one starts it at once.
+	/// Opens the game intro, whose button starts the mission, unless the mission has begun or waits
+	/// on the additive level's role view, whose Start begins it; a level scene without one starts it at once.
 	/// </summary>
 	public virtual void ShowStart()
 	{
-		if (CurrentStep != null)
+		if (CurrentStep != null || MenuMaster.instance.CurrentView is MenuViewAdditiveMode)
 			return;
 		if (MenuMaster.instance.GetView("GameIntro") != null)
 			MenuMaster.instance.LoadView("GameIntro");

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The pony the player flies in their own figure: a button per pony, the choice kept in the
-/// figure's info.
+/// The pony the player flies in their own figure: a PANPlayAsButton per pony, the choice kept in
+/// the figure's info.
 /// </summary>
 public class PlayAsCustomManeuversPanelScript : MonoBehaviour
 {
@@ -13,12 +13,14 @@ public class PlayAsCustomManeuversPanelScript : MonoBehaviour
 	public void InitView(CustomAerobaticFigureInfo info)
 	{
 		this.info = info;
+		foreach (PANPlayAsButton button in GetComponentsInChildren<PANPlayAsButton>(true))
+			button.SetAvailable(true);
 		Show();
 	}
 
-	public void PlayAs(string pony)
+	void PlayAs(PANPlayAsButton selected)
 	{
-		info.playAsPony = int.Parse(pony);
+		info.playAsPony = selected.pony;
 		CustomAerobaticFigureManager.GetInstance().SaveCustomAerobaticFigureInfo(info);
 		Show();
 	}
@@ -26,5 +28,7 @@ public class PlayAsCustomManeuversPanelScript : MonoBehaviour
 	void Show()
 	{
 		ponyLabel.text = Localization.Get("PLAY_AS_PONY") + " " + info.playAsPony;
+		foreach (PANPlayAsButton button in GetComponentsInChildren<PANPlayAsButton>(true))
+			button.SetSelected(button.pony == info.playAsPony);
 	}
 }

@@ -104,6 +104,8 @@ public class PlayBox
 				else
 					field.SetValue(box, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
 			}
+			// The weather settings of the Meteo view, which reloads the play boxes when they change.
+			box.weather = RW_Weather.FromSettings();
 			boxes.Add(box);
 		}
 		PlayBoxes = boxes;

@@ -14,15 +14,21 @@ public class AdditiveTests
 	public void RolesAreRecordedOneByOneSavedInTheFigureAndTheFigureIsThenFlown()
 	{
 		Play.Fresh();
-		// The additive levels take the play box's weather or a random one.
-		Master.WeatherEngine = "random";
 		Play.Start();
+		// The Meteo view's settings, at 06:00, reach the level.
+		MenuView meteo = Play.Open("Meteo");
+		meteo.transform.Find("Settings/Time").GetComponent<UISlider>().value = 0.25f;
+		meteo.gameObject.SendMessage("Home");
 		Play.Open("CustomManeuvers");
 		Send("CreateCustomAerobaticFigureInfo");
 		CustomAerobaticFigureInfo info = Level_AdditiveMode.info;
+		Assert.Equal(6, TOD_Sky.Instance.Cycle.DateTime.Hour);
 
-		// The first role is flown from the runway and ends with End Recording.
-		Send("StartMission");
+		// The first role is flown from the runway, timed from its Start however long the role
+		// view waited, and ends with End Recording.
+		Assert.Equal("AdditiveMode", Program.OpenView().name);
+		PlayerLoop.Run(10f);
+		Send("StartRecording");
 		InputManager.ActiveInputManager.setPotenza(1);
 		GameObject.Find("Gui").transform.Find("Controls/Smoke").gameObject.SendMessage("OnClick");
 		PlayerLoop.Run(27f);
@@ -32,6 +38,7 @@ public class AdditiveTests
 		Maneuver[] saved;
 		CustomAerobaticFigureManager.GetInstance().LoadCustomAerobaticFigureManeuvers(info, new GameObject[3], out saved);
 		Assert.NotNull(saved[0]);
+		Assert.InRange(saved[0].recorded[0].time, 0f, 0.2f);
 		Assert.True(saved[0].recorded[saved[0].recorded.Length - 1].smoke);
 		float first = saved[0].recorded[saved[0].recorded.Length - 1].time;
 
@@ -51,8 +58,10 @@ public class AdditiveTests
 
 		// Back in the list, the saved figure is flown along its first role's trail and scored.
 		Send("Menu");
+		Program.OpenView().transform.Find("Description/PlayAs/Pony3").gameObject.SendMessage("OnClick");
 		Send("Play");
 		Assert.IsType<LevelCustomManeuver>(Level.ActiveLevel);
+		Assert.Equal("PANFrecciaAs3", Master.SelectedPlayBox.aircraft);
 		Send("StartMission");
 		Assert.True(Play.Until(() => Master.GameState == eGameState.WIN, first + 5));
 		Assert.True(InGamePoints.instance.points > 0);
@@ -62,11 +71,10 @@ public class AdditiveTests
 	public void FlyingAwayFromTheShowWarnsThenEndsTheRecording()
 	{
 		Play.Fresh();
-		Master.WeatherEngine = "random";
 		Play.Start();
 		Play.Open("CustomManeuvers");
 		Send("CreateCustomAerobaticFigureInfo");
-		Send("StartMission");
+		Send("StartRecording");
 		Transform aircraft = Level.ActiveLevel.ActiveAircraft.transform;
 		UILabel help = Manager.instance.BriefingHelp.text;
 
