@@ -77,6 +77,9 @@ public class MenuViewPageScroll : MenuView
 					targetPosition = 0;
 					SetupPanel(currentPanel);
 				}
+				// A page chosen by a button has slid in: it is set up as a dragged one is.
+				else if (changingPage)
+					SetupPanel(currentPanel);
 				play = false;
 				changingPage = false;
 			}

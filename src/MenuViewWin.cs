@@ -502,8 +502,7 @@ public class MenuViewWin : MenuView {
 
 
 		if(Master.SelectedPlayBox.playBoxType == PlayBox.PlayBoxType.PlayAdditive) {
-			// In PlayAdditive mode the active level is cast to LevelCustomManeuver, and the code
-			// relies on that cast succeeding.
+			// The title comes from the own figure that LevelCustomManeuver flies.
 			title.text = string.Format("{0} // {1}", LevelCustomManeuver.figure.info.location, LevelCustomManeuver.figure.info.title);
 			
 			nextButtonLabel.isEnabled = false;

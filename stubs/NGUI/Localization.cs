@@ -12,7 +12,7 @@ public static class Localization
 	public static string language
 	{
 		get { Load(); return current; }
-		set { Load(); current = value; }
+		set { Load(); current = value; PlayerPrefs.SetString("Language", value); }
 	}
 
 	static void Load()
@@ -25,7 +25,8 @@ public static class Localization
 		List<string[]> rows = ParseCsv(asset.text);
 		if (rows.Count == 0) return;
 		languages = rows[0];
-		current = languages.Length > 1 ? languages[1] : null;
+		// The language kept in PlayerPrefs, else the first one.
+		current = PlayerPrefs.GetString("Language", languages.Length > 1 ? languages[1] : null);
 		for (int i = 1; i < rows.Count; i++)
 			if (rows[i].Length > 0 && rows[i][0] != "") entries[rows[i][0]] = rows[i];
 	}

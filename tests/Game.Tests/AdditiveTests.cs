@@ -11,7 +11,7 @@ public class AdditiveTests
 	}
 
 	[Fact]
-	public void RolesAreRecordedOneByOneSavedInTheFigureAndTheFigureIsThenFlown()
+	public void RolesAreRecordedOneByOneAndSavedInTheFigure()
 	{
 		Play.Fresh();
 		Play.Start();
@@ -55,6 +55,20 @@ public class AdditiveTests
 		Assert.InRange(saved[2].recorded[0].time, 0f, 0.2f);
 		Assert.InRange(saved[2].recorded[saved[2].recorded.Length - 1].time, first - 1, first + 1);
 		Assert.Null(saved[1]);
+	}
+
+	[Fact]
+	public void AnOwnFigureIsFlownAsTheChosenPonyAlongItsTrailAndScored()
+	{
+		Play.Fresh();
+		Play.Start();
+		Play.Open("CustomManeuvers");
+		Send("CreateCustomAerobaticFigureInfo");
+		Send("StartRecording");
+		InputManager.ActiveInputManager.setPotenza(1);
+		PlayerLoop.Run(12f);
+		MenuMaster.instance.GetView("InGame").gameObject.SendMessage("OnEndRecordingPressed");
+		PlayerLoop.Run(1f);
 
 		// Back in the list, the saved figure is flown along its first role's trail and scored.
 		Send("Menu");
@@ -63,7 +77,7 @@ public class AdditiveTests
 		Assert.IsType<LevelCustomManeuver>(Level.ActiveLevel);
 		Assert.Equal("PANFrecciaAs3", Master.SelectedPlayBox.aircraft);
 		Send("StartMission");
-		Assert.True(Play.Until(() => Master.GameState == eGameState.WIN, first + 5));
+		Assert.True(Play.Until(() => Master.GameState == eGameState.WIN, 20f));
 		Assert.True(InGamePoints.instance.points > 0);
 	}
 

@@ -92,4 +92,14 @@ public class MenuShellTests
 		PlayerLoop.Run(0.5f);
 		Assert.Equal("Keys", Program.OpenView().name);
 	}
+
+	[Fact]
+	public void TheBuildCodeLabelShowsDistributionAndBuild()
+	{
+		Play.Fresh();
+		Play.Start();
+		MenuView info = Play.Open("Info");
+		PlayerLoop.Frame();
+		Assert.Equal("distribution-build", Play.Label(info, "BuildCode"));
+	}
 }

@@ -35,7 +35,8 @@ public class MoreGamesTests
 			{
 				Play.Fresh();
 				MenuView view = OpenMoreGames();
-				Assert.Equal(new[] { "GLIDER SCHOOL", "TOWER CONTROL" }, Titles(view));
+				Assert.Equal(new[] { "GLIDER SCHOOL", "AIRLINER CAPTAIN" }, Titles(view));
+				Assert.All(view.GetComponentsInChildren<MoreBox>(), b => Assert.NotNull(b.TexIcon.mainTexture));
 				// Keyboard navigation runs Back, first, second, Back.
 				UIButtonKeysE back = view.transform.Find("Back").GetComponent<UIButtonKeysE>();
 				MoreBox first = view.GetComponentsInChildren<MoreBox>()[0];
@@ -46,11 +47,17 @@ public class MoreGamesTests
 				Assert.Equal("MoreChoose", Analytics.Sent.Last().Key);
 				Assert.Equal("GLIDER SCHOOL", Analytics.Sent.Last().Value["product_name"]);
 				Assert.Equal("http://127.0.0.1/games/glider", first.Url);
+
+				// The lite build reads its own list.
+				Play.Fresh();
+				Master.LiteVersion = true;
+				Assert.Equal(new[] { "GLIDER SCHOOL", "TOWER CONTROL" }, Titles(OpenMoreGames()));
 			}
 		}
 		finally
 		{
 			Environment.SetEnvironmentVariable("GAME_HOSTS", null);
+			Master.LiteVersion = false;
 		}
 	}
 }

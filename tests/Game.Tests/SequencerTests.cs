@@ -73,7 +73,7 @@ public class BriefingCarouselTests
 	{
 		Play.Fresh();
 		Play.Start();
-		Master.SelectedPlayBox = new PlayBox { ID = "RV2", aircraft = "MB339" };
+		Master.SelectedPlayBox = System.Linq.Enumerable.First(PlayBox.PlayBoxes, p => p.ID == "RV_HALFROLL");
 		MenuMaster.instance.LoadView("Briefing3D");
 		MenuView view = Program.OpenView();
 		Transform main = view.transform.Find("Main");

@@ -21,8 +21,21 @@ public class StandardManeuverTests
 		Assert.Equal(eGameState.WIN, Master.GameState);
 		Program.OpenView().gameObject.SendMessage("Skip");
 		PlayerLoop.Run(8f);
+		Assert.Equal("Win", Program.OpenView().name);
+	}
+
+	[Fact]
+	public void TheWinViewWritesStarsRecordAndExperienceAndNextBriefsTheNextMission()
+	{
+		Level level = Play.Level("RV_ROLL");
+		PlayerLoop.Run(8f);
+		level.Win();
+		Assert.True(Play.Until(() => Program.OpenView() != null && Program.OpenView().name == "IstantReplay", 2f));
+		Program.OpenView().gameObject.SendMessage("Skip");
+		PlayerLoop.Run(8f);
 		MenuView win = Program.OpenView();
 		Assert.Equal("Win", win.name);
+		Assert.True(PlayerPrefs.GetInt("CURRENT_EXP") > 0);
 		int points = PlayerPrefs.GetInt("RV_ROLL_POINTS_RECORD");
 		Assert.True(points > 0);
 		Assert.Equal(string.Format(Master.AppCulture, "FINAL SCORE {0:N0}", points), Play.Label(win, "FinalScore"));
