@@ -261,7 +261,8 @@ public class Aircraft : ReplayObject
 		bool deck;
 		Vector3 position = transform.position + move * dt;
 		float ground = GroundHeight(out deck);
-		position.y = Mathf.Max(ground, position.y);
+		// Below flying speed the wheels stay on the ground or on the rolling deck.
+		position.y = Velocita > StallSpeed ? Mathf.Max(ground, position.y) : ground;
 		transform.position = position;
 		if (position.y > ground + 0.5f)
 			Stato = eAereoState.INVOLO;

@@ -175,6 +175,11 @@ public class CarrierTests
 		Assert.Equal(eAereoState.INPONTE, aircraft.Stato);
 		// Landed on the carrier: the mission goes on to its free flight.
 		Assert.IsType<LevelStep_FreeFlight>(Level.ActiveLevel.CurrentStep);
+		// Stopped, it rides the rolling deck.
+		Transform carrier = Object.FindObjectOfType<Carrier>().transform;
+		Vector3 onDeck = carrier.InverseTransformPoint(aircraft.transform.position);
+		PlayerLoop.Run(20f);
+		Assert.Equal(onDeck.z, carrier.InverseTransformPoint(aircraft.transform.position).z, 0);
 		CarrierWire caught = System.Linq.Enumerable.First(Object.FindObjectsOfType<CarrierWire>(), w => w.GetComponent<LineRenderer>().positions.Length == 4);
 		Assert.Equal(aircraft.Wire.position, caught.GetComponent<LineRenderer>().positions[1]);
 	}
