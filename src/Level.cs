@@ -209,12 +209,13 @@ public class Level : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the game intro, whose button starts the mission, unless the mission has begun or waits
-	/// on the additive level's role view, whose Start begins it; a level scene without one starts it at once.
+	/// Opens the game intro, whose button starts the mission, unless the mission has begun or
+	/// InitMission opened a view that starts it (the additive level's role view); a level scene
+	/// without a game intro starts it at once.
 	/// </summary>
 	public virtual void ShowStart()
 	{
-		if (CurrentStep != null || MenuMaster.instance.CurrentView is MenuViewAdditiveMode)
+		if (CurrentStep != null || MenuMaster.instance.CurrentView != null)
 			return;
 		if (MenuMaster.instance.GetView("GameIntro") != null)
 			MenuMaster.instance.LoadView("GameIntro");
