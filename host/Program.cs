@@ -247,6 +247,7 @@ public static class Program
 				else if (w is UISprite pin && w.transform.parent.GetComponent<MapManager>() != null)
 					Console.WriteLine("  pin " + w.name + " at " + Mathf.RoundToInt(w.transform.localPosition.x) + " " + Mathf.RoundToInt(w.transform.localPosition.y));
 				else if (w is UISlider slider) Console.WriteLine("  " + w.name + ": slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+				else if (w is UITexture texture) Console.WriteLine("  " + w.name + ": texture " + (texture.mainTexture != null ? texture.mainTexture.name : "none"));
 				else if (w is UISprite sprite) Console.WriteLine("  " + w.name + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 				else Console.WriteLine("  " + w.name);
 			}

@@ -394,7 +394,7 @@ namespace UnityEngine
 		public static int seed { set { InitState(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+		public static int Range(int min, int max) { return max < min ? rng.Next(max + 1, min + 1) : max == min ? min : rng.Next(min, max); }
 		public static Vector3 insideUnitSphere
 		{
 			get
