@@ -23,10 +23,10 @@ public class AnElement : MonoBehaviour {
     }
 
     protected void InitializePlatform() {
-        // Only the Android flag is checked; the iOS and standalone flags have no effect here.
+        // Each platform follows its own flag; any other platform is standalone.
         if (!Application.isPlaying) return;
 
-        if (!PlatformANDROID) {
+        if (!(Application.platform == RuntimePlatform.Android ? PlatformANDROID : Application.platform == RuntimePlatform.IPhonePlayer ? PlatformIOS : PlatformSTANDALONE)) {
             gameObject.SetActiveRecursively(false);
         }
     }

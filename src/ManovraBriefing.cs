@@ -36,6 +36,7 @@ public class ManovraBriefing : MonoBehaviour {
 	void OnDisable() {
 		// Restores normal speed for the rest of the game.
 		Time.timeScale = 1;
+		CancelInvoke("Play");
 		GetComponent<RSequencerManager>().Stop();
 	}
 	

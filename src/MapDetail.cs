@@ -148,6 +148,8 @@ public class MapDetail : MonoBehaviour {
 						asset = emptyElevationMap;
 					assetCache.Add(key, asset);
 				}
+				if(reference != loadRequestReference)
+					break;
 				WritePixel(asset, x, y);
 			}
         }
@@ -190,6 +192,8 @@ public class MapDetail : MonoBehaviour {
 						asset = emptyElevationMap;
 					assetCache.Add(key, asset);
 				}
+				if(reference != loadRequestReference)
+					break;
 				WritePixel(asset, x, y);
 			}
         }
@@ -226,6 +230,8 @@ public class MapDetail : MonoBehaviour {
 							asset = emptyElevationMap;
 						assetCache.Add(key, asset);
 					}
+					if(reference != loadRequestReference)
+						break;
 					WritePixel(asset, x, y);
 				}
 				

@@ -126,7 +126,7 @@ public class MenuMapManager : MonoBehaviour
 
 			texture.transform.localPosition = new Vector3(posX, posY, 0);
 
-			yield return new WaitForSeconds(1.0f / 30f);
+			yield return null;
 		}
 		animing = false;
 		yield return null;

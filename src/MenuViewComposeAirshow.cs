@@ -264,8 +264,15 @@ public class MenuViewComposeAirshow : MenuView
 		}
 		else
 		{
-			// On this path lastSelectedPlayBox is expected to be set by the map lookup above.
-			playAsUILabelWriter.setText(string.Format(Localization.Get("AIRSHOWCOMPOSE_NOAVAILABLE"), Localization.Get(lastSelectedPlayBox.ScenarioName.ToUpper())), true);
+			// The map lookup above finds no play box for a figure missing from the map.
+			if (lastSelectedPlayBox != null)
+			{
+				playAsUILabelWriter.setText(string.Format(Localization.Get("AIRSHOWCOMPOSE_NOAVAILABLE"), Localization.Get(lastSelectedPlayBox.ScenarioName.ToUpper())), true);
+			}
+			else
+			{
+				playAsUILabelWriter.setText(string.Empty, false);
+			}
 			playAsPanelScript.gameObject.SetActive(false);
 		}
 		EnableDetailButton();

@@ -181,6 +181,7 @@ public class MenuViewCustomManeuvers : MenuView
 		box.SetSelected(true);
 		lastSelectedBox = box;
 		descriptionBox.SetActive(true);
+		EnablePlay();
 		playAsCustomManeuversPanelScript.InitView(box.customAerobaticFigureInfo);
 	}
 

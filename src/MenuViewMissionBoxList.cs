@@ -209,9 +209,9 @@ public class MenuViewMissionBoxList : MenuViewPageScroll
         }
         else
         {
-            lastPlayBoxStarted = playBoxes.Where(a => a.ID == currentPlayBoxSelectedString).FirstOrDefault();
-            // Five missions per page: index 12 opens on page 2. A saved ID no longer in the list
-            // gives -1, which divides to page 0.
+            // A saved ID no longer in the list selects the first mission, on page 0.
+            lastPlayBoxStarted = playBoxes.Where(a => a.ID == currentPlayBoxSelectedString).FirstOrDefault() ?? playBoxes[0];
+            // Five missions per page: index 12 opens on page 2.
             currentPanel = Array.IndexOf<PlayBox>(playBoxes, lastPlayBoxStarted) / 5;
         }
 
@@ -289,7 +289,7 @@ public class MenuViewMissionBoxList : MenuViewPageScroll
     {
         string ret = Localization.Get("LEVEL") + " ";
 
-        if (l < 10)
+        if (l + 1 < 10)
             ret += "[808080]0[FFFFFF]";
 
         ret += (l + 1).ToString();

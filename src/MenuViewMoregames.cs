@@ -74,6 +74,7 @@ public class MenuViewMoregames : MenuView
             {
                 Debug.Log(w.error);
             }
+            w.Dispose();
         }
 
         // Runs after a short delay in both cases, so the grid is always rebuilt.

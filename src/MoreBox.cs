@@ -36,6 +36,7 @@ public class MoreBox : MonoBehaviour {
 		yield return www;
 		if(string.IsNullOrEmpty(www.error))
 			TexIcon.mainTexture = www.texture;
+		www.Dispose();
 	}
 
 	public void ItemClick() { 

@@ -60,11 +60,15 @@ public class OOBDownload : MonoBehaviour {
             yield return www;
 
             Debug.Log("Fine www");
-            // On a load error the scene stays put and only the error is logged.
+            // On a load error the scene stays put, the error is logged and the button comes back
+            // for another try.
             if (www.error == null)
                 Application.LoadLevel("intro");
-            else
+            else {
                 Debug.Log(www.error);
+                downloadStarted = false;
+                BtnDownload.SetActive(true);
+            }
         }
 
         else

@@ -103,6 +103,7 @@ public class CustomManeuversViewTests
 		Assert.False(manager.ExistSavedCustomAerobaticFigureManeuvers(empty));
 		Assert.Equal("CUSTOM_ITEM_SEL", boxes[0].background.spriteName);
 		Assert.True(view.transform.Find("Description").gameObject.activeSelf);
+		Assert.True(((MenuViewCustomManeuvers)view).playUIButton.isEnabled);
 
 		boxes[1].gameObject.SendMessage("OnClick");
 		Assert.Equal("CUSTOM_ITEM", boxes[0].background.spriteName);

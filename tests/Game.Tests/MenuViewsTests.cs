@@ -172,10 +172,12 @@ public class MissionListTests
 	{
 		Play.Fresh();
 		PlayerPrefs.SetInt("RV_ROUTE_STAR_MODE_0", 2);
+		PlayerPrefs.SetString("BOXLIST_Rivolto", "RV_NO_LONGER_THERE");
 		Play.Start();
 		MenuViewMissionBoxList list = (MenuViewMissionBoxList)Play.Open("AirShowList");
 
-		// Six Rivolto missions make two pages; the first is selected, with its stars on its card.
+		// Six Rivolto missions make two pages; the first is selected (the saved one is gone), with
+		// its stars on its card.
 		Assert.Equal(2, list.numOfPanel());
 		Assert.Equal("START", Play.Label(list, "Start/Label"));
 		Assert.Equal("01. Free flight over Rivolto", Play.Label(list, "Title"));
@@ -324,6 +326,13 @@ public class AirshowComposerTests
 		Assert.True(view.transform.Find("Start").GetComponent<UIButton>().isEnabled);
 		Click(roll);
 		Assert.False(roll.IsIncluded);
+
+		// A figure missing from the official map names no place to fly it.
+		((MenuViewComposeAirshow)view).officialMap = ScriptableObject.CreateInstance<OfficialManeuversMap>();
+		((MenuViewComposeAirshow)view).officialMap.figures = new OfficialManeuversMap.OfficialManeuverMap[0];
+		Click(halfRoll);
+		Assert.Equal("", Play.Label(view, "PlayAsTitle"));
+		Assert.Equal("HALF ROLL", Play.Label(view, "FigureTitle"));
 
 		// ALL includes every available figure, then NONE leaves them all out.
 		view.gameObject.SendMessage("ToggleAllNone");

@@ -94,6 +94,12 @@ public class BriefingCarouselTests
 		PlayerLoop.Run(1.5f);
 		Assert.False(sequencer.Finished);
 		Assert.Equal(new Vector3(0, 500, 0), pony.localPosition, new Vector3Comparer(200f));
+
+		// A briefing turned off as its sequence ends does not start it over.
+		Assert.True(Play.Until(() => sequencer.Finished, 60f));
+		main.Find("HalfRoll").GetComponent<ManovraBriefing>().enabled = false;
+		PlayerLoop.Run(1.5f);
+		Assert.True(sequencer.Finished);
 	}
 
 	class Vector3Comparer : System.Collections.Generic.IEqualityComparer<Vector3>

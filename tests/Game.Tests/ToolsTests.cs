@@ -176,6 +176,12 @@ public class SmallScriptsTests
 		GameObject spun = new GameObject("Spun");
 		Make<RotateAR3>(spun, r => r.Speed = new Vector3(0, 0, 30));
 
+		// An on-screen element follows the flag of the platform it runs on (here standalone).
+		GameObject screen = new GameObject("Screen"), notOnAndroid = new GameObject("NotOnAndroid"), notOnDesktop = new GameObject("NotOnDesktop");
+		notOnAndroid.transform.parent = notOnDesktop.transform.parent = screen.transform;
+		Make<AnElement>(notOnAndroid, e => e.PlatformANDROID = false);
+		Make<AnElement>(notOnDesktop, e => e.PlatformSTANDALONE = false);
+
 		// Under the quality level asked for, an object goes, or takes the lower material.
 		int quality = QualitySet.GlobalLevel;
 		QualitySet.GlobalLevel = 1;
@@ -198,6 +204,8 @@ public class SmallScriptsTests
 		Assert.Equal(40f, synced.fieldOfView);
 		Assert.Equal(3f, synced.depth);
 		Assert.Equal(30f, spun.transform.localEulerAngles.z, 0);
+		Assert.True(notOnAndroid.activeSelf);
+		Assert.False(notOnDesktop.activeSelf);
 	}
 
 	[Fact]
