@@ -211,9 +211,9 @@ public class InGamePoints : MonoBehaviour {
 
                 if(fraction < 2 && !actions[0].gained)
                 {
-                    // A missed cue blinks, damped by (1.5 - fraction), until fraction 2 (4 s past
+                    // A missed cue blinks, damped by (2 - fraction), until fraction 2 (4 s past
                     // due).
-                    otherTimer.TitleTargetAlpha = (Mathf.Abs(Mathf.Cos(Time.time * Mathf.PI * fraction)) * 0.8f + 0.2f) * (1.5f - fraction);
+                    otherTimer.TitleTargetAlpha = (Mathf.Abs(Mathf.Cos(Time.time * Mathf.PI * fraction)) * 0.8f + 0.2f) * (2f - fraction);
                 }
                 else if(fraction < 2 && actions[0].gained)
                 {
@@ -343,15 +343,15 @@ public class InGamePoints : MonoBehaviour {
     public UILabel labelTime;
 
     /// <summary>
-    /// Scores the earliest-due gear cue, and only while a cue runs. Bonus is 4000 minus 3000 per
-    /// second off time, zero beyond about 1.33 s. Example: 0.5 s off gives 2500.
+    /// Scores the earliest-due gear cue not yet gained, and only while a cue runs. Bonus is 4000
+    /// minus 3000 per second off time, zero beyond about 1.33 s. Example: 0.5 s off gives 2500.
     /// </summary>
     public void GearPressed(bool gearDown)
     {
         Debug.Log("GearPressed");
         if(otherTimerOn)
         {
-            NextTimeAction nt = actions.OrderBy(a => a.changeTime).Where(a => a.type == ActionType.GearUp || a.type == ActionType.GearDown).FirstOrDefault();
+            NextTimeAction nt = actions.OrderBy(a => a.changeTime).Where(a => !a.gained && (a.type == ActionType.GearUp || a.type == ActionType.GearDown)).FirstOrDefault();
             if(nt != null)
             {
                 if((nt.type == ActionType.GearDown && gearDown)
@@ -389,7 +389,7 @@ public class InGamePoints : MonoBehaviour {
     {
         if(otherTimerOn)
         {
-            NextTimeAction nt = actions.OrderBy(a => a.changeTime).Where(a => a.type == ActionType.RudderLeft || a.type == ActionType.RudderOff || a.type == ActionType.RudderRight).FirstOrDefault();
+            NextTimeAction nt = actions.OrderBy(a => a.changeTime).Where(a => !a.gained && (a.type == ActionType.RudderLeft || a.type == ActionType.RudderOff || a.type == ActionType.RudderRight)).FirstOrDefault();
             if(nt != null)
             {
                 if((nt.type == ActionType.RudderLeft && rudder == -1)
@@ -424,7 +424,7 @@ public class InGamePoints : MonoBehaviour {
     public void SmokeButtonPressed(bool pressed) {
         if(otherTimerOn)
         {
-            NextTimeAction nt = actions.OrderBy(a => a.changeTime).Where(a => a.type == ActionType.SmokeOn || a.type == ActionType.SmokeOff).FirstOrDefault();
+            NextTimeAction nt = actions.OrderBy(a => a.changeTime).Where(a => !a.gained && (a.type == ActionType.SmokeOn || a.type == ActionType.SmokeOff)).FirstOrDefault();
             if(nt != null)
             {
                 if((nt.type == ActionType.SmokeOn && pressed)

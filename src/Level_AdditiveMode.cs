@@ -227,9 +227,8 @@ public class Level_AdditiveMode : Level_Mission
         {
             StartPotenza = 0.5f;
             InputManager.ActiveInputManager.setPotenza(StartPotenza);
-            // With the gear retracted, the offset is subtracted here, while RealInitMission and
-            // the gear-down branch add it.
-            ActiveAircraft.SetPositionAndSpeed(nextManeuver.StartPosition - Quaternion.Euler(nextManeuver.orientation) * offsets[RecordingPosition], Quaternion.Euler(nextManeuver.orientation), 200);
+            // The role offset is added, as in RealInitMission and the gear-down branch.
+            ActiveAircraft.SetPositionAndSpeed(nextManeuver.StartPosition + Quaternion.Euler(nextManeuver.orientation) * offsets[RecordingPosition], Quaternion.Euler(nextManeuver.orientation), 200);
             Debug.LogFormat("ActiveAircraft position:{0} registered position:{1} delta:{2}", ActiveAircraft.transform.position, nextManeuver.StartPosition, ActiveAircraft.transform.InverseTransformPoint(nextManeuver.StartPosition));
         }
         else
@@ -425,7 +424,7 @@ public class Level_AdditiveMode : Level_Mission
 
 
         if (ActiveAircraft != null)
-            Destroy(ActiveAircraft);
+            Destroy(ActiveAircraft.gameObject);
         if (Shadow != null)
             Destroy(Shadow);
         if (Cockpit != null)

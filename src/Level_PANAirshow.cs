@@ -88,8 +88,8 @@ public class Level_PANAirshow : Level_Airshow
 
                 Debug.Log("CUT ON : " + countRecord);
 
-                PilotState[] recordedFinal = new PilotState[man.recorded.Length - countRecord - 1];
-                System.Array.Copy(man.recorded, countRecord, recordedFinal, 0, man.recorded.Length - countRecord - 1);
+                PilotState[] recordedFinal = new PilotState[man.recorded.Length - countRecord];
+                System.Array.Copy(man.recorded, countRecord, recordedFinal, 0, man.recorded.Length - countRecord);
                 
                 man.recorded = recordedFinal;
 
@@ -130,8 +130,8 @@ public class Level_PANAirshow : Level_Airshow
                             break;
                     }
 
-                    PilotState[] recordedFinal = new PilotState[countRecord];
-                    System.Array.Copy(man.recorded, 0, recordedFinal, 0, countRecord);
+                    PilotState[] recordedFinal = new PilotState[countRecord + 1];
+                    System.Array.Copy(man.recorded, 0, recordedFinal, 0, countRecord + 1);
 
                     man.recorded = recordedFinal;
                 }

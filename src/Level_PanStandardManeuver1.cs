@@ -89,9 +89,9 @@ public class Level_PanStandardManeuver1 : Level_StandardManeuver  {
 		track.name = "MagneticTrailer";
 		track.SetActive (false);
 		track.transform.parent = transform;
-		trajectory.transform.localPosition = Vector3.zero;
-		trajectory.transform.localEulerAngles = Vector3.zero;
-		trajectory.transform.localScale= new Vector3 (1, 1, 1);
+		track.transform.localPosition = Vector3.zero;
+		track.transform.localEulerAngles = Vector3.zero;
+		track.transform.localScale= new Vector3 (1, 1, 1);
 		magneticTrailer = track.AddComponent<MagneticTrailer> ();
 		magneticTrailer.maneuver = figure.Maneuvers [playAs];
 		magneticTrailer.manageSmoke = !SmokeManagedByUser;

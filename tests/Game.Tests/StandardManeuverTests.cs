@@ -67,6 +67,10 @@ public class StandardManeuverTests
 		PlayerLoop.Run(1.5f);
 		points.GearPressed(true);
 		Assert.InRange(points.extra - before, 2400, 2600);
+		// A cue is gained once: pressing again earns nothing more.
+		before = points.extra;
+		points.GearPressed(true);
+		Assert.Equal(before, points.extra);
 
 		// A rudder cue pressed a second late earns 1000.
 		before = points.extra;
