@@ -195,7 +195,7 @@ public class LiveStripRender : MonoBehaviour {
 		if (sqrSumm >= this.sqrtStepDistance ||
 			Vector3.Angle (this.forwardPrev, this.TargetObject.forward) > this.angleLimit) {
 			int vertLen = vertices.Count;
-			if (vertLen>4){
+			if (vertLen>=4){
 				if (((vertLen / 4) & 1) == 0){
 					// Before a new segment is added, the previous last segment gets u of 0,
 					// leaving u of 1 only on the live tip.
@@ -223,6 +223,11 @@ public class LiveStripRender : MonoBehaviour {
 				uv.RemoveAt(0);
 				uv.RemoveAt(0);
 				uv.RemoveAt(0); 
+
+				normals.RemoveAt(0);
+				normals.RemoveAt(0);
+				normals.RemoveAt(0);
+				normals.RemoveAt(0);
 				// Twelve indices are the two double-sided quads of the oldest segment, the only
 				// ones still referring to its 4 vertices.
 				for (int i = 0; i < 12; i ++){

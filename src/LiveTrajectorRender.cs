@@ -30,9 +30,8 @@ public class LiveTrajectorRender : MonoBehaviour
     Vector3 forwardPrev;
     void Awake()
     {
-        // Compared against sqrMagnitude, so a new segment starts after about 1.41 m of travel, not
-        // stepDistance.
-        sqrtStepDistance =2;
+        // Compared against sqrMagnitude, so a new segment starts after stepDistance of travel.
+        sqrtStepDistance =stepDistance*stepDistance;
         filter =GetComponent<MeshFilter>();
         render =GetComponent<MeshRenderer>();
         // Stays hidden until BuildMesh has vertices and the game is in the PLAYING state.
@@ -136,7 +135,6 @@ public class LiveTrajectorRender : MonoBehaviour
             render.enabled =true;
         filter.sharedMesh.RecalculateBounds();
         filter.sharedMesh.RecalculateNormals();
-        Destroy(mesh);
     }
     public void UpdateVertex()
     {

@@ -139,11 +139,11 @@ public class MagneticPilot : MonoBehaviour
                     //not facing
                     if (delta > 5f * Time.deltaTime)
                     {
-                        InputManager.ActiveInputManager.Potenza = Mathf.Lerp(InputManager.ActiveInputManager.Potenza, scriptPilot.ThrottleInput + 0.2f, Time.deltaTime * 2f);
+                        InputManager.ActiveInputManager.Potenza = Mathf.Lerp(InputManager.ActiveInputManager.Potenza, scriptPilot.ThrottleInput - 0.2f, Time.deltaTime * 2f);
                     }
                     else
                     {
-                        InputManager.ActiveInputManager.Potenza = Mathf.Lerp(InputManager.ActiveInputManager.Potenza, scriptPilot.ThrottleInput - 0.2f, Time.deltaTime * 2f);
+                        InputManager.ActiveInputManager.Potenza = Mathf.Lerp(InputManager.ActiveInputManager.Potenza, scriptPilot.ThrottleInput + 0.2f, Time.deltaTime * 2f);
                     }
                 }
 

@@ -207,9 +207,9 @@ public class MagneticTrailer : MonoBehaviour {
 			
 					
 			// Once unlinked, no guidance or scoring happens until the aircraft is back within 300
-			// units or 90 degrees of the path.
+			// units and 90 degrees of the path.
 			if (!Linked){
-				if (distance<300 || ang<90){
+				if (distance<300 && ang<90){
 					Linked=true;
 				
 				}else{
@@ -334,7 +334,7 @@ public class MagneticTrailer : MonoBehaviour {
 					
 					// Arcade mode assists yaw only while the player pushes the rudder the same way
 					// the recording does.
-					if (state.inputs.z!=0 && Mathf.Sign(state.inputs.z)==Mathf.Sign(InputManager.ActiveInputManager.Rudder)){
+					if (state.inputs.z!=0 && InputManager.ActiveInputManager.Rudder!=0 && Mathf.Sign(state.inputs.z)==Mathf.Sign(InputManager.ActiveInputManager.Rudder)){
 						AA.YawInputRef = state.inputs.z;
 					
 					

@@ -48,6 +48,9 @@ public class Maneuver
         m.playAsCollection = playAsCollection;
         m.overrideSmokeColor = overrideSmokeColor;
         m.MinimumShowedRudder = MinimumShowedRudder;
+        m.MinimumShowedRudderTime = MinimumShowedRudderTime;
+        m.BriefingOffset = BriefingOffset;
+        m.BriefingTrailerGroup = BriefingTrailerGroup;
         m.AudioVolume = AudioVolume;
         m.SmokeAmount = SmokeAmount;
         m.recorded = new PilotState[recorded.Length];

@@ -49,8 +49,8 @@ public class ManeuverRudderTrajectoryRender : MonoBehaviour
     private void Awake()
     {
         // Compared against a squared distance, so a new segment starts once the path has moved
-        // about 1.41 m (sqrt 2), not stepDistance.
-        sqrtStepDistance = 2;
+        // stepDistance.
+        sqrtStepDistance = stepDistance * stepDistance;
         filter = GetComponent<MeshFilter>();
         render = GetComponent<MeshRenderer>();
         render.enabled = false;

@@ -173,7 +173,7 @@ public class ManeuverStripRender : MonoBehaviour {
 			if (sqrSumm >= this.sqrtStepDistance || 
 				Vector3.Angle (this.forwardPrev, this.TargetObject.forward) > this.angleLimit) {
 				int vertLen = vertices.Count;
-				if (vertLen>4){
+				if (vertLen>=4){
 					if (((vertLen / 4) & 1) == 0){
 						this.uv[vertLen-4] = new Vector2(0,0.5f); 
 		    			this.uv[vertLen-3] = new Vector2(0,0); 

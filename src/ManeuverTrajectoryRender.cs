@@ -51,7 +51,7 @@ public class ManeuverTrajectoryRender : MonoBehaviour
     private PilotState state;
     private void Awake()
     {
-        sqrtStepDistance = 2;
+        sqrtStepDistance = stepDistance * stepDistance;
         filter = GetComponent<MeshFilter>();
         render = GetComponent<MeshRenderer>();
         render.enabled = false;

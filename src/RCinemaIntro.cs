@@ -53,7 +53,7 @@ public class RCinemaIntro : MonoBehaviour
 	 
 	void FixedUpdate()
 	{
-		if(CurrentState==State.Stop || commandStrings.Length==0)return;
+		if(CurrentState==State.Stop)return;
 		
 		// Fade-in and command playback run on the same tick, so commands begin while the band is
 		// still fading in.
@@ -78,8 +78,8 @@ public class RCinemaIntro : MonoBehaviour
 					commandIndex++;
 					if(commandIndex < commandStrings.Length){
 						// Unlike RCinemaCamera, the previous command is not closed here before it
-						// is replaced.
-						currentCommand	=	RCinemaIntroCommand.Create(GetComponent<Camera>(), commandStrings[commandIndex]);
+						// is replaced. The commands move the intro camera.
+						currentCommand	=	RCinemaIntroCommand.Create(Camera.GetComponent<Camera>(), commandStrings[commandIndex]);
 						currentCommand.Start();
 					}
 				}

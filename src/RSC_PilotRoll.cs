@@ -51,6 +51,10 @@ public class RSC_PilotRoll : RSequencerCommand {
 				RSC_movy = getParameterFloat (p);
 			}
 		}
+		// The target bank follows the force's sign wherever the force stands among the parameters.
+		if (RSC_limitz != -1.0f) {
+			RSC_limitz = Mathf.Repeat (transform.eulerAngles.z - RSC_angle * Mathf.Sign (RSC_force), 360f);
+		}
 		// Without closing or angle the command cannot know when to stop.
 		if (RSC_closing == -1.0f && RSC_limitz == -1.0f) {
 			throw new System.ArgumentException("Format not valid for pilot_roll, use: pilot_roll force:f limit:l angle:lz [movx:mx] [movy:my]");

@@ -30,9 +30,8 @@ public class RSC_Set : RSequencerCommand {
 		}
 
 		if (RSC_target != null) {
-			// The placement offset is turned by the look-at target's orientation, not the
-			// placement target's.
-			transform.position = RSC_target.transform.position + RSC_lookattarget.transform.TransformDirection (RSC_offset);
+			// The placement offset is turned by the placement target's orientation.
+			transform.position = RSC_target.transform.position + RSC_target.transform.TransformDirection (RSC_offset);
 		} else {
 			// With no target, RSC_position is a world position.
 			transform.position = RSC_position;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Script load csv file
@@ -24,25 +25,26 @@ public class Trajectory : MonoBehaviour
     {
         Positions =new List<Vector3>();
         Quaternions =new List<Quaternion>();
+        Throttles =new List<float>();
+        ControlPositions =new List<Vector3>();
 
 
         // The path is read from Resources/Tutorials/<ID>; each line is one sample separated by
         // ';'.
         TextAsset txt =(TextAsset)Resources.Load( string.Format("Tutorials/{0}",ID));
-        string[] lines =txt.text.Split('\n');
+        string[] lines =txt.text.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         foreach (string line in lines)
         {
             // Columns 0-2 hold the position, 3-5 Euler angles in degrees, 6 the throttle, 7-9 the
             // control position; Offset shifts both positions.
             string[] s =line.Split(';');
-            // float.Parse uses the current culture, and any line with fewer than ten fields
-            // throws, including an empty trailing line.
-            Positions.Add(new Vector3(float.Parse(s[0]),float.Parse(s[1]),float.Parse(s[2]))+Offset);
-            Quaternions.Add(Quaternion.Euler(new Vector3(float.Parse(s[3]),float.Parse(s[4]),float.Parse(s[5]))));
-            // Throttles and ControlPositions are not reset here, so loading again appends to
-            // earlier data.
-            Throttles.Add(float.Parse(s[6]));
-            ControlPositions.Add(new Vector3(float.Parse(s[7]),float.Parse(s[8]),float.Parse(s[9]))+Offset);
+            // Numbers are written with a dot whatever the culture; empty lines are skipped, and any
+            // other line with fewer than ten fields throws.
+            CultureInfo inv =CultureInfo.InvariantCulture;
+            Positions.Add(new Vector3(float.Parse(s[0],inv),float.Parse(s[1],inv),float.Parse(s[2],inv))+Offset);
+            Quaternions.Add(Quaternion.Euler(new Vector3(float.Parse(s[3],inv),float.Parse(s[4],inv),float.Parse(s[5],inv))));
+            Throttles.Add(float.Parse(s[6],inv));
+            ControlPositions.Add(new Vector3(float.Parse(s[7],inv),float.Parse(s[8],inv),float.Parse(s[9],inv))+Offset);
         }
 
     }

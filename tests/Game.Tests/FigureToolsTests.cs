@@ -68,5 +68,57 @@ public class FigureToolsTests
 		// The strip runs along the recording's path.
 		foreach (Vector3 v in mesh.vertices)
 			Assert.InRange(v.z, -30f, 800f);
+
+		// A copy keeps the briefing and rudder settings along with the recording.
+		maneuver.BriefingOffset = new Vector3(0, 0, 30);
+		maneuver.MinimumShowedRudderTime = 0.5f;
+		maneuver.BriefingTrailerGroup = 2;
+		Maneuver copy = maneuver.GetCopy();
+		Assert.Equal(new Vector3(0, 0, 30), copy.BriefingOffset);
+		Assert.Equal(0.5f, copy.MinimumShowedRudderTime);
+		Assert.Equal(2, copy.BriefingTrailerGroup);
+
+		// A live trail behind a moving object keeps the mesh it builds.
+		GameObject target = new GameObject("Target");
+		GameObject trail = new GameObject("Trail");
+		trail.SetActive(false);
+		trail.AddComponent<MeshFilter>();
+		trail.AddComponent<MeshRenderer>();
+		trail.AddComponent<LiveTrajectorRender>().TargetObject = target.transform;
+		trail.SetActive(true);
+		for (int i = 0; i < 10; i++)
+		{
+			target.transform.position = new Vector3(0, 100, i * 60f);
+			PlayerLoop.Frame();
+		}
+		Assert.True(trail.GetComponent<MeshFilter>().sharedMesh);
+		Assert.Equal(36, trail.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+	}
+
+	[Fact]
+	public void ATrajectoryIsReadOnceFromItsTextWhateverTheCulture()
+	{
+		Play.Fresh();
+		string folder = Path.Combine(Path.GetTempPath(), "tutorials-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(folder, "Tutorials"));
+		File.WriteAllText(Path.Combine(folder, "Tutorials", "Path.txt"), "0;100;0;0;90;0;0.5;1;2;3\n0;100;50.5;0;90;0;0.75;1;2;3\n");
+		string resources = Resources.Root;
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			Resources.Root = folder;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
+			Trajectory trajectory = new GameObject("Trajectory").AddComponent<Trajectory>();
+			trajectory.Load("Path", new Vector3(10, 0, 0));
+			trajectory.Load("Path", new Vector3(10, 0, 0));
+			Assert.Equal(new[] { new Vector3(10, 100, 0), new Vector3(10, 100, 50.5f) }, trajectory.Positions);
+			Assert.Equal(new[] { 0.5f, 0.75f }, trajectory.Throttles);
+			Assert.Equal(2, trajectory.ControlPositions.Count);
+		}
+		finally
+		{
+			Resources.Root = resources;
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 }

@@ -89,6 +89,7 @@ public class CinemaIntroTests
 		Level level = Play.Level("RV4");
 		RCinemaIntro intro = RCinemaIntro.instance;
 		UILabel caption = intro.text.label;
+		Vector3 cameraStart = intro.Camera.transform.position;
 
 		Assert.IsType<LevelStep_CinemaIntro>(level.CurrentStep);
 		Assert.False(level.CameraGroup.activeSelf);
@@ -103,5 +104,14 @@ public class CinemaIntroTests
 		Assert.True(level.CameraGroup.activeSelf);
 		Assert.True(MenuMaster.instance.GetView("InGame").gameObject.activeSelf);
 		Assert.Equal("", caption.text);
+		// The script flew the intro's camera, whose pose the game's cameras take over.
+		Assert.NotEqual(cameraStart, intro.Camera.transform.position);
+		Assert.Equal(intro.Camera.transform.position, level.CameraGroup.transform.position);
+
+		// An intro with nothing to show hands the cameras back all the same.
+		PlayerLoop.Run(3f);
+		intro.ShowIntro("// nothing here\n");
+		Assert.False(level.CameraGroup.activeSelf);
+		Assert.True(Play.Until(() => level.CameraGroup.activeSelf, 5f));
 	}
 }

@@ -63,6 +63,13 @@ public class SequencerTests
 		Assert.Equal(2.5f, wait.RSC_for);
 		Assert.Equal(3f, wait.RSC_value);
 		Assert.Equal(new Vector3(1, 2, 3), wait.RSC_position);
+
+		// A placement's offset is turned by its own target, whatever the camera looks at.
+		GameObject anchor = new GameObject("Anchor");
+		anchor.transform.eulerAngles = new Vector3(0, 90, 0);
+		GameObject cameraMan = new GameObject("CameraMan");
+		RSequencerCommand.Create(cameraMan, "set target:Anchor offset:0,0,10 lookattarget:Nowhere", new List<GameObject> { anchor }).Play();
+		Assert.True(Vector3.Distance(new Vector3(10, 0, 0), cameraMan.transform.position) < 0.01f);
 	}
 }
 
@@ -91,6 +98,10 @@ public class BriefingCarouselTests
 		Transform pony = main.Find("HalfRoll/Pony");
 		RSequencer sequencer = pony.GetComponent<RSequencer>();
 		Assert.True(Play.Until(() => sequencer.Finished, 60f));
+		// Its live ribbon keeps a normal for each vertex as it trims its tail.
+		Mesh ribbon = main.Find("HalfRoll/Ribbon").GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(40, ribbon.vertices.Length);
+		Assert.Equal(ribbon.vertices.Length, ribbon.normals.Length);
 		PlayerLoop.Run(1.5f);
 		Assert.False(sequencer.Finished);
 		Assert.Equal(new Vector3(0, 500, 0), pony.localPosition, new Vector3Comparer(200f));

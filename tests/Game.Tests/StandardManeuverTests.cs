@@ -15,6 +15,9 @@ public class StandardManeuverTests
 		PlayerLoop.Run(5f);
 		Assert.True(Vector3.Distance(from, wingman.transform.position) > 500);
 		Assert.True(InGamePoints.instance.points > 0);
+		// The guide ribbon is laid a step distance at a time, so it reaches far along the trail.
+		Vector3[] ribbon = Object.FindObjectOfType<ManeuverTrajectoryRender>().GetComponent<MeshFilter>().sharedMesh.vertices;
+		Assert.True(Vector3.Distance(ribbon[0], ribbon[ribbon.Length - 1]) > 500);
 
 		// The trail's end wins and opens the instant replay; skipping it shows the result.
 		Assert.True(Play.Until(() => Program.OpenView() != null && Program.OpenView().name == "IstantReplay", 40f));
