@@ -65,7 +65,7 @@ public class Aircraft_C130 : Aircraft
 			StallSpeed = 50;
 			CoefficienteAerodinamica = ((MaxPower / (MaxSpeed * MaxSpeed) ) * 1.5f);
 		}
-		else if (Value > 32.5f)
+		else if (Value >= 32.5f)
 		{
 			targetFlapsPositionIndex = 4;
 			StallSpeed = 50;

@@ -32,7 +32,7 @@ public class Aircraft_PAN : Aircraft
 			StallSpeed = 40;
 			CoefficienteAerodinamica = ((MaxPower / (MaxSpeed * MaxSpeed) ) * 0.95f);
 		}
-		else if (Value > 32.5f)
+		else if (Value >= 32.5f)
 		{
 			StallSpeed = 39;
 			CoefficienteAerodinamica = ((MaxPower / (MaxSpeed * MaxSpeed) ) * 1.1f);

@@ -69,6 +69,13 @@ public class CameraTouch : MonoBehaviour {
 								this.secondTouchPosition = new Vector2( Mathf.Clamp(t.position.x / Screen.width,-1f,1f), 
 				                                                  Mathf.Clamp(t.position.y / Screen.height,-1f,1f)  );
 								this.fingerId2 = t.fingerId;
+								// The pinch starts from where the first finger is now, not where it began.
+								foreach( Touch f in Input.touches ) {
+									if( f.fingerId == this.fingerId1 ) {
+										this.firstTouchPosition = new Vector2( Mathf.Clamp(f.position.x / Screen.width,-1f,1f), 
+				                                                  Mathf.Clamp(f.position.y / Screen.height,-1f,1f)  );
+									}
+								}
 							}
 						}
 						break;
@@ -106,6 +113,7 @@ public class CameraTouch : MonoBehaviour {
 						break;
 						
 					case TouchPhase.Ended:
+					case TouchPhase.Canceled:
 						
 						if( t.fingerId == this.fingerId1 ) {
 							// A tap without dragging recenters pan and zoom.

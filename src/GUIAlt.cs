@@ -9,9 +9,9 @@ public class GUIAlt : MonoBehaviour {
 	private void OnEnable () {
 		// GUIText wins if both exist; with neither, no update loop starts.
 		if (this.GetComponent<GUIText>() != null)
-			StartCoroutine (updateValueGuiText());
+			StartCoroutine ("updateValueGuiText");
 		else if (this.GetComponent<TextMesh>() != null)
-			StartCoroutine (updateValueTextMesh());
+			StartCoroutine ("updateValueTextMesh");
 	}
 	
 	private void OnDisable () {
@@ -34,7 +34,8 @@ public class GUIAlt : MonoBehaviour {
 		while (true) 
 		{
 			// This path adds thousands separators, unlike the TextMesh path.
-			this.GetComponent<GUIText>().text = string.Format("{0:#,##0}", (StateManager.ActiveStateManager.Altitude/0.3048f));
+			if(StateManager.ActiveStateManager != null)
+				this.GetComponent<GUIText>().text = string.Format("{0:#,##0}", (StateManager.ActiveStateManager.Altitude/0.3048f));
 			
 			yield return new WaitForSeconds(0.5f);
 		}

@@ -59,7 +59,8 @@ public class GUISpeed : MonoBehaviour
 					this.GetComponent<GUIText>().material = GreenMaterial;					
 				}
 			}
-			this.GetComponent<GUIText>().text = string.Format("{0:0}",StateManager.ActiveStateManager.Speed/0.514444f);
+			if(StateManager.ActiveStateManager!=null)
+				this.GetComponent<GUIText>().text = string.Format("{0:0}",StateManager.ActiveStateManager.Speed/0.514444f);
 			yield return new WaitForSeconds(0.5f);
 		}
 	}

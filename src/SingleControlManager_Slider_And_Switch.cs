@@ -108,10 +108,11 @@ public class SingleControlManager_Slider_And_Switch : SingleControlManager {
 	}
 
 	public override void setIsControlEnabled (bool enabled) {
-		// Enabling is done through colliders only, and the base method is not called.
+		// Enabling is done through colliders only, and the base method is not called; of the two
+		// halves only the visible one takes clicks.
 		this.GetComponent<Collider>().enabled = enabled;
-		backgroundWidget.GetComponent<Collider>().enabled = enabled;
-		checkmarkWidget.GetComponent<Collider>().enabled = enabled;
+		backgroundWidget.GetComponent<Collider>().enabled = enabled && !_checked;
+		checkmarkWidget.GetComponent<Collider>().enabled = enabled && _checked;
 	}
 
 	protected override void Update(){

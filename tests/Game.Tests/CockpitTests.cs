@@ -195,6 +195,15 @@ public class TouchCameraTests
 			Input.touches = new Touch[0];
 			PlayerLoop.Run(2f);
 			Assert.InRange(InputManager.ActiveInputManager.PanAngle.x, -0.05f, 0.05f);
+
+			// A second finger pinches from where the dragging finger is now: held apart, no zoom.
+			Touch(TouchPhase.Began, 300);
+			Touch(TouchPhase.Moved, 500);
+			Input.touches = new[] { new Touch { fingerId = 1, phase = TouchPhase.Stationary, position = new Vector2(500, 300) }, new Touch { fingerId = 2, phase = TouchPhase.Began, position = new Vector2(700, 300) } };
+			PlayerLoop.Frame();
+			Input.touches = new[] { new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(500, 300) }, new Touch { fingerId = 2, phase = TouchPhase.Stationary, position = new Vector2(700, 300) } };
+			PlayerLoop.Run(1f);
+			Assert.InRange(InputManager.ActiveInputManager.Zoom, -0.05f, 0.05f);
 		}
 		finally
 		{
