@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AirshowConverter : MonoBehaviour {
 
@@ -45,9 +46,9 @@ public class AirshowConverter : MonoBehaviour {
 			string eventName = rows[i+1].Replace('\t', ' ').TrimEnd().TrimStart();
 			string location = rows[i+2].Replace('\t', ' ').TrimEnd().TrimStart();
 
-			// Spaces in the location become '+' for the geocoding query; the coroutine waits for
-			// the response.
-			WWW www = new WWW(string.Format(url, location.Replace(' ', '+')));
+			// The location is escaped for the geocoding query; the coroutine waits for the
+			// response.
+			WWW www = new WWW(string.Format(url, System.Uri.EscapeDataString(location)));
 			yield return www;
 			string result = www.text;
 
@@ -67,10 +68,10 @@ public class AirshowConverter : MonoBehaviour {
 			sch.eventname = eventName;
 			sch.locationname = location;
 			
-			// float.Parse throws on an empty string, which extract returns when the tag is
-			// missing.
-			sch.Latitude = float.Parse(lat);
-			sch.Longitude = float.Parse(lon);
+			// Coordinates are written with a dot; a place the geocoder did not find (extract gives
+			// an empty string) stays at 0, 0.
+			float.TryParse(lat, NumberStyles.Float, CultureInfo.InvariantCulture, out sch.Latitude);
+			float.TryParse(lon, NumberStyles.Float, CultureInfo.InvariantCulture, out sch.Longitude);
 
 			sch.uid = sch.Ident = year+monthstr+daystr;
 			sch.Type = "X";

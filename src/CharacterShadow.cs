@@ -268,7 +268,9 @@ public class CharacterShadow : MonoBehaviour {
                 {
                     height = true;
 
-                    // create a shadow map
+                    // create a shadow map, releasing the small one it replaces
+                    if (shadowmap != null)
+                        Destroy(shadowmap);
                     shadowmap = new RenderTexture(textureSize, textureSize, 16, RenderTextureFormat.Depth);
                     shadowmap.wrapMode = TextureWrapMode.Clamp;
                     shadowmap.isPowerOfTwo = true;
@@ -293,8 +295,9 @@ public class CharacterShadow : MonoBehaviour {
                 {
                     height = false;
 
-                    // create a shadow map
-
+                    // create a shadow map, releasing the full-size one it replaces
+                    if (shadowmap != null)
+                        Destroy(shadowmap);
                     shadowmap = new RenderTexture(64, 64, 16, RenderTextureFormat.Depth);
                     shadowmap.wrapMode = TextureWrapMode.Clamp;
                     shadowmap.isPowerOfTwo = true;

@@ -78,6 +78,9 @@ public class CyvavanBezier : MonoBehaviour {
 		Point prev = null;
 		foreach(Point p in points) 
 		{
+			// With a single child the point is not calculated.
+			if(p == null)
+				continue;
 			Gizmos.color = Color.red;
 			Gizmos.DrawSphere(p.point, 0.25f);
 			Gizmos.DrawLine(p.point, p.point + p.tangent);

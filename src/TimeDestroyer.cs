@@ -14,6 +14,9 @@ public class TimeDestroyer : MonoBehaviour {
 		if(Delay <= 0)
 		{ 
 			Destroy(gameObject);
+			// Destroy waits for the frame's end, so later physics steps of this frame must not
+			// call back again.
+			enabled = false;
 			if(Destroyed != null)
 				Destroyed();
 		}

@@ -13,18 +13,23 @@ public class ToolsTests
 		using (System.Net.HttpListener server = LoopbackServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data")))
 		{
 			Environment.SetEnvironmentVariable("GAME_HOSTS", "*=http://127.0.0.1:" + port);
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 			try
 			{
+				// On a device whose numbers take a decimal comma.
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
 				GameObject go = new GameObject("Converter");
 				go.SetActive(false);
 				AirshowConverter converter = go.AddComponent<AirshowConverter>();
-				converter.import = new TextAsset("<year>2027</year>\nMAY 16-17\nAir Show\nRivolto\nSEP 12\nOpen Day\nAviano\n");
+				converter.import = new TextAsset("<year>2027</year>\nMAY 16-17\nAir Show\nRivolto\nSEP 12\nOpen Day\nAviano\nOCT 3\nFly-in\nAtlantis\n");
 				converter.dates = ScriptableObject.CreateInstance<ScheduleDates>();
 				go.SetActive(true);
-				Assert.True(Play.Until(() => converter.dates.dates != null, 15f));
+				Assert.True(Play.Until(() => converter.dates.dates != null, 20f));
 
+				// A place the geocoder does not know keeps its show, at no coordinates.
 				ScheduleDates.Date[] dates = converter.dates.dates;
-				Assert.Equal(2, dates.Length);
+				Assert.Equal(3, dates.Length);
+				Assert.Equal(0f, dates[2].Latitude);
 				Assert.Equal(2027, dates[0].year);
 				Assert.Equal(5, dates[0].month);
 				Assert.Equal("16-17", dates[0].date);
@@ -37,6 +42,7 @@ public class ToolsTests
 			finally
 			{
 				Environment.SetEnvironmentVariable("GAME_HOSTS", null);
+				System.Globalization.CultureInfo.CurrentCulture = culture;
 			}
 		}
 	}
