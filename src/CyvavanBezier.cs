@@ -112,6 +112,8 @@ public class CyvavanBezier : MonoBehaviour {
 
 		foreach(Point p in points) 
 		{
+			if(p == null)
+				continue;
 			Gizmos.color = Color.gray;
 			Gizmos.DrawSphere(p.controlPoint, 0.25f);
 
