@@ -19,6 +19,7 @@ public static class Play
 		Master.IntroMusicPlayed = false;
 		Master.Ads = false;
 		Master.SelectedPlayBox = null;
+		Master.Replay = false;
 		MenuViewMissionBoxList.PlayBoxScenarioName = "Rivolto";
 		// Calm air from the weather settings, so that flights are repeatable.
 		Master.WeatherEngine = "settings";
