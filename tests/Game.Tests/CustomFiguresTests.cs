@@ -120,5 +120,11 @@ public class CustomManeuversViewTests
 		manager.LoadCustomAerobaticFigureInfos(out infos);
 		Assert.Single(infos);
 		Assert.Equal(old.fileName, infos[0].fileName);
+
+		// The Play button flies the selected figure.
+		manager.SaveCustomAerobaticFigureManeuvers(old, Resources.Load<AerobaticFigure>("Figures/Roll").Maneuvers);
+		view.transform.Find("Play").gameObject.SendMessage("OnClick");
+		PlayerLoop.Run(1f);
+		Assert.IsType<LevelCustomManeuver>(Object.FindObjectOfType<Level>());
 	}
 }
