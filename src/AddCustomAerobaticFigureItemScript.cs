@@ -1,12 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class AddCustomAerobaticFigureItemScript : MonoBehaviour
 {
     public Texture2D[] locationTextures;
     public UITexture locationUITexture;
-
-    private static Dictionary<string, int> ys;
 
     /// <summary>
     /// Picks the location picture and a crop window; names not listed leave the current texture as

@@ -21,7 +21,7 @@ public class AirshowHeaderButton : MonoBehaviour {
 
 	public void UpdatePosition ( float pos ) {
 		// Example: pos 2.45, panel 2 gives 0.45 / 0.9 = 0.5, halfway between looks.
-		float lerp = Mathf.Clamp01( Mathf.Abs(pos - (float)referencePanel) / 0.9f  );
+		float lerp = Mathf.Clamp01( Mathf.Abs(pos - referencePanel) / 0.9f  );
 		blight.color = Color.Lerp( yellow, bianco, lerp );
 		label.color = Color.Lerp( yellow, bianco_testo, lerp );
 		sfondo.color = Color.Lerp( sfondo_on, sfondo_off, lerp);

@@ -20,7 +20,7 @@ public class AirshowHeaderButtonPAN : MonoBehaviour {
 
 	public void UpdatePosition ( float pos ) {
 		// Clamp keeps lerp in 0..1, so pages beyond 0.9 away all show the dim colours.
-		float lerp = Mathf.Clamp01( Mathf.Abs(pos - (float)referencePanel) / 0.9f  );
+		float lerp = Mathf.Clamp01( Mathf.Abs(pos - referencePanel) / 0.9f  );
 		blight.color = Color.Lerp( yellow, bianco, lerp );
 		label.color = Color.Lerp( yellow, bianco_testo, lerp );
 		sfondo.color = Color.Lerp( sfondo_on, sfondo_off, lerp);

@@ -30,8 +30,7 @@ public class MenuViewBriefingPAN : MenuView
 		{
 			return;
 		}
-		ManovraBriefing[] array = manovre;
-		foreach (ManovraBriefing manovraBriefing in array)
+		foreach (ManovraBriefing manovraBriefing in manovre)
 		{
 			manovraBriefing.gameObject.SetActive(false);
 		}
@@ -49,8 +48,7 @@ public class MenuViewBriefingPAN : MenuView
 
 	public override void Back()
 	{
-		ManovraBriefing[] array = manovre;
-		foreach (ManovraBriefing manovraBriefing in array)
+		foreach (ManovraBriefing manovraBriefing in manovre)
 		{
 			manovraBriefing.gameObject.SetActive(false);
 		}
@@ -88,8 +86,7 @@ public class MenuViewBriefingPAN : MenuView
 			manovraIndex = manovre.Length - 1;
 		}
 		Master.ManovraSelected = manovraIndex;
-		ManovraBriefing[] array = manovre;
-		foreach (ManovraBriefing manovraBriefing in array)
+		foreach (ManovraBriefing manovraBriefing in manovre)
 		{
 			manovraBriefing.gameObject.SetActive(false);
 		}
@@ -110,8 +107,7 @@ public class MenuViewBriefingPAN : MenuView
 
 	public void Play()
 	{
-		ManovraBriefing[] array = manovre;
-		foreach (ManovraBriefing manovraBriefing in array)
+		foreach (ManovraBriefing manovraBriefing in manovre)
 		{
 			manovraBriefing.gameObject.SetActive(false);
 		}

@@ -71,12 +71,12 @@ public class MenuViewComposeAirshow : MenuView
 		{
 			// Six buttons per row: with index 7, column 1 and row 1 give localPosition (-324,
 			// 114).
-			int num = i % 6;
-			int num2 = i / 6;
-			GameObject gameObject = UnityEngine.Object.Instantiate(buttonReference);
-			gameObject.transform.parent = buttonReference.transform.parent;
-			gameObject.transform.localScale = buttonReference.transform.localScale;
-			gameObject.transform.localPosition = new Vector3(num * 166 - 490, -num2 * 152 + 266, 0f);
+			int column = i % 6;
+			int row = i / 6;
+			GameObject button = UnityEngine.Object.Instantiate(buttonReference);
+			button.transform.parent = buttonReference.transform.parent;
+			button.transform.localScale = buttonReference.transform.localScale;
+			button.transform.localPosition = new Vector3(column * 166 - 490, -row * 152 + 266, 0f);
 			bool isFreeBasic = false;
 			// A figure counts as played only when its PlayerPrefs flag is exactly 1; a missing key
 			// reads 0.
@@ -84,8 +84,8 @@ public class MenuViewComposeAirshow : MenuView
 			bool isLocked = false;
 			// bottoni is filled in the same order as figures, and later code relies on bottoni[i]
 			// matching figures[i].
-			bottoni.Add(gameObject.GetComponent<AirshowManovraButton>());
-			gameObject.GetComponent<AirshowManovraButton>().init(this, i + 1, $"PAN_SOLO_FIGURE_2016_{i + 1}", isPlayed, isFreeBasic, isLocked, figures[i]);
+			bottoni.Add(button.GetComponent<AirshowManovraButton>());
+			button.GetComponent<AirshowManovraButton>().init(this, i + 1, $"PAN_SOLO_FIGURE_2016_{i + 1}", isPlayed, isFreeBasic, isLocked, figures[i]);
 			if (string.IsNullOrEmpty(figures[i].title))
 			{
 				figures[i].title = figures[i].name;
@@ -219,8 +219,8 @@ public class MenuViewComposeAirshow : MenuView
 		{
 			// Count of included figures; the singular text key is used only when exactly one is
 			// included.
-			int num = bottoni.Where((AirshowManovraButton a) => a.IsIncluded).Count();
-			text.setText(string.Format(Localization.Get((num != 1) ? "AIRSHOWCOMPOSE_N" : "AIRSHOWCOMPOSE_N1"), num), true);
+			int included = bottoni.Where((AirshowManovraButton a) => a.IsIncluded).Count();
+			text.setText(string.Format(Localization.Get((included != 1) ? "AIRSHOWCOMPOSE_N" : "AIRSHOWCOMPOSE_N1"), included), true);
 		}
 		else
 		{
@@ -339,15 +339,15 @@ public class MenuViewComposeAirshow : MenuView
 
 	public int IncludedFiguresCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < figures.Length; i++)
 		{
 			if (bottoni[i].IsIncluded)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void StartMission()

@@ -56,9 +56,9 @@ public class MenuViewCustomManeuvers : MenuView
 		addCustomAerobaticFigureItemScript.InitView(playBoxScenarioName);
 		// Children are removed in reverse so that removing one does not shift the indices still to
 		// be visited.
-		for (int num = grid.transform.childCount - 1; num >= 0; num--)
+		for (int i = grid.transform.childCount - 1; i >= 0; i--)
 		{
-			NGUITools.DestroyImmediate(grid.transform.GetChild(num).gameObject);
+			NGUITools.DestroyImmediate(grid.transform.GetChild(i).gameObject);
 		}
 		for (int i = 0; i < infos.Count; i++)
 		{

@@ -21,31 +21,30 @@ public class MenuViewEnd : MenuViewWinFreeFlight
 			// FIRST_ACCESS defaults to 1, so a fresh install counts as a first access.
 			if (PlayerPrefs.GetInt("FIRST_ACCESS", 1) == 1)
 			{
-				string text = "TutorialMissionEnd";
+				string eventName = "TutorialMissionEnd";
 				Dictionary<string, object> dictionary = new Dictionary<string, object>();
 				dictionary.Add("score", -1);
 				// If the tutorial event was not sent because it had already been sent before, the
 				// normal end event is sent instead.
-				if (!RAnalytics.CustomEventFirstTimeOnly(text, dictionary))
+				if (!RAnalytics.CustomEventFirstTimeOnly(eventName, dictionary))
 				{
-					text = "ManouversEnd";
+					eventName = "ManouversEnd";
 					dictionary = new Dictionary<string, object>();
 					dictionary.Add("level", Master.SelectedPlayBox.ScenarioName);
 					dictionary.Add("mission_id", Master.SelectedPlayBox.ID);
 					dictionary.Add("difficulty", Master.ControlMode);
 					dictionary.Add("score", -1);
-					RAnalytics.CustomEvent(text, dictionary);
+					RAnalytics.CustomEvent(eventName, dictionary);
 				}
 			}
 			else
 			{
-				string text2 = "ManouversEnd";
-				Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-				dictionary2.Add("level", Master.SelectedPlayBox.ScenarioName);
-				dictionary2.Add("mission_id", Master.SelectedPlayBox.ID);
-				dictionary2.Add("difficulty", Master.ControlMode);
-				dictionary2.Add("score", -1);
-				RAnalytics.CustomEvent(text2, dictionary2);
+				Dictionary<string, object> dictionary = new Dictionary<string, object>();
+				dictionary.Add("level", Master.SelectedPlayBox.ScenarioName);
+				dictionary.Add("mission_id", Master.SelectedPlayBox.ID);
+				dictionary.Add("difficulty", Master.ControlMode);
+				dictionary.Add("score", -1);
+				RAnalytics.CustomEvent("ManouversEnd", dictionary);
 			}
 			firstTime = false;
 		}

@@ -24,13 +24,13 @@ public class MenuViewHomePAN : MenuViewHome {
 	 	
 	void UpdateLevelAndMedals() {
 		// Level is zero-based in storage and shown one-based, so a stored 0 displays as level 1.
-		int curentLevel = PlayerPrefs.GetInt("CURRENT_LEVEL",0);
-		int curentExp = PlayerPrefs.GetInt("CURRENT_EXP",0);
-		currentLevelLabel.text = formatLevel(curentLevel);
+		int currentLevel = PlayerPrefs.GetInt("CURRENT_LEVEL",0);
+		int currentExp = PlayerPrefs.GetInt("CURRENT_EXP",0);
+		currentLevelLabel.text = formatLevel(currentLevel);
 		// Required points grow quadratically: level 0 needs 150, level 5 needs 150+5*5*4 = 250.
-		expToNextLevelLabel.text = string.Format(Localization.Get("{0} TO NEXT LEVEL"), PointForNextLevel(curentLevel) - curentExp);
-		var w = (float)curentExp;
-		var max = (float)PointForNextLevel(curentLevel);
+		expToNextLevelLabel.text = string.Format(Localization.Get("{0} TO NEXT LEVEL"), PointForNextLevel(currentLevel) - currentExp);
+		var w = (float)currentExp;
+		var max = (float)PointForNextLevel(currentLevel);
 		// Fill is stored experience over the current level's threshold, e.g. 100/250 = 0.4.
 		float progress = w/max;
 		levelProgress.fillAmount = progress;

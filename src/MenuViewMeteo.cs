@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 
 public class MenuViewMeteo : MenuView
@@ -15,8 +14,6 @@ public class MenuViewMeteo : MenuView
     public UILabel LblMeteoTime;
     public UILabel LblMeteoClouds;
     public UILabel LblMeteoType;
-
-	static Dictionary<string, int> abl;
 
     public override void InitView()
     {

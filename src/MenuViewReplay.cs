@@ -96,13 +96,13 @@ public class MenuViewReplay : MenuView
     {
         // This is the visible width in NGUI units. For example, a root scale of 0.0026 on a
         // 1280x720 screen gives about 1368.
-        float num = 1f / this.mRoot.transform.localScale.x * 2f * (float)Screen.width / (float)Screen.height;
+        float visibleWidth = 1f / this.mRoot.transform.localScale.x * 2f * Screen.width / Screen.height;
         // The replay index as a fraction of the frame count; this cast assumes the active level is
         // a Level_Replay.
-        float num2 = (float)((Level_Replay)Level.ActiveLevel).replayIndex / (float)((Level_Replay)Level.ActiveLevel).ReplayFrameCount;
+        float progress = (float)((Level_Replay)Level.ActiveLevel).replayIndex / ((Level_Replay)Level.ActiveLevel).ReplayFrameCount;
         // The thumb moves from 24 units inside the left edge at frame 0 to 24 units inside the
         // right edge at the last frame.
-        this.ThumbReplay.localPosition = new Vector3(-num / 2f + 24f + (num - 48f) * num2, this.ThumbReplay.localPosition.y, this.ThumbReplay.localPosition.z);
+        this.ThumbReplay.localPosition = new Vector3(-visibleWidth / 2f + 24f + (visibleWidth - 48f) * progress, this.ThumbReplay.localPosition.y, this.ThumbReplay.localPosition.z);
     }
 
     public void RecStart()

@@ -39,37 +39,37 @@ public class MenuViewSchedules : MenuView
     {
         if (!this.inited)
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = -1;
-            int num4 = -1;
+            int rowY = 0;
+            int dateIndex = 0;
+            int lastYear = -1;
+            int lastMonth = -1;
             // The dates are assumed to be grouped by year and month. A month header is added
             // whenever either one changes from the previous date.
             foreach (ScheduleDates.Date current in this.Dates.dates)
             {
-                if (current.year != num3 || current.month != num4)
+                if (current.year != lastYear || current.month != lastMonth)
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.monthItem.gameObject);
-                    gameObject.transform.parent = this.grid.gameObject.transform;
+                    GameObject monthRow = UnityEngine.Object.Instantiate<GameObject>(this.monthItem.gameObject);
+                    monthRow.transform.parent = this.grid.transform;
                     // Rows stack downward: a month header takes 30 units and a date row takes 80.
                     // For example, a month with two dates puts its rows at -30 and -110.
-                    gameObject.transform.localPosition = Vector3.zero - Vector3.up * (float)num;
-                    gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-                    gameObject.GetComponent<ScheduleMonthView>().InitFromData(current);
-                    num += 30;
-                    num3 = current.year;
-                    num4 = current.month;
+                    monthRow.transform.localPosition = Vector3.zero - Vector3.up * rowY;
+                    monthRow.transform.localScale = Vector3.one;
+                    monthRow.GetComponent<ScheduleMonthView>().InitFromData(current);
+                    rowY += 30;
+                    lastYear = current.year;
+                    lastMonth = current.month;
                 }
-                num2++;
-                GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.item.gameObject);
-                gameObject2.transform.parent = this.grid.gameObject.transform;
-                gameObject2.transform.localPosition = Vector3.zero - Vector3.up * (float)num;
-                gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
+                dateIndex++;
+                GameObject dateRow = UnityEngine.Object.Instantiate<GameObject>(this.item.gameObject);
+                dateRow.transform.parent = this.grid.transform;
+                dateRow.transform.localPosition = Vector3.zero - Vector3.up * rowY;
+                dateRow.transform.localScale = Vector3.one;
                 // The running index is 1-based and counts dates across all months; the y offset is
                 // passed along with it.
-                gameObject2.GetComponent<ScheduleDateView>().InitFromData(current, num2, num);
-                this.schedules.Add(gameObject2.GetComponent<ScheduleDateView>());
-                num += 80;
+                dateRow.GetComponent<ScheduleDateView>().InitFromData(current, dateIndex, rowY);
+                this.schedules.Add(dateRow.GetComponent<ScheduleDateView>());
+                rowY += 80;
             }
             this.inited = true;
             // The template objects are hidden after cloning, so only the instances stay visible.
@@ -87,7 +87,7 @@ public class MenuViewSchedules : MenuView
     {
         // Sorting uses year*100+month. For example, March 2024 becomes 202403, which compares
         // correctly as a plain integer.
-        ScheduleDateView[] array = (from a in this.schedules
+        ScheduleDateView[] sorted = (from a in this.schedules
                                     orderby a.date.year * 100 + a.date.month
                                     select a).ToArray<ScheduleDateView>();
         int year = DateTime.Now.Year;
@@ -95,10 +95,9 @@ public class MenuViewSchedules : MenuView
         // If no event falls in or after the current month, selection falls back to the first row.
         // An empty list throws here.
         ScheduleDateView target = this.schedules[0];
-        ScheduleDateView[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        for (int i = 0; i < sorted.Length; i++)
         {
-            ScheduleDateView scheduleDateView = array2[i];
+            ScheduleDateView scheduleDateView = sorted[i];
             if (scheduleDateView.date.year * 100 + scheduleDateView.date.month >= year * 100 + month)
             {
                 target = scheduleDateView;
@@ -167,11 +166,11 @@ public class MenuViewSchedules : MenuView
             this.selectSchedule(scheduleDateView);
             // This keeps the row showAmount units inside the panel, and clamping stops the scroll
             // from going past the list ends.
-            float num = Mathf.Clamp(scheduleDateView.transform.localPosition.y + this.showElementOffset, -5757f, 0f);
+            float scrollY = Mathf.Clamp(scheduleDateView.transform.localPosition.y + this.showElementOffset, -5757f, 0f);
             // The clip offset and the panel position move in opposite directions by the same
             // amount, so the content appears scrolled without shifting on screen.
-            this.scrollView.panel.clipOffset = new Vector2(0f, this.clipStart + num);
-            this.scrollView.transform.localPosition = new Vector3(this.scrollView.panel.transform.localPosition.x, this.panelYStart - num, 0f);
+            this.scrollView.panel.clipOffset = new Vector2(0f, this.clipStart + scrollY);
+            this.scrollView.transform.localPosition = new Vector3(this.scrollView.panel.transform.localPosition.x, this.panelYStart - scrollY, 0f);
             return;
         }
 

@@ -147,9 +147,9 @@ public class MenuViewWin : MenuView {
 			// Accuracy is kept as a running sum plus a count. The average is the sum divided by
 			// the count.
 			float acc = PlayerPrefs.GetFloat ("AVERAGE_ACCURACY", 0f);
-			int account = PlayerPrefs.GetInt ("AVERAGE_ACCURACY_COUNT", 0);
+			int accuracyCount = PlayerPrefs.GetInt ("AVERAGE_ACCURACY_COUNT", 0);
 			PlayerPrefs.SetFloat ("AVERAGE_ACCURACY", acc + InGamePoints.instance.AverageAccuracy);
-			PlayerPrefs.SetInt ("AVERAGE_ACCURACY_COUNT", account + 1);
+			PlayerPrefs.SetInt ("AVERAGE_ACCURACY_COUNT", accuracyCount + 1);
 
 			newexp = 0;
 
@@ -484,7 +484,7 @@ public class MenuViewWin : MenuView {
 
 		// Fill fraction of the current level before this mission's experience. It starts from the
 		// values read in the first-time block.
-		float levelProgressPerc = (float)startExpBeforeNewExp / (float)PointForNextLevel(startLevelBeforeNewExp);
+		float levelProgressPerc = (float)startExpBeforeNewExp / PointForNextLevel(startLevelBeforeNewExp);
 
 		levelProgress.fillAmount = levelProgressPerc;
 		levelProgressNew.fillAmount = levelProgressPerc;
@@ -644,8 +644,8 @@ public class MenuViewWin : MenuView {
 			currentLevelLabel.text = formatLevel(level);
 			expToNextLevelLabel.text = string.Format(Localization.Get("{0} TO NEXT LEVEL"), pointForLevelup);
 			
-			float newlevelpercanim = Mathf.Clamp01((float)(currentExpBeforeNewExp + expadd) / (float)PointForNextLevel(level));
-			float levelpercanim =  Mathf.Clamp01((float)currentExpBeforeNewExp / (float)PointForNextLevel(level));
+			float newlevelpercanim = Mathf.Clamp01((float)(currentExpBeforeNewExp + expadd) / PointForNextLevel(level));
+			float levelpercanim =  Mathf.Clamp01((float)currentExpBeforeNewExp / PointForNextLevel(level));
 			
 			levelProgress.fillAmount = levelpercanim;
 			levelProgressNew.fillAmount = newlevelpercanim;
