@@ -54,15 +54,15 @@ public class LevelCustomManeuver : Level_Mission {
 		if (figure.maneuvers == null || figure.maneuvers.Count == 0) {
 			PerformanceMap.Start();
 			PerformanceMap.Log("Loading...");
-			Maneuver[] ManeuVers;
-			CustomAerobaticFigureManager.GetInstance().LoadCustomAerobaticFigureManeuvers(figure.info, FlyObject, out ManeuVers);
+			Maneuver[] loaded;
+			CustomAerobaticFigureManager.GetInstance().LoadCustomAerobaticFigureManeuvers(figure.info, FlyObject, out loaded);
 			// Null slots are dropped, so list indices can differ from the array; playAs is looked
 			// up again in the filtered list for that reason.
-			figure.maneuvers = ManeuVers.Where(a=>a!=null).ToList();
-			// If ManeuVers[playAsMenu] is null, IndexOf gives -1 and later
+			figure.maneuvers = loaded.Where(a=>a!=null).ToList();
+			// If loaded[playAsMenu] is null, IndexOf gives -1 and later
 			// figure.maneuvers[playAs] lookups throw.
-			playAs = figure.maneuvers.IndexOf(ManeuVers[playAsMenu]);
-			maneuver = ManeuVers[playAsMenu];
+			playAs = figure.maneuvers.IndexOf(loaded[playAsMenu]);
+			maneuver = loaded[playAsMenu];
 			PerformanceMap.Log("Loaded!");
 			PerformanceMap.End();
 		}
@@ -137,7 +137,7 @@ public class LevelCustomManeuver : Level_Mission {
 		magneticTrailer.LinkHud.SetActive (false);
 		magneticTrailer.LinkHud.transform.localPosition = Vector3.zero;
 		magneticTrailer.LinkHud.transform.localEulerAngles = Vector3.zero;
-		magneticTrailer.LinkHud.transform.localScale = new Vector3(1f, 1f, 1f);
+		magneticTrailer.LinkHud.transform.localScale = Vector3.one;
 
 		aligningHUD = Instantiate (Resources.Load ("LinkHudAircraft")) as GameObject;
 		aligningHUD.SetActive (false);
@@ -161,8 +161,8 @@ public class LevelCustomManeuver : Level_Mission {
 		}
 		// Resets gear animations to position 0 when the recording starts with gear equipped.
 		if (maneuver.recorded [0].gear != eGearState.UP) {
-			SetAnimation[] ssss = ActiveAircraft.GetComponentsInChildren<SetAnimation> ();
-			foreach(SetAnimation sa in ssss) {
+			SetAnimation[] animations = ActiveAircraft.GetComponentsInChildren<SetAnimation> ();
+			foreach(SetAnimation sa in animations) {
 				sa.pos = 0;
 				sa.Start ();
 			}

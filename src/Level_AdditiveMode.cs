@@ -124,7 +124,7 @@ public class Level_AdditiveMode : Level_Mission
                 Debug.LogFormat("Positioning Bot role {0} at {1}", i, maneuver.StartPosition);
                 go.transform.localPosition = maneuver.StartPosition;
                 go.transform.localEulerAngles = maneuver.orientation;
-                go.transform.localScale = new Vector3(1, 1, 1);
+                go.transform.localScale = Vector3.one;
                 // The name is the role index, which the "Positioning Bot role" log also uses.
                 go.name = i.ToString();
                 AircraftBot bot = go.AddComponent<AircraftBot>();
@@ -178,8 +178,8 @@ public class Level_AdditiveMode : Level_Mission
 
         // Stores the samples in this role's slot and chooses the aircraft prefab by role index, so
         // FlyObject needs at least three entries.
-        int AI = RecordingPosition;
-        nextManeuver.FlyObject = FlyObject[AI];
+        int role = RecordingPosition;
+        nextManeuver.FlyObject = FlyObject[role];
         Maneuvers[RecordingPosition] = nextManeuver;
         hasAlmostOneRecord = true;
 
@@ -458,14 +458,14 @@ public class Level_AdditiveMode : Level_Mission
             case "PANTriangoloAs6":
                 go = (GameObject)Instantiate(Resources.Load("Aircrafts/PANSolo/Aircraft"));
                 ActiveAircraft = go.GetComponent<Aircraft>();
-                GameObject HMI = (GameObject)Instantiate(Resources.Load(string.Format("Squadron/{0}/Aircraft", AircraftModel)));
-                HMI.transform.parent = go.transform;
-                HMI.transform.localPosition = Vector3.zero;
-                HMI.transform.localEulerAngles = Vector3.zero;
-                HMI.GetComponentInChildren<pianrit>().S1 = go;
-                ActiveAircraft.SmokeSystem = HMI.GetComponent<AircraftOthers>().SmokeSystem;
-                ActiveAircraft.OtherSmokeSystem = HMI.GetComponent<AircraftOthers>().OtherSmokeSystem;
-                ActiveAircraft.RibonOffset = HMI.GetComponent<AircraftOthers>().RibbonOffset;
+                GameObject model = (GameObject)Instantiate(Resources.Load(string.Format("Squadron/{0}/Aircraft", AircraftModel)));
+                model.transform.parent = go.transform;
+                model.transform.localPosition = Vector3.zero;
+                model.transform.localEulerAngles = Vector3.zero;
+                model.GetComponentInChildren<pianrit>().S1 = go;
+                ActiveAircraft.SmokeSystem = model.GetComponent<AircraftOthers>().SmokeSystem;
+                ActiveAircraft.OtherSmokeSystem = model.GetComponent<AircraftOthers>().OtherSmokeSystem;
+                ActiveAircraft.RibonOffset = model.GetComponent<AircraftOthers>().RibbonOffset;
                 Cockpit = (GameObject)Instantiate(Resources.Load("Aircrafts/PANSolo/Cockpit"));
                 Shadow = (GameObject)Instantiate(Resources.Load("Aircrafts/PANSolo/NOShadow"));
                 break;

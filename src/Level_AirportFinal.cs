@@ -14,10 +14,10 @@ public class Level_AirportFinal : Level_Replay {
         string endPoint = "KNJK";
 
         RW_Main.Init();
-        RW_Airport LRIA = RW_Main.Airports.FirstOrDefault(a => a.Ident == "LICJ");
+        RW_Airport airport = RW_Main.Airports.FirstOrDefault(a => a.Ident == "LICJ");
         // Loads the world 0.13° of latitude north of LICJ, not at KNJK, the target. This throws if
         // LICJ is missing.
-        RW_WorldManager.instance.LoadWorld(LRIA.Latitude + 0.13f, LRIA.Longitude);
+        RW_WorldManager.instance.LoadWorld(airport.Latitude + 0.13f, airport.Longitude);
 
         LevelStep_FlyTo step1 = new LevelStep_FlyTo();
         step1.TargetName = endPoint;

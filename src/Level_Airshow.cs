@@ -75,16 +75,16 @@ public class Level_Airshow : Level_Mission
 		tempObj.transform.GetChild (0).GetComponent<ManeuverRudderTrajectoryRender> ().maneuver = figure.Maneuvers [playAsCollectionIndex];
 			
 
-		GameObject obj = new GameObject ();
-		obj.name = "MagneticTrailer";
-		obj.SetActive (false);
-		obj.transform.parent = transform;
+		GameObject trailerObject = new GameObject ();
+		trailerObject.name = "MagneticTrailer";
+		trailerObject.SetActive (false);
+		trailerObject.transform.parent = transform;
 		// These reset tempObj, not the MagneticTrailer object, which keeps the default transform
 		// under this level.
 		tempObj.transform.localPosition = Vector3.zero;
 		tempObj.transform.localEulerAngles = Vector3.zero;
-		tempObj.transform.localScale = new Vector3 (1, 1, 1);
-		magneticTrailer = obj.AddComponent<MagneticTrailer> ();
+		tempObj.transform.localScale = Vector3.one;
+		magneticTrailer = trailerObject.AddComponent<MagneticTrailer> ();
 		magneticTrailer.maneuver = figure.Maneuvers [playAsCollectionIndex];
 		magneticTrailer.manageSmoke = !SmokeManagedByUser;
 		magneticTrailer.LinkHud = (GameObject)Instantiate (Resources.Load ("LinkHud"));
@@ -92,14 +92,14 @@ public class Level_Airshow : Level_Mission
 		magneticTrailer.LinkHud.transform.parent = displayArea.transform;
 		magneticTrailer.LinkHud.transform.localPosition = Vector3.zero;
 		magneticTrailer.LinkHud.transform.localEulerAngles = Vector3.zero;
-		magneticTrailer.LinkHud.transform.localScale = new Vector3 (1, 1, 1);
+		magneticTrailer.LinkHud.transform.localScale = Vector3.one;
 
 		aligningHUD   = (GameObject)Instantiate (Resources.Load ("LinkHudAircraft"));
 		aligningHUD.SetActive (false);
 		aligningHUD.transform.parent = ActiveAircraft.transform;
 		aligningHUD.transform.localPosition = Vector3.zero;
 		aligningHUD.transform.localEulerAngles = Vector3.zero;
-		aligningHUD.transform.localScale = new Vector3 (1, 1, 1);
+		aligningHUD.transform.localScale = Vector3.one;
 
 		//imposto il piano
 		Maneuver ac = figure.Maneuvers [playAsCollectionIndex];
@@ -131,33 +131,33 @@ public class Level_Airshow : Level_Mission
 		for (int k = 0; k < figure.Maneuvers.Length; k++) {
 			if (k!=playAsCollectionIndex) {
 				ac = figure.Maneuvers [k];
-				GameObject obj2 = Instantiate (ac.FlyObject);
-				obj2.SetActive (false);
-				obj2.transform.parent = displayArea.transform;
-				obj2.transform.localPosition = ac.StartPosition;
-				obj2.transform.localEulerAngles = ac.orientation;
-				obj2.transform.localScale = new Vector3 (1, 1, 1);
-				obj2.name = ac.Script.name + k.ToString ();
-				AircraftBot bot = obj2.AddComponent<AircraftBot> ();
+				GameObject botObject = Instantiate (ac.FlyObject);
+				botObject.SetActive (false);
+				botObject.transform.parent = displayArea.transform;
+				botObject.transform.localPosition = ac.StartPosition;
+				botObject.transform.localEulerAngles = ac.orientation;
+				botObject.transform.localScale = Vector3.one;
+				botObject.name = ac.Script.name + k.ToString ();
+				AircraftBot bot = botObject.AddComponent<AircraftBot> ();
 				bot.maneuver = figure.Maneuvers [k];
-				bot.hooksGraphics = obj2.GetComponent<ScriptPilot> ().hooksGraphics;
+				bot.hooksGraphics = botObject.GetComponent<ScriptPilot> ().hooksGraphics;
 				others.Add (bot);
 					
 				// Colliders, rigidbody and pilot script are taken off so the bot only follows its
 				// recorded maneuver; hooksGraphics is read from the pilot before it is destroyed.
-				Collider[] list = obj2.GetComponentsInChildren<Collider> ();
+				Collider[] list = botObject.GetComponentsInChildren<Collider> ();
 				foreach (var collider in list) {
 					Destroy (collider);
 				}
-				ScriptPilot sp = obj2.GetComponent<ScriptPilot> ();
+				ScriptPilot sp = botObject.GetComponent<ScriptPilot> ();
 				if (ac.overrideSmokeColor!=null && ac.overrideSmokeColor.Length>0) {
 					sp.m_Smoke.startColor = Maneuver.SmokeColors [(int)ac.overrideSmokeColor [0]];
 					for (int j = 1; j < ac.overrideSmokeColor.Length; j++) {
 						sp.other_Smoke [j-1].startColor = Maneuver.SmokeColors [(int)ac.overrideSmokeColor [j]];
 					}
 				}
-				Destroy (obj2.GetComponent<Rigidbody> ());
-				Destroy (obj2.GetComponent<ScriptPilot> ());
+				Destroy (botObject.GetComponent<Rigidbody> ());
+				Destroy (botObject.GetComponent<ScriptPilot> ());
 			}
 		}
 		base.InitMission ();

@@ -82,30 +82,30 @@ public class Level_BL14 : Level_Mission
         }
 
         // Adding trajectory display
-        var Rendo = (GameObject)Instantiate(Resources.Load("TrajectoryRender"));
+        var trajectoryObject = (GameObject)Instantiate(Resources.Load("TrajectoryRender"));
         // Display objects start inactive and are only shown by StartRealMission, after the intro
         // has finished.
-        Rendo.SetActive(false);
+        trajectoryObject.SetActive(false);
         // Parenting to the display area makes recorded positions and rotations local to the
         // airport tag.
-        Rendo.transform.parent = displayArea.transform;
-        Rendo.transform.localPosition = Vector3.zero;
-        Rendo.transform.localEulerAngles = Vector3.zero;
-        trajectoryRender = Rendo.GetComponent<ManeuverTrajectoryRender>();
+        trajectoryObject.transform.parent = displayArea.transform;
+        trajectoryObject.transform.localPosition = Vector3.zero;
+        trajectoryObject.transform.localEulerAngles = Vector3.zero;
+        trajectoryRender = trajectoryObject.GetComponent<ManeuverTrajectoryRender>();
         trajectoryRender.maneuver = figure.Maneuvers[playAs];
-        Rendo.transform.GetChild(0).GetComponent<ManeuverRudderTrajectoryRender>().maneuver = figure.Maneuvers[playAs];
+        trajectoryObject.transform.GetChild(0).GetComponent<ManeuverRudderTrajectoryRender>().maneuver = figure.Maneuvers[playAs];
 
         // Adding Magnetic Trailer
-        var Triggo = new GameObject();
-        Triggo.name = "MagneticTrailer";
-        Triggo.SetActive(false);
-        Triggo.transform.parent = transform;
-        // These reset Rendo a second time, not Triggo; Triggo keeps the default transform it
+        var trailerObject = new GameObject();
+        trailerObject.name = "MagneticTrailer";
+        trailerObject.SetActive(false);
+        trailerObject.transform.parent = transform;
+        // These reset trajectoryObject a second time, not trailerObject; trailerObject keeps the default transform it
         // received under this object.
-        Rendo.transform.localPosition = Vector3.zero;
-        Rendo.transform.localEulerAngles = Vector3.zero;
-        Rendo.transform.localScale = new Vector3(1, 1, 1);
-        magneticTrailer = Triggo.AddComponent<MagneticTrailer>();
+        trajectoryObject.transform.localPosition = Vector3.zero;
+        trajectoryObject.transform.localEulerAngles = Vector3.zero;
+        trajectoryObject.transform.localScale = Vector3.one;
+        magneticTrailer = trailerObject.AddComponent<MagneticTrailer>();
         magneticTrailer.maneuver = figure.Maneuvers[playAs];
         // The trailer drives the smoke only when the player does not control it.
         magneticTrailer.manageSmoke = !SmokeManagedByUser;
@@ -114,7 +114,7 @@ public class Level_BL14 : Level_Mission
         magneticTrailer.LinkHud.transform.parent = displayArea.transform;
         magneticTrailer.LinkHud.transform.localPosition = Vector3.zero;
         magneticTrailer.LinkHud.transform.localEulerAngles = Vector3.zero;
-        magneticTrailer.LinkHud.transform.localScale = new Vector3(1, 1, 1);
+        magneticTrailer.LinkHud.transform.localScale = Vector3.one;
 
         // Adding Aligning Spheres
         aligningHUD = (GameObject)Instantiate(Resources.Load("LinkHudAircraft"));
@@ -122,7 +122,7 @@ public class Level_BL14 : Level_Mission
         aligningHUD.transform.parent = ActiveAircraft.transform;
         aligningHUD.transform.localPosition = Vector3.zero;
         aligningHUD.transform.localEulerAngles = Vector3.zero;
-        aligningHUD.transform.localScale = new Vector3(1, 1, 1);
+        aligningHUD.transform.localScale = Vector3.one;
 
 
         // Setting plane position and orientation
@@ -150,34 +150,34 @@ public class Level_BL14 : Level_Mission
             if (i != playAs)
             {
                 var other = figure.Maneuvers[i];
-                var Obj = GameObject.Instantiate(other.FlyObject);
-                Obj.SetActive(false);
-                Obj.transform.parent = displayArea.transform;
-                Obj.transform.localPosition = other.StartPosition;
-                Obj.transform.localEulerAngles = other.orientation;
-                Obj.transform.localScale = new Vector3(1, 1, 1);
-                Obj.name = other.Script.name + i.ToString();
+                var botObject = GameObject.Instantiate(other.FlyObject);
+                botObject.SetActive(false);
+                botObject.transform.parent = displayArea.transform;
+                botObject.transform.localPosition = other.StartPosition;
+                botObject.transform.localEulerAngles = other.orientation;
+                botObject.transform.localScale = Vector3.one;
+                botObject.name = other.Script.name + i.ToString();
 
-                var bot = Obj.AddComponent<AircraftBot>();
+                var bot = botObject.AddComponent<AircraftBot>();
 
                 bot.maneuver = figure.Maneuvers[i];
 
                 // hooksGraphics is read before the ScriptPilot is destroyed below.
-                bot.hooksGraphics = Obj.GetComponent<ScriptPilot>().hooksGraphics;
+                bot.hooksGraphics = botObject.GetComponent<ScriptPilot>().hooksGraphics;
 
                 others.Add(bot);
 
                 // Colliders, Rigidbody and ScriptPilot are removed so the bots are only driven by
                 // AircraftBot and cannot collide.
-                Collider[] cols = Obj.GetComponentsInChildren<Collider>();
+                Collider[] cols = botObject.GetComponentsInChildren<Collider>();
 
                 foreach (Collider col in cols)
                 {
                     Destroy(col);
                 }
 
-                Destroy(Obj.GetComponent<Rigidbody>());
-                Destroy(Obj.GetComponent<ScriptPilot>());
+                Destroy(botObject.GetComponent<Rigidbody>());
+                Destroy(botObject.GetComponent<ScriptPilot>());
             }
         }
         introSequence.SetActive(true);
@@ -233,8 +233,8 @@ public class Level_BL14 : Level_Mission
 
         base.StartMission();
 
-        var InGameM = MenuMaster.instance.GetView("InGame") as MenuViewInGame;
-        InGameM.BtnMap.gameObject.SetActive(false);
+        var viewInGame = MenuMaster.instance.GetView("InGame") as MenuViewInGame;
+        viewInGame.BtnMap.gameObject.SetActive(false);
 
         Manager.instance.FooterMessage.Stop();
         ControlPanelManager.instance.Smoke.gameObject.SetActive(SmokeManagedByUser);
@@ -268,18 +268,18 @@ public class Level_BL14 : Level_Mission
 
     public override void LoadNextLevel()
     {
-        var obj = PlayBox.PlayBoxes.FirstOrDefault((a) => { return a.ID == Master.SelectedPlayBox.nextID; });
-        if (obj != null)
+        var nextPlayBox = PlayBox.PlayBoxes.FirstOrDefault((a) => { return a.ID == Master.SelectedPlayBox.nextID; });
+        if (nextPlayBox != null)
         {
-            if (obj.playBoxType == PlayBox.PlayBoxType.Airshow)
+            if (nextPlayBox.playBoxType == PlayBox.PlayBoxType.Airshow)
             {
                 Master.ActiveMenu = "AirshowComposer";
-                Master.SelectedPlayBox = obj;
+                Master.SelectedPlayBox = nextPlayBox;
                 MenuMaster.PlaySceneLevel(Master.SceneMenu);
             }
             else
             {
-                Master.SelectedPlayBox = obj;
+                Master.SelectedPlayBox = nextPlayBox;
                 MenuMaster.instance.LoadView("Briefing3D");
             }
         }

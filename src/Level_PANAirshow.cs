@@ -189,8 +189,8 @@ public class Level_PANAirshow : Level_Airshow
         randomStartRangeMin = 10000;
         randomStartRangeMin = 20000;
 
-        // The starting gear follows the first recorded sample, where 0 means up.
-        if ((int)figure.Maneuvers[playAsCollectionIndex].recorded[0].gear == 0)
+        // The starting gear follows the first recorded sample.
+        if (figure.Maneuvers[playAsCollectionIndex].recorded[0].gear == eGearState.UP)
         {
             StartCarrello = eGearState.UP;
         }

@@ -200,7 +200,7 @@ using UnityEngine;
             mt.transform.parent = transform;
             mt.transform.localPosition = Vector3.zero;
             mt.transform.localEulerAngles = Vector3.zero;
-            mt.transform.localScale = new Vector3(1, 1, 1);
+            mt.transform.localScale = Vector3.one;
             magneticTrailer = mt.AddComponent<MagneticTrailer>();
             magneticTrailer.maneuver = figure1.Maneuvers[playAs];
             // The trailer handles smoke itself unless the user is given the smoke control.
@@ -210,7 +210,7 @@ using UnityEngine;
             magneticTrailer.LinkHud.transform.parent = displayArea.transform;
             magneticTrailer.LinkHud.transform.localPosition = Vector3.zero;
             magneticTrailer.LinkHud.transform.localEulerAngles = Vector3.zero;
-            magneticTrailer.LinkHud.transform.localScale = new Vector3(1, 1, 1);
+            magneticTrailer.LinkHud.transform.localScale = Vector3.one;
             // This tag becomes the navigation target after base.InitMission.
             TargetTag tag = magneticTrailer.LinkHud.AddComponent<TargetTag>();
             tag.Name = "TAG";
@@ -222,7 +222,7 @@ using UnityEngine;
             aligningHUD.transform.parent = ActiveAircraft.transform;
             aligningHUD.transform.localPosition = Vector3.zero;
             aligningHUD.transform.localEulerAngles = Vector3.zero;
-            aligningHUD.transform.localScale = new Vector3(1, 1, 1);
+            aligningHUD.transform.localScale = Vector3.one;
 
             // The recorded position is local to the display area. RibonOffset is rotated by the
             // recorded rotation first, so the offset follows the plane's attitude.
@@ -269,7 +269,7 @@ using UnityEngine;
                     g.transform.parent = displayArea.transform;
                     g.transform.localPosition = man.StartPosition;
                     g.transform.localEulerAngles = man.orientation;
-                    g.transform.localScale = new Vector3(1, 1, 1);
+                    g.transform.localScale = Vector3.one;
                     g.name = man.Script.name+i;
                     ScriptPilot sp = g.GetComponent<ScriptPilot>();
 
@@ -453,7 +453,7 @@ using UnityEngine;
                 CameraGroup.transform.rotation = ActiveAircraft.transform.rotation;
             }
             SetView(0);
-            ((CameraSmooth)CameraGroup.GetComponent<CameraSmooth>()).enabled = false;
+            CameraGroup.GetComponent<CameraSmooth>().enabled = false;
             ((RotateAR2)CameraGroup.GetComponent<RotateAR2>()).enabled = true;
             // Recording stops before the replay view is loaded.
             SetRecording(false);

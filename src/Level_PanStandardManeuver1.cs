@@ -91,7 +91,7 @@ public class Level_PanStandardManeuver1 : Level_StandardManeuver  {
 		track.transform.parent = transform;
 		track.transform.localPosition = Vector3.zero;
 		track.transform.localEulerAngles = Vector3.zero;
-		track.transform.localScale= new Vector3 (1, 1, 1);
+		track.transform.localScale= Vector3.one;
 		magneticTrailer = track.AddComponent<MagneticTrailer> ();
 		magneticTrailer.maneuver = figure.Maneuvers [playAs];
 		magneticTrailer.manageSmoke = !SmokeManagedByUser;
@@ -100,13 +100,13 @@ public class Level_PanStandardManeuver1 : Level_StandardManeuver  {
 		magneticTrailer.LinkHud.transform.parent = displayArea.transform;
 		magneticTrailer.LinkHud.transform.localPosition = Vector3.zero;
 		magneticTrailer.LinkHud.transform.localEulerAngles = Vector3.zero;
-		magneticTrailer.LinkHud.transform.localScale= new Vector3 (1, 1, 1);
+		magneticTrailer.LinkHud.transform.localScale= Vector3.one;
 		aligningHUD = (GameObject) Instantiate (Resources.Load ("LinkHudAircraft"));
 		aligningHUD.SetActive (false);
 		aligningHUD.transform.parent = ActiveAircraft.transform;
 		aligningHUD.transform.localPosition = Vector3.zero;
 		aligningHUD.transform.localEulerAngles = Vector3.zero;
-		aligningHUD.transform.localScale= new Vector3 (1, 1, 1);
+		aligningHUD.transform.localScale= Vector3.one;
 		// The start point is the first recorded position plus RibonOffset turned by the recorded
 		// rotation, taken into world space through the display area transform.
 		ActiveAircraft.SetPositionAndSpeed (displayArea.transform.TransformPoint (figure.Maneuvers [playAs].recorded [0].position+
@@ -145,7 +145,7 @@ public class Level_PanStandardManeuver1 : Level_StandardManeuver  {
 				ph.transform.parent = displayArea.transform;
 				ph.transform.localPosition = m.StartPosition;
 				ph.transform.localEulerAngles = m.orientation;
-				ph.transform.localScale = new Vector3 (1, 1, 1);
+				ph.transform.localScale = Vector3.one;
 				ph.name = m.Script.name + i;
 				ScriptPilot p = ph.GetComponent<ScriptPilot> ();
 				if (m.overrideSmokeColor != null && m.overrideSmokeColor.Length > 0) {

@@ -10,9 +10,9 @@ public class Level_Refuel : Level_Replay
 		base.Awake ();
 		// ARP1 is used when the loaded scene matches no scenario entry.
 		string aeroportoapertura = "ARP1";
-		ScenarioItem aico = Master.ScenariosAvailable.Where (a => a.Scene == Application.loadedLevelName).FirstOrDefault ();
-		if (aico != null) {
-			aeroportoapertura = aico.GetRandomAirport ();
+		ScenarioItem scenario = Master.ScenariosAvailable.Where (a => a.Scene == Application.loadedLevelName).FirstOrDefault ();
+		if (scenario != null) {
+			aeroportoapertura = scenario.GetRandomAirport ();
 		}
 		// The tanker gets a random horizontal spot within ±4000 on X and Z and keeps its height.
 		WR.transform.position = new Vector3 (UnityEngine.Random.Range (-4000, 4000), WR.transform.position.y, UnityEngine.Random.Range (-4000, 4000));

@@ -9,7 +9,7 @@ public class Level_Scenario : Level {
 		GameObject takeoff = FindGO(GameObject.Find("ARP1"),"TakeoffTag");
 		LevelStep ls1 = new LevelStep();
 		ls1.TargetName = string.Empty;
-		ls1.Message =  TextMessageEntity.CreateLocalized("msg_freeflight", TextMessageEntity.Expression.Normal1, TextMessageEntity.MessageUrgency.Normal, 1f, -1f, false, (string)null, string.Empty);
+		ls1.Message =  TextMessageEntity.CreateLocalized("msg_freeflight", TextMessageEntity.Expression.Normal1, TextMessageEntity.MessageUrgency.Normal, 1f, -1f, false, null, string.Empty);
 		Steps.Add(ls1);
 	}
 }
