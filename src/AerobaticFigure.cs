@@ -34,5 +34,5 @@ public class AerobaticFigure : ScriptableObject
     public float waitBeforeRestart = 5;
 
     [Space(10)]
-    public Vector3 briefingZoom = new Vector3(1, 1, 1);
+    public Vector3 briefingZoom = Vector3.one;
 }

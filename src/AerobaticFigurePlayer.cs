@@ -234,7 +234,7 @@ public class AerobaticFigurePlayer : MonoBehaviour
         prsequence.transform.parent = showCenter.transform;
         prsequence.transform.localPosition = Vector3.zero;
         prsequence.transform.localEulerAngles = Vector3.zero;
-        prsequence.transform.localScale = new Vector3(1, 1, 1);
+        prsequence.transform.localScale = Vector3.one;
         prsequence.name = "RSequencerManager";
         rsmanager = prsequence.AddComponent<RSequencerManager>();
         rsmanager.m_AutoPlay = false;
@@ -260,7 +260,7 @@ public class AerobaticFigurePlayer : MonoBehaviour
             player.transform.parent = prsequence.transform;
             player.transform.localPosition = man.StartPosition;
             player.transform.localEulerAngles = man.orientation;
-            player.transform.localScale = new Vector3(1, 1, 1);
+            player.transform.localScale = Vector3.one;
             player.name = string.Format("fly{0}", a);
             RSequencer sequence = player.AddComponent<RSequencer>();
 
@@ -298,7 +298,7 @@ public class AerobaticFigurePlayer : MonoBehaviour
                     // editor.
                     if (cls.Length == 0) //The Smoke is always exported
                     {
-                        player.transform.GetChild(sub).transform.localScale = new Vector3(1, 1, 1) * 10f;
+                        player.transform.GetChild(sub).localScale = Vector3.one * 10f;
                     }
                 }
             }

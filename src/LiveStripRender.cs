@@ -68,10 +68,10 @@ public class LiveStripRender : MonoBehaviour {
 	/// vertices, and Update only calls it above 4.
 	/// </summary>
 	public void UpdateLastPoint(){
-		Vector3 eu = TargetObject.position;
+		Vector3 center = TargetObject.position;
 		Vector3 directionStrip = TargetObject.rotation * StripDirection;
-		Vector3 build1 = eu + directionStrip * (TrailerWidth/2);
-		Vector3 build2 = eu + directionStrip*(TrailerWidth / -2);
+		Vector3 build1 = center + directionStrip * (TrailerWidth/2);
+		Vector3 build2 = center + directionStrip*(TrailerWidth / -2);
 		int vertLen = vertices.Count;
 			// Each segment stores its two edge points twice, so the first pair joins the previous
 			// quad and the second pair starts the next.
@@ -99,10 +99,10 @@ public class LiveStripRender : MonoBehaviour {
 	/// Appends one segment but does not rebuild the mesh; the caller calls BuildMesh.
 	/// </summary>
 	public void AddLine(){
-		Vector3 eu = TargetObject.position;
+		Vector3 center = TargetObject.position;
 		Vector3 directionStrip = TargetObject.rotation * StripDirection;
-		Vector3 build1 = eu + directionStrip * (TrailerWidth/2);
-		Vector3 build2 = eu + directionStrip*(TrailerWidth / -2);
+		Vector3 build1 = center + directionStrip * (TrailerWidth/2);
+		Vector3 build2 = center + directionStrip*(TrailerWidth / -2);
 		int vertLen = vertices.Count;
 
 		if (((vertLen / 4) & 1) == 0){

@@ -25,13 +25,13 @@ public class LiveTrajectorRender : MonoBehaviour
     List<Vector2> uv;
     List<int> triangles;
     MeshFilter filter;
-    float sqrtStepDistance;
+    float sqrStepDistance;
     MeshRenderer render;
     Vector3 forwardPrev;
     void Awake()
     {
         // Compared against sqrMagnitude, so a new segment starts after stepDistance of travel.
-        sqrtStepDistance =stepDistance*stepDistance;
+        sqrStepDistance =stepDistance*stepDistance;
         filter =GetComponent<MeshFilter>();
         render =GetComponent<MeshRenderer>();
         // Stays hidden until BuildMesh has vertices and the game is in the PLAYING state.
@@ -156,7 +156,7 @@ public class LiveTrajectorRender : MonoBehaviour
         {
             return;
         }
-        if ((TargetObject.position-lastPosition).sqrMagnitude>=sqrtStepDistance||Vector3.Angle(forwardPrev,TargetObject.forward)>angleLimit)
+        if ((TargetObject.position-lastPosition).sqrMagnitude>=sqrStepDistance||Vector3.Angle(forwardPrev,TargetObject.forward)>angleLimit)
         {
             AddLine();
             // Limit is cutStripAfterSteps*16 vertices, e.g. 10 steps gives 160 vertices, or 40

@@ -254,7 +254,7 @@ public class MagneticTrailer : MonoBehaviour {
 				Vector3 AA_Z25_vp=Manager.instance.UICamera.ViewportToScreenPoint(AuxiliaryPoint);
 				// Screen coordinates are scaled to a 768-pixel-high UI space, with x measured from
 				// the screen centre.
-				float displayRatio=(float)768/(float)Screen.height;
+				float displayRatio=768f/Screen.height;
 				Vector3 AA_Z25_local=new Vector3(((AA_Z25_vp.x-Screen.width/2)*displayRatio),-768+(AA_Z25_vp.y*displayRatio),0);
 
 				Vector3 LH_Z25=LinkHud.transform.position+(Level.ActiveLevel.ActiveAircraft.transform.forward*25);

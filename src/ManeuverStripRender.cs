@@ -58,10 +58,10 @@ public class ManeuverStripRender : MonoBehaviour {
 	}
 
 	public void UpdateLastPoint(){
-		Vector3 eu = TargetObject.position;
+		Vector3 center = TargetObject.position;
 		Vector3 directionStrip = TargetObject.rotation * StripDirection;
-		Vector3 build1 = eu + directionStrip * (TrailerWidth/2);
-		Vector3 build2 = eu + directionStrip*(TrailerWidth / -2);
+		Vector3 build1 = center + directionStrip * (TrailerWidth/2);
+		Vector3 build2 = center + directionStrip*(TrailerWidth / -2);
 		int vertLen = vertices.Count;
 			vertices[vertLen - 4] = build1;
 			vertices[vertLen - 3] = build2;
@@ -87,10 +87,10 @@ public class ManeuverStripRender : MonoBehaviour {
 	/// No normals list here; BuildMesh derives normals from triangles.
 	/// </summary>
 	public void AddLine(){
-		Vector3 eu = TargetObject.position;
+		Vector3 center = TargetObject.position;
 		Vector3 directionStrip = TargetObject.rotation * StripDirection;
-		Vector3 build1 = eu + directionStrip * (TrailerWidth/2);
-		Vector3 build2 = eu + directionStrip*(TrailerWidth / -2);
+		Vector3 build1 = center + directionStrip * (TrailerWidth/2);
+		Vector3 build2 = center + directionStrip*(TrailerWidth / -2);
 		int vertLen = vertices.Count;
 
 		if (((vertLen / 4) & 1) == 0){

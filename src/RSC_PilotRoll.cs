@@ -172,7 +172,7 @@ public class RSC_PilotRoll : RSequencerCommand {
 	}
 
 	public override string GetCommandDescription() {
-		float pA = angleElapsed / ((float)RSC_angle);
+		float pA = angleElapsed / RSC_angle;
 		float pX = RSC_movx * Mathf.Sin(pA * Mathf.PI / 2);
 		float pY = startaltitude + RSC_movy * pA + RSC_movx * Mathf.Sin (pA * Mathf.PI);
 		float rotUp = Vector3.Dot(Vector3.up * delta_alt, transform.up);
