@@ -16,7 +16,7 @@ public class Aircraft_C130 : Aircraft
 	private Animation anim_c;
 	protected bool jatoActive = false;
 
-	private int currenFlapsPositionIndex = -1;
+	private int currentFlapsPositionIndex = -1;
 	private float currentflap = 0;
 
 	protected override void Awake()

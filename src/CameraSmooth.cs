@@ -17,7 +17,7 @@ public class CameraSmooth : MonoBehaviour {
 	public float TimeBack = 3.0f;
 	
 	private float AngleX, AngleY;// used by pan angle
-	private float b;
+	private float smoothedBank;
 	
 	public bool rotating = false;
 	
@@ -31,7 +31,7 @@ public class CameraSmooth : MonoBehaviour {
 	
 	private float timeBack = -1f;
 	
-	private Quaternion q;
+	private Quaternion smoothedRotation;
 	private bool hitted = false;
 	
 	private void Awake() {
@@ -118,7 +118,7 @@ public class CameraSmooth : MonoBehaviour {
 	
 	private Vector3 positionTurbolenceOffset = Vector3.zero;
 	void FixedUpdate () {
-		this.b = Mathf.LerpAngle(this.b, this.Target.transform.eulerAngles.z, Time.deltaTime * 4f);
+		this.smoothedBank = Mathf.LerpAngle(this.smoothedBank, this.Target.transform.eulerAngles.z, Time.deltaTime * 4f);
 		
 		// Slower aircraft damp height harder: at speed 0 this is 1 + 3 = 4, at 70 it is 1 + 3 = 4,
 		// at 80 it is 3, from 100 up it is 1.
@@ -137,7 +137,7 @@ public class CameraSmooth : MonoBehaviour {
 
         currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, this.rotationDamping * Time.deltaTime);
 
-		this.q = Quaternion.Lerp(this.q, Target.transform.rotation, this.rotationDamping * Time.deltaTime);
+		this.smoothedRotation = Quaternion.Lerp(this.smoothedRotation, Target.transform.rotation, this.rotationDamping * Time.deltaTime);
 		
 		if( !Level.ActiveLevel.ActiveAircraft.Vertical ) {
         	this.heightDampingFactor = Mathf.Lerp(this.heightDampingFactor ,this.heightDamping + ((Level.ActiveLevel.ActiveAircraft.Velocita / Level.ActiveLevel.ActiveAircraft.MaxSpeed )  * 15), Time.deltaTime * 5.0f);
@@ -151,7 +151,7 @@ public class CameraSmooth : MonoBehaviour {
         
 		// Adds the distance the aircraft covers this step so the camera does not lag one frame
 		// behind fast flight.
-		Vector3 pos = Target.transform.position - (this.q * Vector3.forward ) * this.currentDistance + ( Level.ActiveLevel.ActiveAircraft.Velocita * this.Target.forward  * Time.deltaTime*0.9f );
+		Vector3 pos = Target.transform.position - (this.smoothedRotation * Vector3.forward ) * this.currentDistance + ( Level.ActiveLevel.ActiveAircraft.Velocita * this.Target.forward  * Time.deltaTime*0.9f );
 		
 		pos = new Vector3( pos.x, Mathf.Lerp(currentHeight, pos.y, Time.deltaTime), pos.z );
 		

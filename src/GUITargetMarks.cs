@@ -27,8 +27,7 @@ public class GUITargetMarks : MonoBehaviour {
 		//delete marks whose target no longer exists
 		foreach(Transform target in this.transform)
 		{
-			Transform tmp = target;
-			if(RW_NavigationManager.instance.TargetTags.Count( a => a.Name == tmp.name ) == 0  )
+			if(RW_NavigationManager.instance.TargetTags.Count( a => a.Name == target.name ) == 0  )
 			{
 				// Destroy takes effect at frame end, so a mark removed here can still be found by
 				// the name search below.

@@ -47,7 +47,7 @@ public class GUI_Ruler : MonoBehaviour {
 				currentScaleFactor = scaleFactor;
 				// Top label sits 2.5 steps up: factor 7, step 20 gives 140 + 50 = 190, then 170,
 				// 150 and so on.
-				int start = currentScaleFactor * stepValue + (int)((float)stepValue * 2.5f);
+				int start = currentScaleFactor * stepValue + (int)(stepValue * 2.5f);
 				foreach (var label in labels) {
 					label.text = start.ToString();
 					start -= stepValue;
