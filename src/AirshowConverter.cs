@@ -18,9 +18,9 @@ public class AirshowConverter : MonoBehaviour {
 		// Each record spans three rows (date, event name, location) plus an optional preceding row
 		// holding a year tag that sets the year for later records.
 		for(int i=0;i<rows.Length-2;) {
-			string ys = extract(rows[i], "year");
-			if(!string.IsNullOrEmpty(ys)) {
-				year = int.Parse(ys);
+			string yearText = extract(rows[i], "year");
+			if(!string.IsNullOrEmpty(yearText)) {
+				year = int.Parse(yearText);
 				i++;
 			}
 			string date = rows[i].Replace('\t', ' ').TrimEnd().TrimStart();
@@ -52,12 +52,12 @@ public class AirshowConverter : MonoBehaviour {
 			yield return www;
 			string result = www.text;
 
-			string localtion_result = extract(result, "formatted_address");
+			string formattedAddress = extract(result, "formatted_address");
 			string coord = extract(result, "location");
 			string lat = extract(coord, "lat");
 			string lon = extract(coord, "lng");
 
-			Debug.LogFormat("{0}|{1} {2} -> {3} {4} {5}", monthstr+daystr, eventName, location, localtion_result, lat, lon);
+			Debug.LogFormat("{0}|{1} {2} -> {3} {4} {5}", monthstr+daystr, eventName, location, formattedAddress, lat, lon);
 
 			ScheduleDates.Date sch = new ScheduleDates.Date();
 			sch.year = year;
@@ -75,7 +75,7 @@ public class AirshowConverter : MonoBehaviour {
 
 			sch.uid = sch.Ident = year+monthstr+daystr;
 			sch.Type = "X";
-			sch.capturename = localtion_result;
+			sch.capturename = formattedAddress;
 
 			lists.Add(sch);
 

@@ -27,9 +27,8 @@ public class WheelSmoke : MonoBehaviour {
         if (Master.GameState != eGameState.PLAYING && !Master.Replay) return;
 
         if (!armed) {
-            // Arms only once the aircraft's Stato casts to 0, so each touchdown gives a single
-            // puff.
-            if ((int)Level.ActiveLevel.ActiveAircraft.Stato == 0) {
+            // Arms only once the aircraft is in flight, so each touchdown gives a single puff.
+            if (Level.ActiveLevel.ActiveAircraft.Stato == eAereoState.INVOLO) {
                 armed = true;
             }
         } else {
