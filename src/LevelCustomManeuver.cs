@@ -175,7 +175,7 @@ public class LevelCustomManeuver : Level_Mission {
 		for (int i = 0; i < figure.maneuvers.Count; i++) {
 			if (i != playAs) {
 				Maneuver actm = figure.maneuvers [i];
-				GameObject go = Instantiate (actm.FlyObject) as GameObject;
+				GameObject go = Instantiate (actm.FlyObject);
 				go.SetActive (false);
 				Debug.Log(actm.StartPosition);
 				go.transform.localPosition = actm.recorded [0].position;

@@ -264,7 +264,7 @@ using UnityEngine;
                     Maneuver man = figure1.Maneuvers[i];
                     // Wingmen are created inactive and placed in display-area space.
                     // StartRealMission switches them on.
-                    GameObject g = Instantiate(man.FlyObject) as GameObject;
+                    GameObject g = Instantiate(man.FlyObject);
                     g.SetActive(false);
                     g.transform.parent = displayArea.transform;
                     g.transform.localPosition = man.StartPosition;

@@ -78,7 +78,7 @@ public class MenuViewMissionBoxList : MenuViewPageScroll
 
         for (int i = 1; i < 17; i++)
         {
-            GameObject go = Instantiate(missionBox.gameObject) as GameObject;
+            GameObject go = Instantiate(missionBox.gameObject);
             missionBoxs[i] = go.GetComponent<BA_MissionBox>();
             go.transform.parent = missionBox.transform.parent;
             go.transform.localPosition = missionBox.transform.localPosition;

@@ -111,7 +111,7 @@ public class MenuViewWin : MenuView {
 		// The medal's GameObject name picks the localized help text, so renaming a medal object
 		// changes which key is looked up.
 		helpLabel.text = Localization.Get((UICamera.lastHit.collider.gameObject.name + "_BRIEF").ToUpper());
-		helpMedal.transform.localPosition = UICamera.lastHit.collider.gameObject.transform.localPosition;
+		helpMedal.transform.localPosition = UICamera.lastHit.collider.transform.localPosition;
 
 		helpMedal.GetComponent<TweenAlpha>().ResetToBeginning();
 		helpMedal.GetComponent<TweenAlpha>().PlayForward();
@@ -204,7 +204,7 @@ public class MenuViewWin : MenuView {
 				Level_StandardManeuver lsm = Level.ActiveLevel as Level_StandardManeuver;
 				includedFigures.Add (lsm.figure);
 
-				playas.Add ((Level.ActiveLevel as Level_StandardManeuver).playAs);
+				playas.Add (lsm.playAs);
 				ponies.Add (lsm.pony);
 
 				if (stars > 0) {

@@ -26,7 +26,7 @@ public class PAN_AirshowManovraButton : AirshowManovraButton {
         numberLabel.color = (isIncluded) ? Color.green : background.color;
 
 		// Multiplying by zero gives a fully transparent border when the button is not selected.
-		SelectBorder.color = selected ? Color.green : Color.white * 0f;
+		SelectBorder.color = selected ? Color.green : Color.clear;
 
         if (IsAvailable)
         {
