@@ -35,7 +35,7 @@ public class LiveStripRender : MonoBehaviour {
 	/// Holds stepDistance squared so Update can compare against sqrMagnitude without a square root;
 	/// 50 gives 2500.
 	/// </summary>
-	private float sqrtStepDistance;
+	private float sqrStepDistance;
 
 	private Vector3 forwardPrev;
 
@@ -43,7 +43,7 @@ public class LiveStripRender : MonoBehaviour {
 
 	void Awake () {
 		// Computed once, so changing stepDistance after Awake has no effect on spacing.
-		sqrtStepDistance = stepDistance * stepDistance;
+		sqrStepDistance = stepDistance * stepDistance;
 		filter = GetComponent<MeshFilter>();
 		GetComponent<Renderer>().enabled = false;
 		Clear();
@@ -192,7 +192,7 @@ public class LiveStripRender : MonoBehaviour {
 
 		float sqrSumm = (this.TargetObject.position - this.lastPosition).sqrMagnitude;
 
-		if (sqrSumm >= this.sqrtStepDistance ||
+		if (sqrSumm >= this.sqrStepDistance ||
 			Vector3.Angle (this.forwardPrev, this.TargetObject.forward) > this.angleLimit) {
 			int vertLen = vertices.Count;
 			if (vertLen>=4){

@@ -36,7 +36,7 @@ public class ManeuverRudderTrajectoryRender : MonoBehaviour
     private MeshFilter filter;
 
     private Vector3 lastPosition = Vector3.zero;
-    private float sqrtStepDistance;
+    private float sqrStepDistance;
 
     private ManeuverPlayer player;
     private float currentTrajectoryTime;
@@ -50,7 +50,7 @@ public class ManeuverRudderTrajectoryRender : MonoBehaviour
     {
         // Compared against a squared distance, so a new segment starts once the path has moved
         // stepDistance.
-        sqrtStepDistance = stepDistance * stepDistance;
+        sqrStepDistance = stepDistance * stepDistance;
         filter = GetComponent<MeshFilter>();
         render = GetComponent<MeshRenderer>();
         render.enabled = false;
@@ -233,7 +233,7 @@ public class ManeuverRudderTrajectoryRender : MonoBehaviour
     {
         var state = player.NextAt(time);
         //Считаем на сколько мы отклонились от последней
-        if ((state.position - lastPosition).sqrMagnitude >= sqrtStepDistance || 
+        if ((state.position - lastPosition).sqrMagnitude >= sqrStepDistance || 
             Vector3.Angle(forwardPrev, state.rotation * Vector3.forward) > angleLimit)
         {
             int vc = vt.Count;

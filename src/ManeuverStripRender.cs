@@ -30,7 +30,7 @@ public class ManeuverStripRender : MonoBehaviour {
 
 	private MeshFilter filter;
 
-	private float sqrtStepDistance;
+	private float sqrStepDistance;
 	
 	public Maneuver manovra;
 	private ManeuverPlayer player;
@@ -40,7 +40,7 @@ public class ManeuverStripRender : MonoBehaviour {
 
 	void Awake () {
 		// Fixed here, so Range changes after Awake do not affect the already built strip.
-		sqrtStepDistance = stepDistance*stepDistance;
+		sqrStepDistance = stepDistance*stepDistance;
 		filter = GetComponent<MeshFilter>();
 		GetComponent<Renderer>().enabled = false;
 		Clear();
@@ -170,7 +170,7 @@ public class ManeuverStripRender : MonoBehaviour {
 			// lastPosition starts at world origin and forwardPrev at zero, so the first sample
 			// always adds a segment.
 			float sqrSumm = (this.TargetObject.position - this.lastPosition).sqrMagnitude;
-			if (sqrSumm >= this.sqrtStepDistance || 
+			if (sqrSumm >= this.sqrStepDistance || 
 				Vector3.Angle (this.forwardPrev, this.TargetObject.forward) > this.angleLimit) {
 				int vertLen = vertices.Count;
 				if (vertLen>=4){

@@ -35,7 +35,7 @@ public class ManeuverTrajectoryRender : MonoBehaviour
     private MeshFilter filter;
 
     private Vector3 lastPosition = Vector3.zero;
-    private float sqrtStepDistance;
+    private float sqrStepDistance;
 
     private ManeuverPlayer player;
     private float currentTrajectoryTime;
@@ -51,7 +51,7 @@ public class ManeuverTrajectoryRender : MonoBehaviour
     private PilotState state;
     private void Awake()
     {
-        sqrtStepDistance = stepDistance * stepDistance;
+        sqrStepDistance = stepDistance * stepDistance;
         filter = GetComponent<MeshFilter>();
         render = GetComponent<MeshRenderer>();
         render.enabled = false;
@@ -250,7 +250,7 @@ public class ManeuverTrajectoryRender : MonoBehaviour
         }
 
         //Считаем на сколько мы отклонились от последней
-        if ((state.position - lastPosition).sqrMagnitude >= sqrtStepDistance ||
+        if ((state.position - lastPosition).sqrMagnitude >= sqrStepDistance ||
             Vector3.Angle(forwardPrev, state.rotation * Vector3.forward) > angleLimit)
         {
             int vc = vertices.Count;
